@@ -1,0 +1,9 @@
+/*
+ * Declares AssetUtils as a class with no members or behavior.
+ */
+using UnityEngine;
+
+public class AssetUtils
+{
+
+}

@@ -1,0 +1,3 @@
+public class 战斗记录
+{
+}

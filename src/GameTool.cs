@@ -1,0 +1,9 @@
+/*
+ * Declares an empty class that holds no state and has no behavior.
+ */
+using UnityEngine;
+
+public class GameTool
+{
+
+}

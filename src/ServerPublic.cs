@@ -1,0 +1,4 @@
+public class ServerPublic
+{
+    public const string serverToken = "SERVER_TOKEN_PLACEHOLDER";
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class TaskEdit : MonoBehaviour
+{
+	/// <summary>
+	/// 任务配置表
+	/// </summary>
+	[SerializeField]
+	public TaskConfig[] 任务配置表;
+	void Start ()
+	{
+
+	}
+
+	void Update ()
+	{
+
+	}
+}

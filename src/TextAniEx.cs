@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextAniEx : MonoBehaviour
+{
+    public string st;
+    public string ed;
+    public float delaytime;
+
+    Text uiText;
+    int maxnum;
+    int num;
+    float d;
+    // Use this for initialization
+    void Start()
+    {
+        uiText = GetComponent<Text>();
+        maxnum = ed.Length;
+        st = LanguageTool.GetTextByKey(st);
+        uiText.text = st;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        d += Time.deltaTime;
+        if (d < delaytime)
+            return;
+        d -= delaytime;
+        num++;
+        if (num > maxnum)
+            num = 0;
+        uiText.text = string.Format("{0}{1}", st, ed.Substring(0, num));
+    }
+
+    public void InitLanguage()
+    {
+        st = LanguageTool.GetTextByKey(st);
+        uiText.text = st;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class loopFlip : MonoBehaviour
+{
+    public SpriteRenderer sp;
+    void Update()
+    {
+        sp.flipY = !sp.flipY;
+    }
+}
