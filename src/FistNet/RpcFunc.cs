@@ -1,0 +1,4 @@
+namespace FistNet
+{
+    public delegate TRet RpcFunc<TArg, TRet>(TArg arg);
+}

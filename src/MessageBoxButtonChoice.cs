@@ -1,0 +1,8 @@
+/*
+ * The buttons a message box shows.
+ */
+public enum MessageBoxButtonChoice
+{
+    Ok,
+    OkAndCancel,
+}

@@ -1,0 +1,34 @@
+/*
+ * A row of t_refresh.bytes; the columns are the fields below, in this order.
+ */
+using Selrifen.NetWorker;
+
+public class T_refreshBean : BeanExcel
+{
+	private string id;
+	private int type;
+	private int time;
+	private int currency;
+	private int number;
+
+	public override bool ReadBuff(ByteBuffer buf)
+	{
+		id = ReadString(buf);
+		type = ReadInt(buf);
+		time = ReadInt(buf);
+		currency = ReadInt(buf);
+		number = ReadInt(buf);
+		return true;
+	}
+
+	public override bool WriteBuff(ByteBuffer buf)
+	{
+		return true;
+	}
+
+	public string Id { get { return id; } set { id = value; } }
+	public int Type { get { return type; } set { type = value; } }
+	public int Time { get { return time; } set { time = value; } }
+	public int Currency { get { return currency; } set { currency = value; } }
+	public int Number { get { return number; } set { number = value; } }
+}
