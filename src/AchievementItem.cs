@@ -6,7 +6,6 @@ using FistNet;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
-using protobuf;
 using 四芒星;
 
 public class AchievementItem : MonoBehaviour

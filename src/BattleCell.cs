@@ -801,7 +801,7 @@ public class BattleCell : MonoBehaviour
     #endregion
     internal enum 格子区域状态
     {
-        可使用,威胁范围,不可使用,治疗范围,异能触发
+        可使用,威胁范围,不可使用,治疗范围,异能触发,可攻击
     }
     #endregion
 }

@@ -97,6 +97,7 @@ public abstract class BattleState
     public enum 单位生成表现枚举
     {
         瞬间切换 = 0,
+        无 = 0,
         渐入 = 1,
         克隆 = 2
     }
@@ -145,7 +146,7 @@ public abstract class BattleState
         从牌库获得 = 1,
         从场上获得 = 2,
         从牌库并展示 = 3,
-        复制对手手牌 = 4
+        复制对手手牌 = 4, 瞬间 = 5
     }
 
     public BattleState()

@@ -956,7 +956,7 @@ public class BattleUI_Sys : MonoBehaviour
             case BattleState.游戏结束原因.对方掉线:
                 break;
             case BattleState.游戏结束原因.玩家投降:
-                CellsGird[4 - 本机玩家编号 * 3, 1].PopText(string.Format(LanguageTool.GetTextByKey("战斗_对手投降")));
+                CellsGird[4 - 本机玩家编号 * 3, 1].PopText(string.Format(LanguageTool.GetTextByKey("战斗_对手投降")), 0);
                 break;
             case BattleState.游戏结束原因.回合数上限:
                 Pop中心提示(LanguageTool.GetTextByKey( "生命高的玩家获胜"));
@@ -1215,7 +1215,7 @@ public class BattleUI_Sys : MonoBehaviour
                 var bm = DBtools.GetBuffMod(bf.Key);
                 for (int bi = 0; bi < bf.Value; bi++)
                 {
-                    State.操作BUFF(ut, bm);
+                    State.操作BUFF(ut, bm, 0);
                 }
             }
             if (unit.TEs != null)

@@ -1,4 +1,3 @@
-using KTPlay;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +53,7 @@ public class GameMain : MonoBehaviour
                     KTPlayManager.Show();
                 });
 
-            KTPlay.KTPlayManager.SetAvailabilityChangedDelegate(
+            KTPlayManager.SetAvailabilityChangedDelegate(
                 (bool isEnable) =>
                 {
                     KTPlayBtn.gameObject.SetActive(isEnable);

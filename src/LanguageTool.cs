@@ -4,7 +4,6 @@
  * and isHaveKey returns false. parseLanguage does not use the table; it reads an inline JSON form
  * instead.
  */
-using Excel2Json;
 using FistNet;
 using SimpleJSON;
 using System;

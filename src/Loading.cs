@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine.UI;
-using FistGame;
 using FistNet;
 using System.Collections;
 using System;
@@ -203,23 +202,23 @@ public class Loading : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.Chinese)
             {
-                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Chinese);
+                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Language_CN);
             }
             else if (Application.systemLanguage == SystemLanguage.German)
             {
-                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.German);
+                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Language_DE);
             }
             else if (Application.systemLanguage == SystemLanguage.French)
             {
-                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.French);
+                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Language_FR);
             }
             else if (Application.systemLanguage == SystemLanguage.Russian)
             {
-                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Russian);
+                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Language_RU);
             }
             else
             {
-                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.English);
+                PlayerPrefs.SetInt("systemLanguage", (int)LanguageEnum.Language_EN);
             }
         }
         ClientSetting.Language = (LanguageEnum)PlayerPrefs.GetInt("systemLanguage");

@@ -3,7 +3,6 @@
  * serialized language field picks the column, not ClientSetting. Other languages, a missing Text,
  * or a key not in the table leave the authored text unchanged.
  */
-using Excel2Json;
 using FistNet;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@
  * language field choosing the column. Other languages, a missing Image, or an unknown key leave
  * the sprite unchanged.
  */
-using Excel2Json;
 using FistNet;
 using UnityEngine;
 using UnityEngine.UI;

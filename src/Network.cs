@@ -14,7 +14,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using ProtoBuf;
-using ExcelTable;
 using UnityEngine.SceneManagement;
 using System.IO;
 

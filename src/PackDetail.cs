@@ -53,7 +53,7 @@ public class PackDetail :CardBase
         }
         
         // Keys are built from the card id; for example, id 1024 gives "Desc1024" and "Name1024".
-        InfoText.text = LanguageTool.GetTextByKey("Desc" + cardInfo.dCardInfo.ID).添加换行符();
+        InfoText.text = UITool.添加换行符(LanguageTool.GetTextByKey("Desc" + cardInfo.dCardInfo.ID));
         NameText.text = LanguageTool.GetTextByKey("Name" + cardInfo.dCardInfo.ID);
         Icon.sprite = CustomResources.GetSpriteByName(cardInfo.dCardInfo.图片精灵);
         Icon.SetNativeSize();

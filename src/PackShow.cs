@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
-using FistType;
 public class PackShow : CardBase
 {
 	public bool beginTime = false;

@@ -7,7 +7,6 @@
  * held in fields until that panel closes. 按钮状态 is the one place that enables or greys the match
  * button and its counters.
  */
-using UI;
 using System;
 using UnityEngine;
 using System.Collections;

@@ -8,7 +8,7 @@ public class TaskEdit : MonoBehaviour
 	/// 任务配置表
 	/// </summary>
 	[SerializeField]
-	public TaskConfig[] 任务配置表;
+	public GameDatas.TaskConfig[] 任务配置表;
 	void Start ()
 	{
 

@@ -5,7 +5,6 @@
  * checks the unlock rules before handing the type to SceneTournament.ShowTournament.
  */
 using System;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;    

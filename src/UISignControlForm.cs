@@ -8,14 +8,10 @@
  */
 using UnityEngine;
 using System.Collections;
-using SuperClass.Data;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using SimpleJSON;
 using FistNet;
-using Beings.UI.Common;
-using MyTools;
-using Selrifen.Assets;
 
 /// <summary>
 /// 7日签到

@@ -8,7 +8,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using SimpleJSON;
-using MyTools;
 
 public class UISignItemForm : MonoBehaviour
 {

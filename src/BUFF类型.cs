@@ -1,0 +1,4 @@
+public enum BUFF类型
+{
+	海魔免死 = 4
+}

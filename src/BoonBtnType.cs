@@ -1,0 +1,7 @@
+public enum BoonBtnType
+{
+	MonthCard,
+	SignInOfWeek,
+	LevelGift,
+	Integration
+}

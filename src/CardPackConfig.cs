@@ -1,0 +1,8 @@
+using ProtoBuf;
+
+// CardPacks.pb rows: nothing reads a member
+[ProtoContract]
+public class CardPackConfig
+{
+	public CardPackConfig() { }
+}

@@ -1,0 +1,8 @@
+namespace FistNet
+{
+    public enum GetAttachtResult
+    {
+        Suc,
+        Failed_Unknown,
+    }
+}

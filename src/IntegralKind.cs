@@ -1,0 +1,5 @@
+public enum IntegralKind
+{
+	固定,
+	选
+}

@@ -1,0 +1,7 @@
+public enum NewRankType
+{
+	NewPlayerRank,
+	OldPlayerRank,
+	NewPlayerWeekRank,
+	OldPlayerWeekRank
+}

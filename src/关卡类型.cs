@@ -1,0 +1,5 @@
+public enum 关卡类型
+{
+	小岛,
+	Boss
+}

@@ -1,0 +1,3 @@
+public enum 卡包类型
+{
+}

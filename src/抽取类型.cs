@@ -1,0 +1,3 @@
+public enum 抽取类型
+{
+}

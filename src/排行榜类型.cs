@@ -1,0 +1,3 @@
+public enum 排行榜类型
+{
+}

@@ -1,0 +1,185 @@
+// Part of the host program that plays the Unity player: the commands a person (or a test) uses to
+// see and drive the game between frames: tree, click, type, call, drag, wait, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Commands
+{
+    /// <summary>Runs one command line; returns false for quit. Output goes to the console.</summary>
+    public static bool Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        string verb = line.Split(' ')[0];
+        string rest = line.Substring(verb.Length).Trim();
+        try
+        {
+            switch (verb)
+            {
+                case "tree": Console.Write(Tree(rest)); break;
+                case "click": Click(Find(rest)); break;
+                case "type": Type(rest); break;
+                case "call": Call(rest); break;
+                case "drag": Drag(rest); break;
+                case "wait": Engine.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                case "quit": return false;
+                default: Console.WriteLine("unknown command: " + verb + " (tree, click, type, call, drag, wait, quit)"); break;
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("! " + verb + ": " + (e is TargetInvocationException t ? t.InnerException : e).Message);
+        }
+        return true;
+    }
+
+    /// <summary>An active object by its path from a root ("Title/Canvas/LoginBtn"); the first match.</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Trim('/').Split('/');
+        foreach (var (root, _) in Engine.RootObjects())
+        {
+            if (root.name != parts[0] || !root.activeSelf) continue;
+            GameObject found = Walk(root.transform, parts, 1);
+            if (found != null) return found;
+        }
+        throw new ArgumentException("no active object at " + path);
+    }
+
+    static GameObject Walk(Transform t, string[] parts, int i)
+    {
+        if (i == parts.Length) return t.gameObject;
+        for (int c = 0; c < t.childCount; c++)
+        {
+            Transform child = t.GetChild(c);
+            if (child.name != parts[i] || !child.gameObject.activeSelf) continue;
+            GameObject found = Walk(child, parts, i + 1);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    public static string Tree(string path)
+    {
+        var sb = new StringBuilder();
+        if (path.Length > 0) Print(Find(path).transform, 0, sb);
+        else
+            foreach (var (root, scene) in Engine.RootObjects())
+                if (root.activeSelf)
+                {
+                    sb.AppendLine("[" + scene + "]");
+                    Print(root.transform, 0, sb);
+                }
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder sb)
+    {
+        sb.Append(' ', depth * 2).Append(t.name);
+        foreach (Component c in t.GetComponents<Component>())
+            switch (c)
+            {
+                case InputField f: sb.Append(" [input \"" + f.text + "\"" + (f.interactable ? "" : " disabled") + "]"); break;
+                case Text x when x.text.Length > 0: sb.Append(" \"" + x.text.Replace("\n", "\\n") + "\""); break;
+                case Toggle g: sb.Append(g.isOn ? " [x]" : " [ ]"); break;
+                case Button b: sb.Append(b.interactable ? " [button]" : " [button disabled]"); break;
+                case Slider s: sb.Append(" [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]"); break;
+                case Dropdown d: sb.Append(" [dropdown " + d.value + "]"); break;
+            }
+        sb.AppendLine();
+        for (int i = 0; i < t.childCount; i++)
+            if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb);
+    }
+
+    static PointerEventData Pointer(GameObject at) => new PointerEventData(null) { position = at.transform.position };
+
+    /// <summary>Clicks as a pointer would: the click handlers (Button, Toggle, EventTrigger), else OnMouseDown/OnMouseUp.</summary>
+    public static void Click(GameObject go)
+    {
+        Input.mousePosition = go.transform.position;
+        var handlers = go.GetComponents<IPointerClickHandler>();
+        var downs = go.GetComponents<IPointerDownHandler>();
+        foreach (var h in downs) h.OnPointerDown(Pointer(go));
+        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(Pointer(go));
+        foreach (var h in handlers) h.OnPointerClick(Pointer(go));
+        if (handlers.Length == 0 && downs.Length == 0)
+        {
+            Message(go, "OnMouseDown");
+            Message(go, "OnMouseUpAsButton");
+            Message(go, "OnMouseUp");
+        }
+    }
+
+    static void Message(GameObject go, string name)
+    {
+        foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            mb.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(mb, null);
+    }
+
+    static void Type(string rest)
+    {
+        int space = rest.IndexOf(' ');
+        string path = space < 0 ? rest : rest.Substring(0, space);
+        string text = space < 0 ? "" : rest.Substring(space + 1);
+        InputField field = Find(path).GetComponent<InputField>();
+        if (!field.interactable) throw new InvalidOperationException(path + " is not interactable");
+        field.text = text;
+        field.onEndEdit.Invoke(text);
+    }
+
+    /// <summary>call Component.Method args...: a public method of the live component, as an inspector-wired button would.</summary>
+    static void Call(string rest)
+    {
+        string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        int dot = words[0].LastIndexOf('.');
+        string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
+        MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
+            ?? throw new ArgumentException("no live " + typeName);
+        string[] args = words.Skip(1).ToArray();
+        MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+            .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
+            ?? throw new ArgumentException(typeName + " has no public " + method + " taking " + args.Length + " arguments");
+        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        object result = m.Invoke(m.IsStatic ? null : target, values);
+        if (m.ReturnType != typeof(void) && !(result is System.Collections.IEnumerator)) Console.WriteLine(result);
+        if (result is System.Collections.IEnumerator co) target.StartCoroutine(co);
+    }
+
+    static object Convert(string s, System.Type t)
+    {
+        if (t.IsEnum) return Enum.Parse(t, s);
+        if (t == typeof(string)) return s;
+        return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>drag from to: the drag handlers of the dragged object, moved over the target, then the drop.</summary>
+    static void Drag(string rest)
+    {
+        string[] paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        GameObject from = Find(paths[0]), to = Find(paths[1]);
+        Vector3 start = from.transform.position, end = to.transform.position;
+        var data = new PointerEventData(null) { position = start };
+        Input.mousePosition = start;
+        foreach (var h in from.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+        Message(from, "OnMouseDown");
+        Engine.RunFrame();
+        data.delta = (Vector2)(end - start);
+        data.position = end;
+        Input.mousePosition = end;
+        foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
+        Message(to, "OnMouseEnter");
+        Engine.RunFrame();
+        foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+        foreach (var h in from.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        Message(to, "OnMouseUp");
+        Message(to, "OnMouseExit");
+    }
+}
