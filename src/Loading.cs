@@ -91,6 +91,7 @@ public class Loading : MonoBehaviour
 
         //读取需要读取的bytes文件
         Singleton<SrcFactory>.Instance.Load("/Datas/", ".bytes");
+        GankTools.加载敏感字库(Application.streamingAssetsPath + "/Datas/sensitiveWords.txt");
 
         explain.text = LanguageTool.GetTextByKey("加载多国语");
         if (初始化多国语配置() == 结果.失败)

@@ -25,7 +25,7 @@ public static class Commands
             {
                 case "tree": Console.Write(Tree(rest)); break;
                 case "click": Click(Find(rest)); break;
-                case "type": Type(rest); break;
+                case "type": TypeText(rest); break;
                 case "call": Call(rest); break;
                 case "drag": Drag(rest); break;
                 case "wait": Engine.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
@@ -71,12 +71,15 @@ public static class Commands
         var sb = new StringBuilder();
         if (path.Length > 0) Print(Find(path).transform, 0, sb);
         else
+        {
+            string last = null;
             foreach (var (root, scene) in Engine.RootObjects())
                 if (root.activeSelf)
                 {
-                    sb.AppendLine("[" + scene + "]");
+                    if (scene != last) sb.AppendLine("[" + (last = scene) + "]");
                     Print(root.transform, 0, sb);
                 }
+        }
         return sb.ToString();
     }
 
@@ -120,10 +123,10 @@ public static class Commands
     static void Message(GameObject go, string name)
     {
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-            mb.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(mb, null);
+            mb.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null)?.Invoke(mb, null);
     }
 
-    static void Type(string rest)
+    static void TypeText(string rest)
     {
         int space = rest.IndexOf(' ');
         string path = space < 0 ? rest : rest.Substring(0, space);

@@ -300,8 +300,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// What a scene or prefab would have set: each null serialized reference gets a placeholder (a child
-        /// named after the field carrying the component, or a blank asset), and strings, arrays, lists and
+        /// What a scene or prefab would have set: each null serialized reference gets a placeholder (the
+        /// game script of that type already above or under the owner, else a child named after the field
+        /// carrying the component, or a blank asset), and strings, arrays, lists and
         /// [Serializable] objects are never null, as Unity's deserializer leaves them.
         /// </summary>
         internal static void FillPlaceholders(MonoBehaviour mb)
@@ -335,9 +336,14 @@ namespace UnityEngine
             if (type == typeof(UI.Graphic) || type == typeof(UI.MaskableGraphic)) type = typeof(UI.Image);
             if (type.IsAbstract || type.IsInterface) return null;
             if (!IsEngineType(type) && type != typeof(GameObject))
+            {
+                // A script the scene already holds, above the owner or under it, is the one meant.
                 for (Transform t = owner.transform; t != null; t = t.parent)
                     foreach (Component c in t.gameObject.m_Components)
                         if (type.IsInstanceOfType(c)) return c;
+                Component below = owner.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType);
+                if (below != null) return below;
+            }
             Transform child = owner.transform.FindExisting(name) ?? owner.transform.Find(name);
             if (type == typeof(GameObject)) return child.gameObject;
             return child.gameObject.GetComponent(type);

@@ -1,0 +1,59 @@
+using System.IO;
+using System.Linq;
+using ProtoBuf;
+using UnityEngine;
+using Xunit;
+
+// Loading sets statics that other tests set too (PveDB.所有战役), so this runs alone.
+[CollectionDefinition("游戏数据", DisableParallelization = true)]
+public class 游戏数据集合
+{
+}
+
+// The committed StreamingAssets/ (made by tools/DataMaker) loads through the game's own loaders, in
+// Loading's order.
+[Collection("游戏数据")]
+public class DataTests
+{
+    [Fact]
+    public void 数据文件经游戏的加载器读出()
+    {
+        Singleton<SrcFactory>.Instance.Load("/Datas/", ".bytes");
+        GameDatas.初始化();
+        Assert.Equal(结果.成功, GameDatas.读取配置());
+        战役 主线 = PveDB.获取战役(1);
+
+        Assert.Equal(6, GameDatas.clientGameData.配置版本号);
+        Assert.NotNull(GameDatas.clientGameData.流星拳赛相关);
+        Assert.True(GameDatas.Cards_Dic.Values.OfType<dCard_Unit>().Count() >= 40);
+        foreach (dCard_Other 法术 in GameDatas.Cards_Dic.Values.OfType<dCard_Other>())
+        {
+            Assert.Equal(效应类型.自己获得固定卡牌, DBtools.GetEventMod(法术.效应1).符合条件效应.效果);
+        }
+        foreach (dCard_Unit 单位 in GameDatas.Cards_Dic.Values.OfType<dCard_Unit>().Where(u => u.自带BUFF > 0))
+        {
+            Assert.NotNull(DBtools.GetBuffMod(单位.自带BUFF));
+        }
+        Assert.True(主线.是否显示);
+        Assert.Equal(2, 主线.地图列表.Count);
+        Assert.All(主线.地图列表.SelectMany(m => m.关卡列表).SelectMany(s => s.关卡显示敌方卡牌编号),
+            id => Assert.True(GameDatas.Cards_Dic.ContainsKey(id)));
+        Assert.Equal(5, GameDatas.地狱远征星海信息.关卡ID字典.Count);
+
+        // The last column of a few tables, so that a column out of order shows.
+        Assert.Equal(5, SrcFactory.t_cardshopContainer.GetBean(3).Max);
+        Assert.Equal(10, SrcFactory.t_expContainer.GetBean(30).Spirit);
+        Assert.Equal("[2,2,3,3]", SrcFactory.t_taskContainer.GetBean((int)任务枚举.卡组战力).TaskReward);
+        Assert.Equal("[[3,10],[4,10]]", SrcFactory.t_toolsbufContainer.GetBean(4).BuffEffect);
+        Assert.Equal("再开{0}个卡包解锁", SrcFactory.t_gemStoreContainer.GetBean("com.selrifen.fistoftruth.mila").Des04);
+        Assert.Equal(2, SrcFactory.t_cardpieceContainer.GetBean(102).Type);
+        Assert.Equal(10, SrcFactory.t_functionContainer.GetBean((int)功能枚举.粉尘黑市).Value);
+
+        using (FileStream fs = File.OpenRead(Application.streamingAssetsPath + "/language.proto"))
+        {
+            Assert.Contains(Serializer.Deserialize<Language>(fs).Entries, e => e.Key == "加载游戏配置" && e.EN == "Loading game data");
+        }
+        Assert.Equal(结果.成功, GankTools.加载敏感字库(Application.streamingAssetsPath + "/Datas/sensitiveWords.txt"));
+        Assert.True(GankTools.检测是否含有敏感字符("超级管理员"));
+    }
+}
