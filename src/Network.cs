@@ -283,6 +283,7 @@ public class Network
 
             Player.名称 = createPlayerResult.玩家名称;
             Player.载入数据(createPlayerResult.数据);
+            FOTEventDispatch.BroardcastEvent(EventType.握手完毕);
             Debug.LogError (" 处理重连握手结果  " + !Instance.isLogin);
             //战斗中已登陆
             if (!Instance.isLogin)

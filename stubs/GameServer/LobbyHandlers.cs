@@ -41,7 +41,9 @@ public static class LobbyHandlers
         if (res == 成功)
         {
             s.Account.玩家名称 = name;
-            Console.WriteLine("character " + name + " of " + s.Account.账号);
+            玩家存档数据 save = s.Account.存档;
+            Console.WriteLine("character " + name + " of " + s.Account.账号 + ": " + save.拥有卡牌.Count + " cards, decks "
+                + string.Join(", ", save.套牌列表.Select(d => d.名称 + " (" + d.Deck.Count + ")")));
         }
         s.Send(MsgType.S2C_创建角色结果, new 消息_创建角色结果 { 创建结果 = res, 玩家名称 = name });
     }

@@ -96,6 +96,7 @@ public class Server
         if (s.InLobby)
             return;
         s.InLobby = true;
+        Console.WriteLine("lobby " + s.Account.账号);
         EnteredLobby?.Invoke(s);
     }
 

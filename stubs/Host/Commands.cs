@@ -126,34 +126,47 @@ public static class Commands
             mb.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null)?.Invoke(mb, null);
     }
 
+    /// <summary>type path text: into an InputField (then its end of edit); a Dropdown takes an index, a Slider a value.</summary>
     static void TypeText(string rest)
     {
         int space = rest.IndexOf(' ');
         string path = space < 0 ? rest : rest.Substring(0, space);
         string text = space < 0 ? "" : rest.Substring(space + 1);
-        InputField field = Find(path).GetComponent<InputField>();
+        GameObject go = Find(path);
+        if (go.GetComponents<Dropdown>().FirstOrDefault() is Dropdown d) { d.value = int.Parse(text); return; }
+        if (go.GetComponents<Slider>().FirstOrDefault() is Slider sl) { sl.value = float.Parse(text, CultureInfo.InvariantCulture); return; }
+        InputField field = go.GetComponent<InputField>();
         if (!field.interactable) throw new InvalidOperationException(path + " is not interactable");
         field.text = text;
         field.onEndEdit.Invoke(text);
     }
 
-    /// <summary>call Component.Method args...: a public method of the live component, as an inspector-wired button would.</summary>
+    /// <summary>
+    /// call Component.Method args...: a public method of the live component, as an inspector-wired button
+    /// would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
+    /// </summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int dot = words[0].LastIndexOf('.');
         string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-        MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
-            ?? throw new ArgumentException("no live " + typeName);
+        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
+            ?? Singleton(typeName);
+        System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();
-        MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+        MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+            .Where(x => x.IsStatic || target != null)
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
             ?? throw new ArgumentException(typeName + " has no public " + method + " taking " + args.Length + " arguments");
         object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
         object result = m.Invoke(m.IsStatic ? null : target, values);
         if (m.ReturnType != typeof(void) && !(result is System.Collections.IEnumerator)) Console.WriteLine(result);
-        if (result is System.Collections.IEnumerator co) target.StartCoroutine(co);
+        if (result is System.Collections.IEnumerator co) ((MonoBehaviour)target).StartCoroutine(co);
     }
+
+    /// <summary>The game's plain singletons (such as Network.Instance), for what no component holds.</summary>
+    static object Singleton(string typeName) =>
+        typeof(GameMain).Assembly.GetType(typeName)?.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
 
     static object Convert(string s, System.Type t)
     {

@@ -1,6 +1,7 @@
 // Stand-in for the publisher's platform SDK (Selrifen.SelrifenSDK): server list, sign-in, store
 // prices, payment, analytics, share and support. Settings: SELRIFEN_SERVER_HOST (default
-// localhost), SELRIFEN_SERVER_PORT (default 21717), SELRIFEN_ACCOUNT (default player1). Payment
+// localhost), SELRIFEN_SERVER_PORT (default 21717), SELRIFEN_ACCOUNT (default player1),
+// SELRIFEN_PASSWORD (the account's password, for an account registered in the game). Payment
 // answers unpaid. Answers reach the game as a native SDK's do, by name: on the next frame the live
 // component of the named type gets the named method called.
 using System;
@@ -41,7 +42,9 @@ namespace Selrifen.SelrifenSDK
         public void DoLogin() => SignIn(false);
         public void ShowSelrifenAccount() => SignIn(true);
 
-        /// <summary>Signs in the account named by SELRIFEN_ACCOUNT and tells Title.LoginSuccess.</summary>
+        /// <summary>Signs in the account named by SELRIFEN_ACCOUNT and tells Title.LoginSuccess. The token is
+        /// SELRIFEN_PASSWORD when set, else "selrifen:" + account, which the game server stand-in accepts as
+        /// the platform's own sign-in.</summary>
         void SignIn(bool isSwitch)
         {
             string account = Setting("SELRIFEN_ACCOUNT", "player1");
@@ -49,8 +52,7 @@ namespace Selrifen.SelrifenSDK
             var login = new SDKLoginObject
             {
                 UserID = account,
-                // The game server stand-in accepts exactly this token for the account: "selrifen:" + account.
-                token = "selrifen:" + account,
+                token = Setting("SELRIFEN_PASSWORD", "selrifen:" + account),
                 PlatformID = "selrifen",
                 PlatformParams = "selrifen",
                 AndroidID = "",
