@@ -4,6 +4,7 @@
 // Application.streamingAssetsPath, as the client reads it.
 using System;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -12,8 +13,9 @@ public static class Program
     {
         LoadData();
         var server = new Server(Setting("GAMESERVER_PORT", 21717), TimeSpan.FromSeconds(Setting("GAMESERVER_HEARTBEAT_LIMIT", 90)));
-        AccountHandlers.Register(server);
-        LobbyHandlers.Register(server);
+        // Each job's handler class registers itself: a static Register(Server) method.
+        foreach (Type t in typeof(Program).Assembly.GetTypes())
+            t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(Server) }, null)?.Invoke(null, new object[] { server });
         Console.WriteLine("GameServer listening on 127.0.0.1:" + server.Port);
         server.Run();
     }
