@@ -23,6 +23,9 @@ public class 效应数据
     public 范围使用方式 方式;
     [ProtoMember(10)]
     public 特效播放方式枚举 特效播放方式;
+    // The Fx prefab played on each target (客户端表现对目标特效).
+    [ProtoMember(11)]
+    public string 目标格特效ID;
 
     public 效应数据()
     {

@@ -1,4 +1,8 @@
+// The cells around the trigger cell an effect reaches.
 public enum 效应范围
 {
-    十字
+    十字,
+    单格,
+    横排,
+    全场
 }

@@ -28,7 +28,7 @@ public class DataTests
         Assert.True(GameDatas.Cards_Dic.Values.OfType<dCard_Unit>().Count() >= 40);
         foreach (dCard_Other 法术 in GameDatas.Cards_Dic.Values.OfType<dCard_Other>())
         {
-            Assert.Equal(效应类型.自己获得固定卡牌, DBtools.GetEventMod(法术.效应1).符合条件效应.效果);
+            Assert.NotNull(DBtools.GetEventMod(法术.效应1));
         }
         foreach (dCard_Unit 单位 in GameDatas.Cards_Dic.Values.OfType<dCard_Unit>().Where(u => u.自带BUFF > 0))
         {

@@ -25,12 +25,16 @@ public static partial class DataMaker
         return card;
     }
 
-    static void Spell(int id, string cn, string en, 种族枚举 种族, int cost, 卡牌稀有度 稀有度, string 效应1)
+    /// <summary>
+    /// A spell cast on an empty cell of one's own, or with 对敌方单位 on an enemy unit.
+    /// </summary>
+    static void Spell(int id, string cn, string en, 种族枚举 种族, int cost, 卡牌稀有度 稀有度, string 效应1, bool 对敌方单位 = false, string 效应2 = null)
     {
         法术卡.Add(new dCard_Other
         {
             ID = id, Name = cn, Cost = cost, 类型 = 卡牌类型.辅助, 稀有度 = 稀有度, 种族 = 种族, 图片精灵 = id.ToString(),
-            ICON缩放比例 = 1, 效应1 = 效应1, 区域类型 = 区域类型.我区域, 格子要求 = 格子要求.无单位, 影响范围 = 影响范围.单格,
+            ICON缩放比例 = 1, 效应1 = 效应1, 效应2 = 效应2, 区域类型 = 对敌方单位 ? 区域类型.敌区域 : 区域类型.我区域,
+            格子要求 = 对敌方单位 ? 格子要求.有单位 : 格子要求.无单位, 影响范围 = 影响范围.单格,
         });
         文本("Name" + id, cn, en);
     }
@@ -46,6 +50,31 @@ public static partial class DataMaker
             符合条件效应 = new 效应数据 { 效果 = 效应类型.自己获得固定卡牌, 数据类型 = 效果数据.固定数值, 参数 = 卡牌, 效应时长 = 0.5f },
             不符条件效应 = new 效应数据 { 效果 = 效应类型.无 },
         };
+    }
+
+    /// <summary>
+    /// An event whose met branch does 效果 with 参数 on what 阵营, 范围 and 方式 pick around the trigger
+    /// cell, and whose unmet branch does nothing. Its text is its name; an entry event fires once per unit.
+    /// </summary>
+    static EventMod 异能事件(string 名称, string en, 单位异能触发时机 时机, 效应类型 效果, int 参数, 影响阵营 阵营 = 影响阵营.我方,
+        效应范围 范围 = 效应范围.单格, 范围使用方式 方式 = 范围使用方式.全部, 效应条件 条件 = 效应条件.无)
+    {
+        L(名称, en);
+        return new EventMod
+        {
+            名称 = 名称, 触发时机 = 时机, 一次性 = 时机 == 单位异能触发时机.单位_登场阶段, 说明文本 = 名称, 说明参数 = 参数, 条件 = 条件, 结算顺序 = 1,
+            符合条件效应 = new 效应数据
+            {
+                效果 = 效果, 数据类型 = 效果数据.固定数值, 参数 = 参数, 效应时长 = 1f, 结算点延迟 = 0.5f, 阵营 = 阵营, 范围 = 范围, 方式 = 方式,
+                目标格特效ID = 阵营 == 影响阵营.我方 ? "buf_B" : "nef_B",
+            },
+            不符条件效应 = new 效应数据 { 效果 = 效应类型.无 },
+        };
+    }
+
+    static void 自身(int id, string 事件名)
+    {
+        单位卡.Find(c => c.ID == id).绑定触发效应 = new 绑定触发效果 { 效应_自身l = 事件名 };
     }
 
     static void 写卡牌()
@@ -105,6 +134,41 @@ public static partial class DataMaker
         Spell(1901, "帝国征召", "Imperial Levy", 种族枚举.帝国公民, 2, 卡牌稀有度.普通, "获得帝国新兵");
         Spell(1902, "蛮石援军", "Stone Reinforcements", 种族枚举.蛮石旷野, 3, 卡牌稀有度.稀有, "获得石肤蛮兵");
         Spell(1903, "深渊契约", "Abyss Pact", 种族枚举.炼狱深渊, 4, 卡牌稀有度.史诗, "获得深渊小鬼");
+        Spell(1904, "炼狱火球", "Inferno Fireball", 种族枚举.炼狱深渊, 3, 卡牌稀有度.普通, "火球伤害", true, "火球余烬");
+        Spell(1905, "深渊吞噬", "Abyss Devour", 种族枚举.炼狱深渊, 6, 卡牌稀有度.史诗, "吞噬单位", true);
+        Spell(1906, "天港召回", "Haven Recall", 种族枚举.天堂港, 3, 卡牌稀有度.稀有, "召回单位", true);
+        Spell(1907, "禅心感化", "Zen Conversion", 种族枚举.禅意谷, 7, 卡牌稀有度.传说, "感化单位", true);
+        Spell(1908, "隐秘诡术", "Hidden Trick", 种族枚举.隐秘者, 2, 卡牌稀有度.稀有, "颠倒攻防", true);
+
+        // Abilities: one event of every effect kind, on the cards of the data.
+        单位异能触发时机 登场 = 单位异能触发时机.单位_登场阶段, 回合结束 = 单位异能触发时机.单位_回合结束, 法术 = 单位异能触发时机.法术_登场阶段;
+        自身(1002, "登场射击");
+        自身(1003, "坚守回复");
+        自身(1005, "登场抓牌");
+        自身(1007, "圣骑号令");
+        单位卡.Find(c => c.ID == 1103).数据.传承 = 1;
+        自身(1104, "投石");
+        自身(1202, "猎犬传承");
+        自身(1203, "恶语弃牌");
+        自身(1204, "炼狱复生");
+        自身(1205, "召唤小鬼");
+        自身(1301, "冰镜复制");
+        自身(1303, "寒冰加费");
+        自身(1304, "龙息冰封");
+        自身(1401, "寻找法术");
+        自身(1403, "武僧换位");
+        自身(1404, "寻找高费牌");
+        自身(1501, "暗影移动");
+        自身(1502, "窃取牌库");
+        自身(1503, "窥视手牌");
+        自身(1504, "幻影干扰");
+        自身(1505, "镜像克隆");
+        自身(1601, "水手补给");
+        自身(1602, "天港祈祷");
+        自身(1603, "舷炮齐射");
+        自身(1604, "寻找传说");
+        EventMod 祈祷 = 异能事件("天港祈祷", "Round end: you gain life for each unit that died this round", 回合结束, 效应类型.玩家回复生命, 1);
+        祈祷.符合条件效应.数据类型 = 效果数据.每个本轮死亡单位;
 
         List<EventMod> 事件 = new List<EventMod>
         {
@@ -112,11 +176,42 @@ public static partial class DataMaker
             获得卡牌事件("获得石肤蛮兵", 单位异能触发时机.法术_登场阶段, 1102),
             获得卡牌事件("获得深渊小鬼", 单位异能触发时机.法术_登场阶段, 1201),
             获得卡牌事件("登场获得旷野斥候", 单位异能触发时机.单位_登场阶段, 1101),
+            异能事件("登场射击", "On entry: deal {0} damage to a random enemy unit", 登场, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("坚守回复", "Round end: if it was damaged this round, it heals {0}", 回合结束, 效应类型.治疗单位, 2, 条件: 效应条件.主体本轮受过伤害),
+            异能事件("登场抓牌", "On entry: draw {0} card", 登场, 效应类型.抓牌, 1),
+            异能事件("圣骑号令", "On entry: it and adjacent allies gain Imperial Command", 登场, 效应类型.添加BUFF, 1, 范围: 效应范围.十字),
+            异能事件("投石", "Round end: deal {0} damage to the enemy player", 回合结束, 效应类型.玩家受伤, 1, 影响阵营.敌方),
+            异能事件("猎犬传承", "On death: a random adjacent ally gains +{0}/+{0}", 单位异能触发时机.单位_死亡, 效应类型.传承, 1, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("恶语弃牌", "On entry: the enemy discards {0} random card", 登场, 效应类型.随机弃牌, 1, 影响阵营.敌方),
+            异能事件("炼狱复生", "Round end: revive an ally that died this round", 回合结束, 效应类型.复活本轮死亡单位, 1, 范围: 效应范围.全场, 方式: 范围使用方式.范围内随机1),
+            异能事件("召唤小鬼", "On entry: summon an Abyss Imp next to it", 登场, 效应类型.召唤单位, 1201, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("冰镜复制", "On entry: copy a random enemy unit into your hand", 登场, 效应类型.复制单位到手牌, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("寒冰加费", "On entry: a random enemy hand card costs {0} more", 登场, 效应类型.修正手牌费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
+            异能事件("龙息冰封", "On entry: freeze a random enemy cell", 登场, 效应类型.冰封格子, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("寻找法术", "On entry: draw a spell from your deck", 登场, 效应类型.搜寻法术, 0),
+            异能事件("武僧换位", "Round end: it swaps places with an adjacent unit", 回合结束, 效应类型.相邻换位, 0),
+            异能事件("寻找高费牌", "On entry: draw a card costing {0} or more from your deck", 登场, 效应类型.搜寻至少N费卡牌, 6),
+            异能事件("暗影移动", "Round end: it moves to a free adjacent cell", 回合结束, 效应类型.转移单位, 0, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("窃取牌库", "On entry: draw {0} card from the enemy deck", 登场, 效应类型.从对手牌库抓牌, 1),
+            异能事件("窥视手牌", "On entry: reveal {0} enemy hand cards", 登场, 效应类型.洞察手牌, 2, 影响阵营.敌方),
+            异能事件("幻影干扰", "On entry: reveal a random enemy hand card; it costs {0} more", 登场, 效应类型.洞察并修正费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
+            异能事件("镜像克隆", "On entry: clone a random enemy unit onto your side", 登场, 效应类型.克隆单位, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("水手补给", "Round end: if you cast a spell this round, draw {0} card", 回合结束, 效应类型.抓牌, 1, 条件: 效应条件.本轮施放过法术),
+            祈祷,
+            异能事件("舷炮齐射", "Before attacking: deal {0} damage to every enemy unit in its row", 单位异能触发时机.单位_攻击前, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.横排),
+            异能事件("寻找传说", "On entry: draw a legendary card from your deck", 登场, 效应类型.搜寻传说, 0),
+            异能事件("火球伤害", "Deal {0} damage to a unit", 法术, 效应类型.单位受伤, 3, 影响阵营.敌方),
+            异能事件("火球余烬", "Deal {0} damage to the enemy player", 法术, 效应类型.玩家受伤, 1, 影响阵营.敌方),
+            异能事件("吞噬单位", "Destroy a unit", 法术, 效应类型.消灭单位, 0, 影响阵营.敌方),
+            异能事件("召回单位", "Return a unit to its owner's hand", 法术, 效应类型.单位回手, 0, 影响阵营.敌方),
+            异能事件("感化单位", "Take control of a unit", 法术, 效应类型.心灵操控, 0, 影响阵营.敌方),
+            异能事件("颠倒攻防", "Swap a unit's attack and life", 法术, 效应类型.切换攻防, 0, 影响阵营.敌方),
         };
         L("获得帝国新兵", "Gain an Imperial Recruit");
         L("获得石肤蛮兵", "Gain a Stoneskin Brute");
         L("获得深渊小鬼", "Gain an Abyss Imp");
         L("登场获得旷野斥候", "On entry: gain a Wilds Scout");
+        文本("异能提示_传承", "传承：+{0}/+{0}", "Legacy: +{0}/+{0}");
 
         List<UnitBuffMod> buffs = new List<UnitBuffMod>
         {
