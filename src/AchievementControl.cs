@@ -1,7 +1,8 @@
 /*
  * The Achievement scene's controller. It lists the achievements (the t_task rows that are not
  * daily tasks, TaskType != 0) as AchievementItem rows with the player's progress, applies the
- * progress pushes that TaskControl hands on, and handles the reply to C2S_领取成就奖励.
+ * progress pushes that TaskControl hands on, and handles the reply to C2S_领取成就奖励. The progress
+ * is the player's save's 成就进度, which the login brings and the pushes keep current.
  */
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,6 @@ public class AchievementControl : MonoBehaviour
 
 	GameObject AchievementPrefab;
 	Dictionary<任务枚举, AchievementItem> 成就列表 = new Dictionary<任务枚举, AchievementItem>();
-	Dictionary<任务枚举, TaskSave> 成就进度 = new Dictionary<任务枚举, TaskSave>();
 
 	void Awake()
 	{
@@ -70,10 +70,10 @@ public class AchievementControl : MonoBehaviour
 	TaskSave 取得进度(任务枚举 任务)
 	{
 		TaskSave save;
-		if (!成就进度.TryGetValue(任务, out save))
+		if (!Player.玩家数据.成就进度.TryGetValue(任务, out save))
 		{
 			save = new TaskSave();
-			成就进度.Add(任务, save);
+			Player.玩家数据.成就进度.Add(任务, save);
 		}
 		return save;
 	}

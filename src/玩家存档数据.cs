@@ -177,6 +177,12 @@ public class 玩家存档数据
 	public int 限制赛下包种族;
 	[ProtoMember(86)]
 	public int 限制赛全胜次数;
+	/// <summary>The server's day number of the last sign-in.</summary>
+	[ProtoMember(87)]
+	public int 上次签到日;
+	/// <summary>The achievements (t_task rows of TaskType 1) and their progress.</summary>
+	[ProtoMember(88)]
+	public Dictionary<任务枚举, TaskSave> 成就进度 = new Dictionary<任务枚举, TaskSave>();
 
 	public 玩家存档数据() { }
 
@@ -187,17 +193,17 @@ public class 玩家存档数据
 
 	public void 更新进度(消息_任务进度更新 msg)
 	{
-		TaskSave save;
-		if (!今日任务.TryGetValue(msg.任务, out save))
+		T_taskBean bean = SrcFactory.t_taskContainer.GetBean((int)msg.任务);
+		if (bean == null)
 		{
-			// achievements (TaskType 1) keep their progress in AchievementControl, not among the day's tasks
-			T_taskBean bean = SrcFactory.t_taskContainer.GetBean((int)msg.任务);
-			if (bean == null || bean.TaskType != 0)
-			{
-				return;
-			}
+			return;
+		}
+		Dictionary<任务枚举, TaskSave> 任务表 = bean.TaskType == 0 ? 今日任务 : 成就进度;
+		TaskSave save;
+		if (!任务表.TryGetValue(msg.任务, out save))
+		{
 			save = new TaskSave();
-			今日任务.Add(msg.任务, save);
+			任务表.Add(msg.任务, save);
 		}
 		save.进度 = msg.进度;
 	}

@@ -64,7 +64,7 @@ public static class Scenes
         });
         SceneManager.Register("Achievement", () => Root("AchievementControl", typeof(AchievementControl)));
         SceneManager.Register("RankList", () => Root("RankListControl", typeof(RankListControl)));
-        SceneManager.Register("Task", () => Root("TaskControl", typeof(TaskControl)));
+        SceneManager.Register("Task", WelfareScenes.TaskScene);
         SceneManager.Register("Replay", () => Root("ReplayControl", typeof(ReplayControl)));
 
         // Prefabs whose scripts nothing else adds.
@@ -72,9 +72,9 @@ public static class Scenes
         Resources.Prefabs["prefabDeckSelect"] = p => p.AddComponent<DeckSelect>();
         Resources.Prefabs["guidePrefab"] = p => p.AddComponent<Guide>();
         Resources.Prefabs["Prefabs/UI/UIPVPForm"] = p => p.AddComponent<PvpControl>();
-        Resources.Prefabs["Prefabs/UI/UIBoonForm"] = p => p.AddComponent<UIBoonForm>();
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
+        WelfareScenes.Register();
     }
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);

@@ -99,11 +99,12 @@ public static partial class DataMaker
                 L("再开{0}个卡包解锁", "Open {0} more packs to unlock")));
         Table("t_gemStorechange", new T_gemStorechangeBean(), Row(商品前缀 + "diamond60"), Row(商品前缀 + "diamond330"));
 
-        // id (1 the month card's daily gift, 2 and 3 the free fragment packs), name
+        // id (1 the month card's daily gift, 2 and 3 the free fragment packs), name, reward (the
+        // fragment packs draw theirs from t_cardpiece)
         Table("t_gifts", new T_giftsBean(),
-            Row(1, L("月卡每日礼包", "Month card daily gift")),
-            Row(2, L("史诗碎片礼包", "Epic fragment pack")),
-            Row(3, L("传说碎片礼包", "Legendary fragment pack")));
+            Row(1, L("月卡每日礼包", "Month card daily gift"), "[[7,10]]"),
+            Row(2, L("史诗碎片礼包", "Epic fragment pack"), "[]"),
+            Row(3, L("传说碎片礼包", "Legendary fragment pack"), "[]"));
 
         // id, type (1 card, 2 match, 3 special), card whose picture it is, size %, days (<0
         // permanent), condition text, condition ([1, card] to own a card, [2, text key])

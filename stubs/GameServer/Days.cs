@@ -1,0 +1,37 @@
+// The game server's stand-in: the server's days, for the daily rules (sign-in, the month card's
+// gift, the daily tasks and the activity). Setting: GAMESERVER_DAY_SECONDS, a day's length in
+// seconds (default 86400: days change at UTC midnight).
+using System;
+using System.Globalization;
+
+public static class Days
+{
+    public static readonly double Seconds = Setting("GAMESERVER_DAY_SECONDS", 86400);
+
+    /// <summary>Today's number, counted from the Unix epoch.</summary>
+    public static int Today
+    {
+        get { return Number(DateTime.UtcNow); }
+    }
+
+    public static int Number(DateTime utc)
+    {
+        return (int)Math.Floor((utc - DateTime.UnixEpoch).TotalSeconds / Seconds);
+    }
+
+    /// <summary>Runs action at each day's change.</summary>
+    public static void AtChange(Server server, Action action)
+    {
+        server.After((Today + 1) * Seconds - (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds, () =>
+        {
+            action();
+            server.Every(Seconds, action);
+        });
+    }
+
+    public static double Setting(string name, double fallback)
+    {
+        string v = Environment.GetEnvironmentVariable(name);
+        return string.IsNullOrEmpty(v) ? fallback : double.Parse(v, CultureInfo.InvariantCulture);
+    }
+}
