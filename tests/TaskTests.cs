@@ -1,4 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using FistNet;
+using ProtoBuf;
 using Xunit;
 
 /// <summary>The daily tasks, the activity chests and the achievements, from the program's start against the server.</summary>
@@ -34,5 +42,61 @@ public class TaskTests
         using var again = new Game(server, "achiever").LogIn("GameMain");
         again.Do("call GameMain.EnterAchievement");
         again.Until("AchievementControl/scrollTrans", "Deck Power II:");
+    }
+
+    [Fact]
+    public void An_unfinished_task_or_achievement_and_a_chest_short_of_activity_are_refused()
+    {
+        using var server = new GameServer();
+        using var client = new BareClient(server, "cheater", "作弊的玩家");
+        Assert.Equal(领取任务结果枚举.任务未完成, client.Ask<int, 消息_领取任务结果>(MsgType.C2S_领取任务奖励, (int)任务枚举.每日随机种族任务, MsgType.S2C_领取任务结果).结果);
+        server.WaitFor("^task reward cheater 每日随机种族任务: refused 任务未完成$");
+        // No card of the Inferno Abyss in the starter deck.
+        Assert.Equal(领取任务结果枚举.任务未完成, client.Ask<int, 消息_领取任务结果>(MsgType.C2S_领取成就奖励, (int)任务枚举.拥有深渊卡牌, MsgType.S2C_领取成就奖励结果).结果);
+        Assert.Equal(1, client.Ask<int, 消息_返回活跃领奖信息>(MsgType.C2S_领取活跃度奖励, 1, MsgType.S2C_返回活跃领奖结果).领奖结果);
+        server.WaitFor("^chest cheater 1: refused 1$");
+    }
+}
+
+/// <summary>A bare link that signs in and asks as a changed client could: what the game's screens never send.</summary>
+sealed class BareClient : IDisposable
+{
+    readonly Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+    readonly LinkInClient link;
+
+    public BareClient(GameServer server, string account, string name)
+    {
+        socket.Connect(IPAddress.Loopback, server.Port);
+        link = new LinkInClient(socket, false);
+        link.StartReceive();
+        using (FileStream data = File.OpenRead(Path.Combine(Repo.Root, "StreamingAssets", "Datas", "MiscDatas.pb")))
+        {
+            var login = new 消息_账号登录 { 账号 = account, 密码 = "selrifen:" + account, 游戏大版本号 = Global.游戏大版本号, 游戏中版本号 = Global.游戏中版本号,
+                游戏小版本号 = Serializer.Deserialize<MiscGameData>(data).配置版本号 };
+            Assert.Equal(账号登录结果.新玩家, Ask<消息_账号登录, GS登录结果>(MsgType.C2S_账号登录, login, MsgType.S2C_账号登录结果).结果);
+        }
+        Assert.Equal(0, Ask<string, 消息_创建角色结果>(MsgType.C2S_创建角色, name, MsgType.S2C_创建角色结果).创建结果);
+    }
+
+    /// <summary>Sends the request and returns the reply of its type, past any push.</summary>
+    public TReply Ask<TRequest, TReply>(MsgType type, TRequest request, MsgType replyType)
+    {
+        link.SendMsg(type, request);
+        Stopwatch sw = Stopwatch.StartNew();
+        while (sw.Elapsed < TimeSpan.FromSeconds(10))
+        {
+            RecMsg m = link.RecMsg();
+            if (m == null)
+                Thread.Sleep(5);
+            else if ((MsgType)m.type == replyType)
+                return Serializer.Deserialize<TReply>(m.ms);
+        }
+        throw new TimeoutException("no " + replyType);
+    }
+
+    public void Dispose()
+    {
+        link.断开("done");
+        socket.Dispose();
     }
 }

@@ -27,14 +27,19 @@ public static class Buffs
         });
     }
 
-    /// <summary>Adds a buff as the client's Player.增加BUFF does (a timed one lasts longer, a stacking one stacks) and tells the client.</summary>
+    /// <summary>
+    /// Adds a buff as the client's Player.增加BUFF does (a timed one lasts longer, a stacking one
+    /// stacks), its minutes those of the server's day, and tells the client.
+    /// </summary>
     public static Buff 增加(Account a, int id, int num = 1)
     {
+        Buff buff;
+        DateTime from = a.存档.BUFFS.TryGetValue(id, out buff) ? buff.到期时间 : DateTime.UtcNow;
         Player.玩家数据 = a.存档;
         Player.增加BUFF(id, num);
-        Buff buff;
         if (!a.存档.BUFFS.TryGetValue(id, out buff))
             return null;
+        buff.到期时间 = from + (buff.到期时间 - from) * (Days.Seconds / 86400);
         Console.WriteLine("buff " + a.账号 + " " + id + " until " + buff.到期时间.ToString("u"));
         if (a.Session != null && a.Session.InLobby)
             a.Session.Send(MsgType.S2C_增加BUFF, buff);

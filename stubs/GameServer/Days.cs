@@ -1,14 +1,16 @@
 // The game server's stand-in: the server's days, for the daily rules (sign-in, the month card's
-// gift, the daily tasks and the activity). Setting: GAMESERVER_DAY_SECONDS, a day's length in
-// seconds (default 86400: days change at UTC midnight).
+// gift, the daily tasks and the activity) and the buffs' time. Setting: GAMESERVER_DAY_SECONDS, a
+// day's length in seconds (default 86400: days change at UTC midnight); a buff's minutes are minutes
+// of such a day.
 using System;
 using System.Globalization;
 
 public static class Days
 {
     public static readonly double Seconds = Setting("GAMESERVER_DAY_SECONDS", 86400);
+    static readonly DateTime 起点 = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-    /// <summary>Today's number, counted from the Unix epoch.</summary>
+    /// <summary>Today's number, counted from 2020.</summary>
     public static int Today
     {
         get { return Number(DateTime.UtcNow); }
@@ -16,13 +18,13 @@ public static class Days
 
     public static int Number(DateTime utc)
     {
-        return (int)Math.Floor((utc - DateTime.UnixEpoch).TotalSeconds / Seconds);
+        return (int)Math.Floor((utc - 起点).TotalSeconds / Seconds);
     }
 
     /// <summary>Runs action at each day's change.</summary>
     public static void AtChange(Server server, Action action)
     {
-        server.After((Today + 1) * Seconds - (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds, () =>
+        server.After((Today + 1) * Seconds - (DateTime.UtcNow - 起点).TotalSeconds, () =>
         {
             action();
             server.Every(Seconds, action);
