@@ -193,17 +193,21 @@ public class 玩家存档数据
 
 	public void 更新进度(消息_任务进度更新 msg)
 	{
-		T_taskBean bean = SrcFactory.t_taskContainer.GetBean((int)msg.任务);
-		if (bean == null)
-		{
-			return;
-		}
-		Dictionary<任务枚举, TaskSave> 任务表 = bean.TaskType == 0 ? 今日任务 : 成就进度;
 		TaskSave save;
-		if (!任务表.TryGetValue(msg.任务, out save))
+		if (!今日任务.TryGetValue(msg.任务, out save))
 		{
-			save = new TaskSave();
-			任务表.Add(msg.任务, save);
+			// achievements (TaskType 1) keep their progress in 成就进度, not among the day's tasks
+			T_taskBean bean = SrcFactory.t_taskContainer.GetBean((int)msg.任务);
+			if (bean == null)
+			{
+				return;
+			}
+			Dictionary<任务枚举, TaskSave> 任务表 = bean.TaskType == 0 ? 今日任务 : 成就进度;
+			if (!任务表.TryGetValue(msg.任务, out save))
+			{
+				save = new TaskSave();
+				任务表.Add(msg.任务, save);
+			}
 		}
 		save.进度 = msg.进度;
 	}

@@ -19,10 +19,10 @@ public class TaskTests
         using var game = new Game(server, "tasker").NewPlayer(server, "做任务的玩家");
         int day = int.Parse(server.WaitFor(@"^daily tasks tasker: day (\d+), race ").Groups[1].Value);
         game.Do("call GameMain.EnterTask");
-        Assert.Contains("Win 3 battles with a", game.Until("TaskControl/scrollTrans", "0 / 3"));
+        Assert.Contains("Win 1 battles with a", game.Until("TaskControl/scrollTrans", "0 / 1"));
         Assert.Contains("mDailyValue \"0\"", game.Do("tree TaskControl"));
         server.WaitFor(@"^daily tasks tasker: day " + (day + 1) + ", race ", 70);
-        game.Until("TaskControl/scrollTrans", "0 / 3");
+        game.Until("TaskControl/scrollTrans", "0 / 1");
     }
 
     [Fact]

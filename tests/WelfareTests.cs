@@ -47,7 +47,7 @@ public class WelfareTests
         game.Do("call UIIntegrationForm.UpdateToogle 0");
         game.Do("call UIIntegrationForm.领取积分");
         // It asks first when the page's cards would turn to dust, as the starter deck's copies decide.
-        if (game.Do("tree").Contains("卡牌超出上限"))
+        if (!game.Do("tree MessageBoxPrefab(Clone)").StartsWith("! "))
             game.Do("click MessageBoxPrefab(Clone)/okBtn2");
         server.WaitFor("^points gift 1 of greedy: refused 2$");
     }

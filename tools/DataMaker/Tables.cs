@@ -181,7 +181,7 @@ public static partial class DataMaker
         文本("task" + 任务枚举.卡组战力, "战力大师 {0}：卡组战力达到{1}", "Deck Power {0}: reach a deck power of {1}");
         List<object[]> 任务 = new List<object[]>
         {
-            Row((int)任务枚举.每日随机种族任务, 1, 0, (int)界面枚举.PVE_世界地图界面, "[3]", "[1]"),
+            Row((int)任务枚举.每日随机种族任务, 1, 0, (int)界面枚举.PVE_世界地图界面, "[1,3]", "[1,1]"),
             Row((int)任务枚举.卡组战力, 2, 1, (int)界面枚举.卡组主界面, "[300,400,500,600]", "[2,2,3,3]"),
         };
         for (任务枚举 t = 任务枚举.拥有帝国卡牌; t <= 任务枚举.拥有天堂卡牌; t++)
