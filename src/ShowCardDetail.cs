@@ -347,7 +347,7 @@ public class ShowCardDetail : MonoBehaviour {
         }
         else
         {
-            Player.玩家数据.碎片[pieceID] -= carcPieceCount;
+            Player.玩家数据.碎片[pieceID] -= beans.Num;
         }
 
         // Grants one card whose id is the piece id.

@@ -26,7 +26,7 @@ public class DataTests
         Assert.Equal(6, GameDatas.clientGameData.配置版本号);
         Assert.NotNull(GameDatas.clientGameData.流星拳赛相关);
         Assert.True(GameDatas.Cards_Dic.Values.OfType<dCard_Unit>().Count() >= 40);
-        foreach (dCard_Other 法术 in GameDatas.Cards_Dic.Values.OfType<dCard_Other>())
+        foreach (dCard_Other 法术 in GameDatas.Cards_Dic.Values.OfType<dCard_Other>().Where(c => c.种族 != 种族枚举.none))
         {
             Assert.Equal(效应类型.自己获得固定卡牌, DBtools.GetEventMod(法术.效应1).符合条件效应.效果);
         }

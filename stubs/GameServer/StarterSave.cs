@@ -16,6 +16,8 @@ public static class StarterSave
         save.拥有卡牌.AddRange(deck.Deck);
         save.套牌列表.Add(deck);
         save.最高战力 = deck.战斗力;
+        // One free epic fragment pack (gift 2; PackShop lists it in the shop). The legendary one, 3, is earned.
+        save.奖励礼包次数[2] = 1;
         return save;
     }
 

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -53,15 +54,19 @@ public static class Commands
         throw new ArgumentException("no active object at " + path);
     }
 
+    /// <summary>A path part "name[n]" takes the n-th (from 0) active child of that name.</summary>
     static GameObject Walk(Transform t, string[] parts, int i)
     {
         if (i == parts.Length) return t.gameObject;
+        Match nth = Regex.Match(parts[i], @"^(.+)\[(\d+)\]$");
+        string name = nth.Success ? nth.Groups[1].Value : parts[i];
+        int skip = nth.Success ? int.Parse(nth.Groups[2].Value) : -1;
         for (int c = 0; c < t.childCount; c++)
         {
             Transform child = t.GetChild(c);
-            if (child.name != parts[i] || !child.gameObject.activeSelf) continue;
+            if (child.name != name || !child.gameObject.activeSelf || skip > 0 && skip-- > 0) continue;
             GameObject found = Walk(child, parts, i + 1);
-            if (found != null) return found;
+            if (found != null || skip == 0) return found;
         }
         return null;
     }
@@ -156,9 +161,9 @@ public static class Commands
         string[] args = words.Skip(1).ToArray();
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
             .Where(x => x.IsStatic || target != null)
-            .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
+            .FirstOrDefault(x => x.Name == method && x.GetParameters().Length >= args.Length && x.GetParameters().Count(p => !p.IsOptional) <= args.Length)
             ?? throw new ArgumentException(typeName + " has no public " + method + " taking " + args.Length + " arguments");
-        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = m.Invoke(m.IsStatic ? null : target, values);
         if (m.ReturnType != typeof(void) && !(result is System.Collections.IEnumerator)) Console.WriteLine(result);
         if (result is System.Collections.IEnumerator co) ((MonoBehaviour)target).StartCoroutine(co);

@@ -61,6 +61,7 @@ public static class Scenes
             Child(main, "CardsOtherShop", typeof(CardsOtherShop));
             Child(main, "CardDetailShow", typeof(CardDetailShow));
             Child(main, "PayShop", typeof(PayShop));
+            Child(main.GetComponent<ShopControl>().ShopCanvas.gameObject, "PackShop", typeof(PackShop));
         });
         SceneManager.Register("Achievement", () => Root("AchievementControl", typeof(AchievementControl)));
         SceneManager.Register("RankList", () => Root("RankListControl", typeof(RankListControl)));
@@ -75,6 +76,7 @@ public static class Scenes
         Resources.Prefabs["Prefabs/UI/UIBoonForm"] = p => p.AddComponent<UIBoonForm>();
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
+        CardPrefabs.Register();
     }
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);

@@ -4,6 +4,7 @@
  * in the language table.
  */
 using System.Collections.Generic;
+using System.Linq;
 
 public static partial class DataMaker
 {
@@ -46,6 +47,18 @@ public static partial class DataMaker
             符合条件效应 = new 效应数据 { 效果 = 效应类型.自己获得固定卡牌, 数据类型 = 效果数据.固定数值, 参数 = 卡牌, 效应时长 = 0.5f },
             不符条件效应 = new 效应数据 { 效果 = 效应类型.无 },
         };
+    }
+
+    /// <summary>
+    /// The wildcard pieces, 101 for epic cards and 102 for legendary ones: cards of no race that
+    /// the piece screens show as cards (CardOfPlayer, CardCommon) and no deck or pack holds.
+    /// </summary>
+    static IEnumerable<dCard_Other> 万能碎片卡()
+    {
+        文本("Name101", "万能史诗碎片", "Epic Wildcard Piece");
+        文本("Name102", "万能传说碎片", "Legendary Wildcard Piece");
+        yield return new dCard_Other { ID = 101, Name = "万能史诗碎片", 类型 = 卡牌类型.辅助, 稀有度 = 卡牌稀有度.史诗, 种族 = 种族枚举.none, 图片精灵 = "101", ICON缩放比例 = 1 };
+        yield return new dCard_Other { ID = 102, Name = "万能传说碎片", 类型 = 卡牌类型.辅助, 稀有度 = 卡牌稀有度.传说, 种族 = 种族枚举.none, 图片精灵 = "102", ICON缩放比例 = 1 };
     }
 
     static void 写卡牌()
@@ -126,7 +139,7 @@ public static partial class DataMaker
         };
 
         Proto("/Datas/UnitCards.pb", 单位卡.ToArray());
-        Proto("/Datas/OtherCards.pb", 法术卡);
+        Proto("/Datas/OtherCards.pb", 法术卡.Concat(万能碎片卡()).ToList());
         Proto("/Datas/Buffs.pb", buffs);
         Proto("/Datas/Events.pb", 事件);
     }

@@ -22,6 +22,7 @@ public static partial class DataMaker
         输出目录 = Path.GetFullPath(args.Length > 0 ? args[0] : "StreamingAssets");
         Directory.CreateDirectory(Path.Combine(输出目录, "Datas"));
         写界面文本();
+        写卡牌界面文本();
         写卡牌();
         写战役();
         写星海();
