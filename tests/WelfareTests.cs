@@ -36,7 +36,7 @@ public class WelfareTests
         game.Do("call GameMain.OpenUIBoonForm");
         Assert.Contains("未激活", game.Until(Boon + "/MonthCard", "MonthCardTipText"));
         game.Do("call UIMonthCardOfBoonForm.GetMonthCard");
-        game.Message("message \"礼包未解锁\"");
+        game.Message("message \"This gift is not unlocked\"");
         server.WaitFor("^gift 1 of greedy: refused -2$");
 
         // The points page's claim is disabled below its points; a client that claims anyway is refused.

@@ -19,6 +19,7 @@ public static class WelfareHandlers
     {
         server.Handlers[MsgType.C2S_签到结果] = (s, ms) => 签到(s);
         server.Handlers[MsgType.C2S_领取积分礼包] = (s, ms) => 领取积分礼包(s, Serializer.Deserialize<消息_领取积分礼包>(ms));
+        CardHandlers.礼包[1] = 领取月卡礼包;
         server.EnteredLobby += 发送签到信息;
         Days.AtChange(server, () =>
         {
@@ -129,7 +130,7 @@ public static class WelfareHandlers
         Console.WriteLine("signin " + s.Account.账号 + ": round " + msg.当前签到轮数 + " day " + msg.该轮签到天数 + ": " + 文本(msg.领取结果列表) + "; " + 余额(save));
     }
 
-    /// <summary>The month card's gift (t_gifts 1): once a server day while the month card's buff runs.</summary>
+    /// <summary>The month card's gift (t_gifts 1, claimed through CardHandlers' C2S_领取礼包): once a server day while the month card's buff runs.</summary>
     public static void 领取月卡礼包(Account a, 消息_领取礼包结果 reply)
     {
         玩家存档数据 save = a.存档;

@@ -61,6 +61,7 @@ public static class Scenes
             Child(main, "CardsOtherShop", typeof(CardsOtherShop));
             Child(main, "CardDetailShow", typeof(CardDetailShow));
             Child(main, "PayShop", typeof(PayShop));
+            Child(main.GetComponent<ShopControl>().ShopCanvas.gameObject, "PackShop", typeof(PackShop));
         });
         SceneManager.Register("Achievement", () => Root("AchievementControl", typeof(AchievementControl)));
         SceneManager.Register("RankList", () => Root("RankListControl", typeof(RankListControl)));
@@ -74,6 +75,7 @@ public static class Scenes
         Resources.Prefabs["Prefabs/UI/UIPVPForm"] = p => p.AddComponent<PvpControl>();
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
+        CardPrefabs.Register();
         WelfareScenes.Register();
     }
 
