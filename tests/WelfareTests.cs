@@ -9,30 +9,32 @@ public class WelfareTests
     const string Boon = "GameMain/GameMainCanvasObj/UIBoonForm(Clone)";
 
     [Fact]
-    public void A_new_player_signs_in_for_the_day_and_the_next_day_brings_the_next_reward()
+    public void A_player_signs_in_as_the_lobby_loads_once_a_day_and_the_next_day_brings_the_next_reward()
     {
         using var server = new GameServer(new Dictionary<string, string> { ["GAMESERVER_DAY_SECONDS"] = "30" });
-        using var game = new Game(server, "signer").NewPlayer(server, "签到的玩家");
-        Assert.Contains("Seven-day sign-in, round 1", game.Until("SignCanvas(Clone)", "+100"));
-        game.Do("call UISignControlForm.ShowSignAwardFace");
-        server.WaitFor(@"^signin signer: round 1 day 1: 金钱 0 x100; gold 100 ");
-        game.Do("call UISignControlForm.OnClose");
-        game.UntilGone("SignCanvas(Clone)");
-        server.WaitFor("^signin open signer: round 1 day 2$", 70);
-        game.Until("SignCanvas(Clone)", "+50");
+        using (var game = new Game(server, "signer").NewPlayer(server, "签到的玩家"))
+        {
+            Assert.Contains("Seven-day sign-in, round 1", game.Until("SignCanvas(Clone)", "+100"));
+            server.WaitFor(@"^signin signer: round 1 day 1: 金钱 0 x100; gold 100 ");
+            game.Do("call UISignControlForm.ShowSignAwardFace");
+            server.WaitFor("^signin seen signer$");
+            game.Do("call UISignControlForm.OnClose");
+            game.UntilGone("SignCanvas(Clone)");
+        }
+        // Back in the lobby: the day's change brings the next day's sign-in.
+        using var again = new Game(server, "signer").LogIn("GameMain");
+        server.WaitFor(@"^signin signer: round 1 day 2: 粉尘 0 x50; gold 100 diamonds 0 dust 50 ", 70);
+        again.Until("SignCanvas(Clone)", "+50");
     }
 
     [Fact]
     public void A_second_sign_in_the_same_day_the_month_card_without_its_buff_and_too_few_points_are_refused()
     {
         using var server = new GameServer();
-        using var game = new Game(server, "greedy").NewPlayer(server, "贪心的玩家");
-        game.Until("SignCanvas(Clone)", "+100");
-        game.Do("call UISignControlForm.ShowSignAwardFace");
-        game.Do("call UISignControlForm.ShowSignAwardFace");
-        server.WaitFor("^signin greedy refused: signed in today$");
-        Assert.Single(Regex.Matches(server.Output, "(?m)^signin greedy: round"));
-
+        using (var first = new Game(server, "greedy").NewPlayer(server, "贪心的玩家"))
+            first.Until("SignCanvas(Clone)", "+100");
+        // Back the same day: no second sign-in.
+        using var game = new Game(server, "greedy").LogIn("GameMain");
         game.Do("call GameMain.OpenUIBoonForm");
         Assert.Contains("未激活", game.Until(Boon + "/MonthCard", "MonthCardTipText"));
         game.Do("call UIMonthCardOfBoonForm.GetMonthCard");
@@ -50,5 +52,8 @@ public class WelfareTests
         if (!game.Do("tree MessageBoxPrefab(Clone)").StartsWith("! "))
             game.Do("click MessageBoxPrefab(Clone)/okBtn2");
         server.WaitFor("^points gift 1 of greedy: refused 2$");
+
+        Assert.Single(Regex.Matches(server.Output, "(?m)^signin greedy: round"));
+        Assert.StartsWith("! ", game.Do("tree SignCanvas(Clone)"));
     }
 }

@@ -1,4 +1,4 @@
-// The game server's stand-in: the welfare jobs. The seven-day sign-in (t_signin, once a server day),
+// The game server's stand-in: the welfare jobs. The seven-day sign-in (t_signin, once a server day, as the lobby loads),
 // the month card's daily gift (gift 1, while the month card's buff runs) and the pack points
 // exchange (t_integral); the rewards of the tables as the client's Player.获取奖励 adds them.
 using System;
@@ -17,14 +17,19 @@ public static class WelfareHandlers
 
     public static void Register(Server server)
     {
-        server.Handlers[MsgType.C2S_签到结果] = (s, ms) => 签到(s);
+        // The panel's tap, which closes it: the day's reward is already in the save.
+        server.Handlers[MsgType.C2S_签到结果] = (s, ms) =>
+        {
+            玩家存档数据 save = 存档(s);
+            Console.WriteLine(save != null && save.上次签到日 == Days.Today ? "signin seen " + s.Account.账号 : "signin " + s.Account?.账号 + " refused: no sign-in today");
+        };
         server.Handlers[MsgType.C2S_领取积分礼包] = (s, ms) => 领取积分礼包(s, Serializer.Deserialize<消息_领取积分礼包>(ms));
         CardHandlers.礼包[1] = 领取月卡礼包;
-        server.EnteredLobby += 发送签到信息;
+        server.EnteredLobby += 签到;
         Days.AtChange(server, () =>
         {
             foreach (Session s in server.Sessions.Where(x => x.LoggedIn && x.InLobby))
-                发送签到信息(s);
+                签到(s);
         });
     }
 
@@ -104,30 +109,22 @@ public static class WelfareHandlers
         return msg;
     }
 
-    static void 发送签到信息(Session s)
-    {
-        玩家存档数据 save = 存档(s);
-        消息_签到信息 msg = save == null ? null : 今日签到(save);
-        if (msg == null)
-            return;
-        Console.WriteLine("signin open " + s.Account.账号 + ": round " + msg.当前签到轮数 + " day " + msg.该轮签到天数);
-        s.Send(MsgType.S2C_发送签到信息, msg);
-    }
-
+    /// <summary>
+    /// Today's sign-in, once the lobby is up: the client adds the day's reward as it shows the panel
+    /// (UISignControlForm.RefreshAward), so the save gets it as the push goes.
+    /// </summary>
     static void 签到(Session s)
     {
         玩家存档数据 save = 存档(s);
         消息_签到信息 msg = save == null ? null : 今日签到(save);
         if (msg == null)
-        {
-            Console.WriteLine("signin " + s.Account?.账号 + " refused: signed in today");
             return;
-        }
         发放(s.Account, msg.领取结果列表);
         save.签到轮数 = msg.当前签到轮数;
         save.签到天数 = msg.该轮签到天数;
         save.上次签到日 = Days.Today;
         Console.WriteLine("signin " + s.Account.账号 + ": round " + msg.当前签到轮数 + " day " + msg.该轮签到天数 + ": " + 文本(msg.领取结果列表) + "; " + 余额(save));
+        s.Send(MsgType.S2C_发送签到信息, msg);
     }
 
     /// <summary>The month card's gift (t_gifts 1, claimed through CardHandlers' C2S_领取礼包): once a server day while the month card's buff runs.</summary>
