@@ -59,9 +59,11 @@ public static class Tasks
         推送(a, 任务, save.进度);
     }
 
-    /// <summary>A won battle counts for the day's race task when the deck is of the day's race.</summary>
-    public static void 战斗胜利(Account a, 套牌 deck)
+    /// <summary>A won battle counts for the day's race task when the deck (its cards) is of the day's race.</summary>
+    public static void 战斗胜利(Account a, IEnumerable<int> cards)
     {
+        var deck = new 套牌 { Deck = cards.ToList() };
+        DeckTools.重算套牌(deck);
         List<int> race = a.存档.今日任务种族;
         if (race.Count > 0 && (deck.种族1 == race[0] || deck.种族2 == race[0]))
             进度(a, 任务枚举.每日随机种族任务, 1);
