@@ -1,7 +1,8 @@
 // The game server's stand-in: the player's buffs (t_toolsbuf) and energy. Buffs are added for the
 // jobs that give them (Buffs.增加) and removed when they expire; energy comes back one point each
-// 玩家活力恢复时间间隔 minutes up to 玩家活力值上限, or each GAMESERVER_ENERGY_SECONDS seconds when set.
-// The player's client is told by pushes.
+// 玩家活力恢复时间间隔 minutes up to 玩家活力值上限. The player's client is told by pushes. Settings:
+// GAMESERVER_BUFF_MINUTE_SECONDS (a buff's minute in seconds, at most and by default 60), GAMESERVER_ENERGY_SECONDS
+// (seconds a point of energy takes, default 玩家活力恢复时间间隔 minutes).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,8 @@ using FistNet;
 
 public static class Buffs
 {
+    /// <summary>A setting may shorten a bought buff, never lengthen it.</summary>
+    static readonly double 分钟 = Math.Min(60, Days.Setting("GAMESERVER_BUFF_MINUTE_SECONDS", 60));
     static readonly double 活力间隔 = Days.Setting("GAMESERVER_ENERGY_SECONDS", GameDatas.clientGameData.玩家活力恢复时间间隔 * 60.0);
     /// <summary>When each account's energy last came back (or was last full).</summary>
     static readonly Dictionary<Account, DateTime> 活力计时 = new Dictionary<Account, DateTime>();
@@ -29,7 +32,7 @@ public static class Buffs
 
     /// <summary>
     /// Adds a buff as the client's Player.增加BUFF does (a timed one lasts longer, a stacking one
-    /// stacks), its minutes those of the server's day, and tells the client.
+    /// stacks), its minutes GAMESERVER_BUFF_MINUTE_SECONDS long, and tells the client.
     /// </summary>
     public static Buff 增加(Account a, int id, int num = 1)
     {
@@ -39,7 +42,7 @@ public static class Buffs
         Player.增加BUFF(id, num);
         if (!a.存档.BUFFS.TryGetValue(id, out buff))
             return null;
-        buff.到期时间 = from + (buff.到期时间 - from) * (Days.Seconds / 86400);
+        buff.到期时间 = from + (buff.到期时间 - from) * (分钟 / 60);
         Console.WriteLine("buff " + a.账号 + " " + id + " until " + buff.到期时间.ToString("u"));
         if (a.Session != null && a.Session.InLobby)
             a.Session.Send(MsgType.S2C_增加BUFF, buff);

@@ -1,7 +1,6 @@
-// The game server's stand-in: the server's days, for the daily rules (sign-in, the month card's
-// gift, the daily tasks and the activity) and the buffs' time. Setting: GAMESERVER_DAY_SECONDS, a
-// day's length in seconds (default 86400: days change at UTC midnight); a buff's minutes are minutes
-// of such a day.
+// The game server's stand-in: the server's days, for the daily rules (the sign-in, the daily tasks
+// and the activity). Setting: GAMESERVER_DAY_SECONDS, a day's length in
+// seconds (default 86400: days change at UTC midnight).
 using System;
 using System.Globalization;
 
@@ -13,12 +12,7 @@ public static class Days
     /// <summary>Today's number, counted from 2020.</summary>
     public static int Today
     {
-        get { return Number(DateTime.UtcNow); }
-    }
-
-    public static int Number(DateTime utc)
-    {
-        return (int)Math.Floor((utc - 起点).TotalSeconds / Seconds);
+        get { return (int)Math.Floor((DateTime.UtcNow - 起点).TotalSeconds / Seconds); }
     }
 
     /// <summary>Runs action at each day's change.</summary>

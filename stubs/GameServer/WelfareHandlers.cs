@@ -1,5 +1,5 @@
 // The game server's stand-in: the welfare jobs. The seven-day sign-in (t_signin, once a server day, as the lobby loads),
-// the month card's daily gift (gift 1, while the month card's buff runs) and the pack points
+// the month card's gift (gift 1, once a day while the month card's buff runs) and the pack points
 // exchange (t_integral); the rewards of the tables as the client's Player.获取奖励 adds them.
 using System;
 using System.Collections.Generic;
@@ -127,7 +127,10 @@ public static class WelfareHandlers
         s.Send(MsgType.S2C_发送签到信息, msg);
     }
 
-    /// <summary>The month card's gift (t_gifts 1, claimed through CardHandlers' C2S_领取礼包): once a server day while the month card's buff runs.</summary>
+    /// <summary>
+    /// The month card's gift (t_gifts 1, claimed through CardHandlers' C2S_领取礼包): once a UTC day
+    /// (what was paid for, whatever the server's day) while the month card's buff runs.
+    /// </summary>
     public static void 领取月卡礼包(Account a, 消息_领取礼包结果 reply)
     {
         玩家存档数据 save = a.存档;
@@ -135,7 +138,7 @@ public static class WelfareHandlers
         DateTime last;
         if (!save.BUFFS.TryGetValue((int)BUFF类型.海魔免死, out buff) || buff.到期时间 <= DateTime.UtcNow)
             reply.结果 = 礼包未解锁;
-        else if (save.奖励礼包领取时间记录.TryGetValue(1, out last) && Days.Number(last) == Days.Today)
+        else if (save.奖励礼包领取时间记录.TryGetValue(1, out last) && last.Date == DateTime.UtcNow.Date)
             reply.结果 = 礼包已满;
         else
         {
