@@ -119,7 +119,7 @@ public static partial class DataMaker
 
         // id (page), kind (0 all rewards, 1 choose one), pack points needed, rewards
         Table("t_integral", new T_integralBean(),
-            Row(1, (int)IntegralKind.固定, 10, "[[13,1,1005]]"),
+            Row(1, (int)IntegralKind.固定, 1, "[[13,1,1005]]"),
             Row(2, (int)IntegralKind.选, 30, "[[13,1,1106],[13,1,1203],[13,1,1303]]"),
             Row(3, (int)IntegralKind.固定, 60, "[[13,1,1007]]"),
             Row(4, (int)IntegralKind.选, 100, "[[13,1,1008],[13,1,1108],[13,1,1205]]"));
