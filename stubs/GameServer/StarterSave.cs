@@ -12,6 +12,8 @@ public static class StarterSave
         save.等级 = 1;
         save.活力 = GameDatas.clientGameData.玩家活力值上限;
         save.新手账号 = true;
+        // the first avatar of t_head (the battle screen draws the player's avatar from it)
+        save.头像 = SrcFactory.t_headContainer.GetList.Count > 0 ? SrcFactory.t_headContainer.GetList[0].Id : 0;
         save.角色创建时间 = DateTime.UtcNow;
         save.拥有卡牌.AddRange(deck.Deck);
         save.套牌列表.Add(deck);

@@ -53,15 +53,20 @@ public static class Commands
         throw new ArgumentException("no active object at " + path);
     }
 
+    /// <summary>A part "name[n]" picks the n-th (from 0) active child of that name, for rows that share one.</summary>
     static GameObject Walk(Transform t, string[] parts, int i)
     {
         if (i == parts.Length) return t.gameObject;
+        System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(parts[i], @"^(.+)\[(\d+)\]$");
+        string name = m.Success ? m.Groups[1].Value : parts[i];
+        int n = m.Success ? int.Parse(m.Groups[2].Value) : -1;
         for (int c = 0; c < t.childCount; c++)
         {
             Transform child = t.GetChild(c);
-            if (child.name != parts[i] || !child.gameObject.activeSelf) continue;
+            if (child.name != name || !child.gameObject.activeSelf) continue;
+            if (n > 0) { n--; continue; }
             GameObject found = Walk(child, parts, i + 1);
-            if (found != null) return found;
+            if (found != null || n == 0) return found;
         }
         return null;
     }

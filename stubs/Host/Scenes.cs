@@ -4,7 +4,9 @@
 // Everything else is filled by the Unity stand-in's lookups and placeholders.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -68,7 +70,9 @@ public static class Scenes
         SceneManager.Register("Replay", () => Root("ReplayControl", typeof(ReplayControl)));
 
         // Prefabs whose scripts nothing else adds.
-        Resources.Prefabs["BattleScene"] = p => p.AddComponent<BattleUI_Sys>();
+        Resources.Prefabs["BattleScene"] = BattleScene;
+        Resources.Prefabs["Card_inHand"] = HandCard;
+        Resources.Prefabs["EnCard_inHand"] = HandCard;
         Resources.Prefabs["prefabDeckSelect"] = p => p.AddComponent<DeckSelect>();
         Resources.Prefabs["guidePrefab"] = p => p.AddComponent<Guide>();
         Resources.Prefabs["Prefabs/UI/UIPVPForm"] = p => p.AddComponent<PvpControl>();
@@ -76,6 +80,47 @@ public static class Scenes
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
     }
+
+    /// <summary>
+    /// Loading's battle prefab: the two arms with their nine cells (Cell i at row i / 3, column i % 3
+    /// counted from the player's back row), the arrays BattleUI_Sys indexes, the swap panel's four
+    /// card slots (not picked) and the hand-card prefabs; its overlays start hidden.
+    /// </summary>
+    static void BattleScene(GameObject p)
+    {
+        BattleUI_Sys sys = p.AddComponent<BattleUI_Sys>();
+        sys.P2Arm = Part<HAND_UI>(p, "P2Arm");
+        foreach (HAND_UI arm in new[] { sys.P1Arm, sys.P2Arm })
+        {
+            for (int i = 0; i < 9; i++)
+                arm.CELLS[i] = Part<BattleCell>(arm.gameObject, "Cell" + i);
+            arm.各横列特效位置 = new[] { Part<Transform>(arm.gameObject, "Row0"), Part<Transform>(arm.gameObject, "Row1"), Part<Transform>(arm.gameObject, "Row2") };
+        }
+        sys.P1Arm.LeftHand = true;
+        sys.ArmAnimator = new[] { sys.P1Arm.GetComponent<Animator>(), sys.P2Arm.GetComponent<Animator>() };
+        sys.replayHandZone = new[] { Part<Transform>(p, "replayHandZone0"), Part<Transform>(p, "replayHandZone1") };
+        sys.repmana = new[] { Part<Text>(p, "RepMana/0"), Part<Text>(p, "RepMana/1") };
+        sys.录像已准备提示 = new[] { Part<Transform>(p, "Ready0").gameObject, Part<Transform>(p, "Ready1").gameObject };
+        sys.教学攻击玩家说明 = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+            (sys.教学攻击玩家说明[i] = Part<Transform>(p, "教学攻击玩家说明" + i).gameObject).SetActive(false);
+        for (int i = 0; i < 4; i++)
+            Part<Image>(sys.m_ChangeCardPanel, "cardPanel/card" + i + "/selectImage").color = new Color(1, 1, 1, 0);
+        sys.Card_inHand = Prefab("Card_inHand");
+        sys.EnCard_inHand = Prefab("EnCard_inHand");
+        foreach (GameObject overlay in new[] { sys.获胜画面, sys.失败画面, sys.SettlementWait, sys.WaitMask, sys.确认回合结束窗口, sys.教学点击MASK,
+            sys.m_ChangeCardPanel, sys.m_enemyChangeCarding.gameObject, sys.RepZone, sys.TutoGo, sys.设置界面, sys.燃烧卡牌提示, sys.烧卡限制提示, sys.lvObj })
+            overlay.SetActive(false);
+    }
+
+    /// <summary>A hand card: its drag and click handlers (the EventTrigger) sit on the card itself.</summary>
+    static void HandCard(GameObject p)
+    {
+        p.AddComponent<BattleUI_HandCard>().et = p.AddComponent<EventTrigger>();
+    }
+
+    /// <summary>A component at a path under a prefab, made when missing.</summary>
+    static T Part<T>(GameObject prefab, string path) where T : Component => prefab.transform.Find(path).gameObject.GetComponent<T>();
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);
 

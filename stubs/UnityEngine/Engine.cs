@@ -286,7 +286,7 @@ namespace UnityEngine
         }
 
         // ---- serialized fields ----------------------------------------------------------------
-        /// <summary>The fields Unity would serialize: public or [SerializeField], not static or [NonSerialized].</summary>
+        /// <summary>The fields Unity would serialize: public or [SerializeField], not static or [NonSerialized], not a multidimensional array.</summary>
         internal static FieldInfo[] SerializedFields(Type type)
         {
             if (s_Fields.TryGetValue(type, out FieldInfo[] cached)) return cached;
@@ -294,7 +294,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-                        && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                        && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !(f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1))
                         list.Add(f);
             return s_Fields[type] = list.ToArray();
         }
