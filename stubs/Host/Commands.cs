@@ -147,16 +147,19 @@ public static class Commands
     }
 
     /// <summary>
-    /// call Component.Method args...: a public method of the live component, as an inspector-wired button
-    /// would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
+    /// call [path] Component.Method args...: a public method of the live component (the one on the object
+    /// at the path, if given), as an inspector-wired button would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // "call <path> Component.Method ...": the component on that object, one of several alike
+        GameObject at = words[0].Contains('/') ? Find(words[0]) : null;
+        if (at != null) words = words.Skip(1).ToArray();
         int dot = words[0].LastIndexOf('.');
         string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
-            ?? Singleton(typeName);
+        object target = (object)(at != null ? at.GetComponents<MonoBehaviour>() : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            .FirstOrDefault(m => m.GetType().Name == typeName) ?? Singleton(typeName);
         System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)

@@ -52,7 +52,10 @@ public static class Scenes
         {
             GameObject main = Root("ScenePVE");
             GameObject canvas = Child(main, "Canvas");
-            Child(canvas, "goWarMap", typeof(WarMap));
+            GameObject warMap = Child(canvas, "goWarMap", typeof(WarMap));
+            // the campaign map's panels and windows start closed
+            foreach (string panel in new[] { "goDesc", "goBattleDesc", "goBattleBonus", "goBattleMessageBox", "mpTipObj" })
+                warMap.transform.Find(panel).gameObject.SetActive(false);
             Child(canvas, "goWorldMap", typeof(WorldMap), typeof(MoveWorldMap));
             main.AddComponent<ScenePVE>();
         });
