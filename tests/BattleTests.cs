@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using FistNet;
 using Xunit;
 
 /// <summary>A battle on the host's screen, played with its commands.</summary>
@@ -158,5 +159,77 @@ public class SurrenderTests
         game.Do("call Balloon.OnClick");
         server.WaitFor("^balloon quitter: 活力 115");
         game.Until("ScenePVE/Canvas/goWarMap/textPlayerMP", "\"115/100\"");
+    }
+}
+
+/// <summary>The server's battle and campaign rules, through the game's own link and messages.</summary>
+public class BattleRuleTests
+{
+    static RecMsg 收(LinkInClient link, MsgType type)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(20);
+        while (true)
+        {
+            RecMsg m = link.RecMsg();
+            if (m != null && (MsgType)m.type == type)
+                return m;
+            Assert.True(DateTime.UtcNow < end, "no " + type);
+            if (m == null)
+                System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    static T 收<T>(LinkInClient link, MsgType type) => ProtoBuf.Serializer.Deserialize<T>(收(link, type).ms);
+
+    [Fact]
+    public void The_server_refuses_a_locked_stage_a_card_on_the_enemy_side_a_second_balloon_and_an_unknown_replay()
+    {
+        using var server = new GameServer();
+        var socket = new System.Net.Sockets.Socket(System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
+        socket.Connect(System.Net.IPAddress.Loopback, server.Port);
+        var link = new LinkInClient(socket);
+        link.StartReceive();
+        MiscGameData misc;
+        using (var fs = System.IO.File.OpenRead(UnityEngine.Application.streamingAssetsPath + "/Datas/MiscDatas.pb"))
+            misc = ProtoBuf.Serializer.Deserialize<MiscGameData>(fs);
+        link.SendMsg(MsgType.C2S_账号登录, new 消息_账号登录
+        {
+            账号 = "rules", 密码 = "selrifen:rules", 游戏大版本号 = Global.游戏大版本号, 游戏中版本号 = Global.游戏中版本号, 游戏小版本号 = misc.配置版本号,
+        });
+        Assert.Equal(账号登录结果.新玩家, 收<GS登录结果>(link, MsgType.S2C_账号登录结果).结果);
+        link.SendMsg(MsgType.C2S_创建角色, "规则检查员");
+        收(link, MsgType.S2C_创建角色结果);
+        link.SendMsg(MsgType.C2S_客户端加载完毕进入大厅, 0);
+        收(link, MsgType.S2C_活力气球刷新);
+        link.SendMsg(MsgType.C2S_领取活力气球, 1);
+        Assert.Equal(结果.成功, 收<结果>(link, MsgType.S2C_领取活力气球结果));
+        link.SendMsg(MsgType.C2S_领取活力气球, 1);
+        Assert.Equal(结果.失败, 收<结果>(link, MsgType.S2C_领取活力气球结果));
+        link.SendMsg(MsgType.C2S_请求录像数据, 99);
+        Assert.True(收<战斗录像存档>(link, MsgType.S2C_请求录像数据结果).ID < 0);
+
+        // stage 2 opens after three island wins
+        link.SendMsg(MsgType.C2S_请求挑战关卡, new 消息_请求挑战关卡(1, 2, 0));
+        Assert.Equal(请求挑战关卡结果枚举.关卡未开放, 收<请求挑战关卡结果枚举>(link, MsgType.S2C_请求挑战关卡结果));
+        link.SendMsg(MsgType.C2S_请求挑战关卡, new 消息_请求挑战关卡(1, 1, 0));
+        Assert.Equal(请求挑战关卡结果枚举.成功, 收<请求挑战关卡结果枚举>(link, MsgType.S2C_请求挑战关卡结果));
+        Assert.Equal(misc.玩家活力值上限 + misc.活力气球回复量 - 5, 收<int>(link, MsgType.S2C_更新活力值));
+        收(link, MsgType.S2C_通知进入战场);
+        link.SendMsg(MsgType.C2S_进入房间, 1);
+        Assert.Equal(0, 收<ProtoMsg<int, 玩家状态>>(link, MsgType.S2C_双方都已进入房间_战斗开始).m1);
+        Assert.Equal(游戏阶段.战斗开始阶段, 收<战场状态>(link, MsgType.S2C_初始部署通知).阶段);
+        // card GUIDs count from 1, the player's four first: one of them on the enemy's side
+        link.SendMsg(MsgType.C2S_使用卡牌, new 卡牌使用方案(0, 1, 1, 3, 0, true));
+        收(link, MsgType.none);
+        link.SendMsg(MsgType.C2S_结束部署, 1);
+        收(link, MsgType.C2S_结束部署);
+        回合部署记录 record = 收<回合部署记录>(link, MsgType.S2C_部署阶段结束);
+        Assert.Equal(1, record.回合数);
+        Assert.Empty(record.玩家1卡使用 ?? new List<卡牌使用方案>());
+        Assert.NotEmpty(record.玩家2卡使用);
+        link.SendMsg(MsgType.C2S_投降, 1);
+        Assert.Equal(BattleState.游戏结束原因.玩家投降, 收<BattleState.游戏结束原因>(link, MsgType.S2C_游戏失败));
+        Assert.False(收<PVE关卡结果>(link, MsgType.S2C_PVE关卡战斗结果).是否获胜);
+        link.断开("done");
     }
 }

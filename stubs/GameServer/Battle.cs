@@ -156,6 +156,8 @@ public class Battle
         // A replay marks every player as a human: the server's player ends its swap too.
         foreach (Side ai in Sides.Where(x => x.是AI))
             记录(玩家操作记录类型.换卡结束, 序号(ai), new 卡牌使用方案());
+        // round 1's moves come a second after the swaps, when a replay has left its swap phase
+        回合开始时间 = 回合开始时间.AddSeconds(-1);
         State.推进();
         if (State.当前阶段 == 游戏阶段.部署阶段)
             回合开始();
@@ -267,7 +269,9 @@ public class Battle
     /// </summary>
     void 回合开始()
     {
-        回合开始时间 = DateTime.UtcNow;
+        // BattleState restarts its clock of the round (回合经过时间, the replay's) except after the swaps
+        if (State.回合数 > 1 || !开局.是否存在换牌阶段)
+            回合开始时间 = DateTime.UtcNow;
         录像.每回合初始状态.Add(State.快照(0));
         foreach (Side side in Sides.Where(x => x.是AI))
         {

@@ -183,27 +183,35 @@ public static class Commands
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>drag from to: the drag handlers of the dragged object, moved over the target, then the drop.</summary>
+    /// <summary>
+    /// drag from to: the drag handlers of the dragged object, moved over the target (found once the
+    /// drag has begun: it may show a drop zone), then the drop.
+    /// </summary>
     static void Drag(string rest)
     {
         string[] paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        GameObject from = Find(paths[0]), to = Find(paths[1]);
-        Vector3 start = from.transform.position, end = to.transform.position;
+        GameObject from = Find(paths[0]);
+        Vector3 start = from.transform.position;
         var data = new PointerEventData(null) { position = start };
         Input.mousePosition = start;
         foreach (var h in from.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
         Message(from, "OnMouseDown");
         Engine.RunFrame();
+        GameObject to = Find(paths[1]);
+        Vector3 end = to.transform.position;
         data.delta = (Vector2)(end - start);
         data.position = end;
         Input.mousePosition = end;
         foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
+        foreach (var h in to.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         Message(to, "OnMouseEnter");
         Engine.RunFrame();
+        foreach (var h in to.GetComponents<IDropHandler>()) h.OnDrop(data);
         foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
         foreach (var h in from.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         Message(to, "OnMouseUp");
+        foreach (var h in to.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
         Message(to, "OnMouseExit");
     }
 }

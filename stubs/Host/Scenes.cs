@@ -109,6 +109,15 @@ public static class Scenes
             (sys.教学攻击玩家说明[i] = Part<Transform>(p, "教学攻击玩家说明" + i).gameObject).SetActive(false);
         for (int i = 0; i < 4; i++)
             Part<Image>(sys.m_ChangeCardPanel, "cardPanel/card" + i + "/selectImage").color = new Color(1, 1, 1, 0);
+        // the burn zone's pointer events, wired to the battle screen in the inspector
+        EventTrigger burn = sys.BurnZone.AddComponent<EventTrigger>();
+        foreach (var (id, call) in new (EventTriggerType, Action<BattleUI_Sys>)[] { (EventTriggerType.PointerEnter, s => s.Enter燃烧卡牌区域()),
+            (EventTriggerType.PointerExit, s => s.Exit燃烧卡牌区域()), (EventTriggerType.Drop, s => s.Dorp燃烧卡牌区域()) })
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(_ => call(UnityEngine.Object.FindObjectOfType<BattleUI_Sys>()));
+            burn.triggers.Add(entry);
+        }
         sys.Card_inHand = Prefab("Card_inHand");
         sys.EnCard_inHand = Prefab("EnCard_inHand");
         foreach (GameObject overlay in new[] { sys.获胜画面, sys.失败画面, sys.SettlementWait, sys.WaitMask, sys.确认回合结束窗口, sys.教学点击MASK,
