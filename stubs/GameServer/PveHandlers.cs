@@ -182,6 +182,7 @@ public static class PveHandlers
             foreach (int id in reward.卡牌奖励)
                 获得卡牌(save, id);
         }
+        解锁战役(save);
         int exp = win ? 胜利经验 : 失败经验;
         增加经验(save, exp);
         Console.WriteLine("pve " + me.Account.账号 + " " + war.编号 + "-" + stage.编号 + ": " + (win ? "win" : "loss")
@@ -190,6 +191,15 @@ public static class PveHandlers
         if (reward.金钱奖励 > 0 || reward.卡牌奖励.Count > 0)
             me.Session.Send(MsgType.S2C_胜利奖励, reward);
         me.Session.Send(MsgType.S2C_增加经验, exp);
+    }
+
+    /// <summary>A campaign opens (EntryWar shows it once the player has its record) when the player owns the cards of its main race it asks for.</summary>
+    public static void 解锁战役(玩家存档数据 save)
+    {
+        foreach (战役 war in PveDB.所有战役 ?? new List<战役>())
+            if (save.获取战役记录(war.编号) == null
+                && save.拥有卡牌.Count(id => (int)(DBtools.GetCardMod(id)?.种族 ?? 种族枚举.none) == war.主要种族限制) >= war.主要种族最少卡牌数量)
+                save.战役记录列表.Add(new 玩家战役记录 { 战役编号 = war.编号 });
     }
 
     /// <summary>A card beyond the copies a player may hold turns into dust.</summary>

@@ -18,6 +18,7 @@ public static class StarterSave
         save.拥有卡牌.AddRange(deck.Deck);
         save.套牌列表.Add(deck);
         save.最高战力 = deck.战斗力;
+        PveHandlers.解锁战役(save);
         return save;
     }
 
