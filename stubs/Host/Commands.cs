@@ -148,7 +148,8 @@ public static class Commands
 
     /// <summary>
     /// call [path] Component.Method args...: a public method of the live component (the one on the object
-    /// at the path, if given), as an inspector-wired button would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
+    /// at the path, if given), as an inspector-wired button would call it; also of a plain singleton's
+    /// Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
