@@ -60,6 +60,7 @@ public class DeckTests
         server.WaitFor("^deck new chooser #1$");
         game.Do("call CardControl.QuitCardManager");
         game.Do("call GameMain.EnterPVE");
+        game.Do("call ScenePVE/Canvas/goWarMap/goMap/PrefabWarMapItem(Clone)/PrefabBattle(Clone)[0] BattleItem.OnClick");
         game.Do("call WarMap.ShowDeckList");
         const string Decks = "ScenePVE/Canvas/goWarMap/DeckContentTran/prefabDeckSelect(Clone)/groupDeckTran/prefabBattleDeck(Clone)";
         game.Do("click " + Decks + "[1]/buttonDeck");

@@ -147,16 +147,20 @@ public static class Commands
     }
 
     /// <summary>
-    /// call Component.Method args...: a public method of the live component, as an inspector-wired button
-    /// would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
+    /// call [path] Component.Method args...: a public method of the live component (the one on the object
+    /// at the path, if given), as an inspector-wired button would call it; also of a plain singleton's
+    /// Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // "call <path> Component.Method ...": the component on that object, one of several alike
+        GameObject at = words[0].Contains('/') ? Find(words[0]) : null;
+        if (at != null) words = words.Skip(1).ToArray();
         int dot = words[0].LastIndexOf('.');
         string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
-            ?? Singleton(typeName);
+        object target = (object)(at != null ? at.GetComponents<MonoBehaviour>() : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            .FirstOrDefault(m => m.GetType().Name == typeName) ?? Singleton(typeName);
         System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
@@ -180,27 +184,35 @@ public static class Commands
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>drag from to: the drag handlers of the dragged object, moved over the target, then the drop.</summary>
+    /// <summary>
+    /// drag from to: the drag handlers of the dragged object, moved over the target (found once the
+    /// drag has begun: it may show a drop zone), then the drop.
+    /// </summary>
     static void Drag(string rest)
     {
         string[] paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        GameObject from = Find(paths[0]), to = Find(paths[1]);
-        Vector3 start = from.transform.position, end = to.transform.position;
+        GameObject from = Find(paths[0]);
+        Vector3 start = from.transform.position;
         var data = new PointerEventData(null) { position = start };
         Input.mousePosition = start;
         foreach (var h in from.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
         Message(from, "OnMouseDown");
         Engine.RunFrame();
+        GameObject to = Find(paths[1]);
+        Vector3 end = to.transform.position;
         data.delta = (Vector2)(end - start);
         data.position = end;
         Input.mousePosition = end;
         foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
+        foreach (var h in to.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         Message(to, "OnMouseEnter");
         Engine.RunFrame();
+        foreach (var h in to.GetComponents<IDropHandler>()) h.OnDrop(data);
         foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
         foreach (var h in from.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         Message(to, "OnMouseUp");
+        foreach (var h in to.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
         Message(to, "OnMouseExit");
     }
 }
