@@ -72,7 +72,7 @@ public class CardPack : MonoBehaviour
             return;
         }
 
-        if (PackCostType == 0)
+        if (PackCostType == (int)奖励类型.金币)
         {
             if (Player.玩家数据.金钱 < CurrentPackCoin)
             {
@@ -81,7 +81,7 @@ public class CardPack : MonoBehaviour
             }
 
         }
-        else if (PackCostType == 13)
+        else if (PackCostType == (int)奖励类型.钻石)
         {
             if (Player.玩家数据.钻石 < CurrentPackCoin)
             {
@@ -137,8 +137,8 @@ public class CardPack : MonoBehaviour
         }
 
 
-        // Type 13 uses the diamond sprite; every other type uses the 金钱 reward icon.
-        if (LottoryType == 13)
+        // Diamonds (奖励类型.钻石) use the diamond sprite; every other type uses the 金钱 reward icon.
+        if (LottoryType == (int)奖励类型.钻石)
         {
             //抽包所需钻石
             CoinIcon.sprite = CustomResources.GetSpriteByName("UI/shop_img_diamond");

@@ -229,7 +229,7 @@ public class ShopControl : MonoBehaviour
             if (fBean.Type == 1)
             {
                 //累计玩家开包数量
-                if (Player.刷新开包数量() == fBean.Value)
+                if (Player.玩家数据.开包数量 == fBean.Value)
                 {
                     show = true;
                 }

@@ -16,6 +16,7 @@ public static class StarterSave
         save.拥有卡牌.AddRange(deck.Deck);
         save.套牌列表.Add(deck);
         save.最高战力 = deck.战斗力;
+        ShopHandlers.开张(save);
         return save;
     }
 

@@ -56,15 +56,21 @@ public static class Commands
     static GameObject Walk(Transform t, string[] parts, int i)
     {
         if (i == parts.Length) return t.gameObject;
+        var (name, nth) = Nth(parts[i]);
         for (int c = 0; c < t.childCount; c++)
         {
             Transform child = t.GetChild(c);
-            if (child.name != parts[i] || !child.gameObject.activeSelf) continue;
+            if (child.name != name || !child.gameObject.activeSelf || nth-- > 0) continue;
             GameObject found = Walk(child, parts, i + 1);
             if (found != null) return found;
         }
         return null;
     }
+
+    /// <summary>"name[n]" is the n-th (from 0) of the objects or components of that name.</summary>
+    static (string, int) Nth(string name) =>
+        name.EndsWith("]") && name.LastIndexOf('[') is int at && at > 0 && int.TryParse(name.Substring(at + 1, name.Length - at - 2), out int n)
+            ? (name.Substring(0, at), n) : (name, 0);
 
     public static string Tree(string path)
     {
@@ -92,7 +98,7 @@ public static class Commands
                 case InputField f: sb.Append(" [input \"" + f.text + "\"" + (f.interactable ? "" : " disabled") + "]"); break;
                 case Text x when x.text.Length > 0: sb.Append(" \"" + x.text.Replace("\n", "\\n") + "\""); break;
                 case Toggle g: sb.Append(g.isOn ? " [x]" : " [ ]"); break;
-                case Button b: sb.Append(b.interactable ? " [button]" : " [button disabled]"); break;
+                case Button b: sb.Append(b.interactable && b.enabled ? " [button]" : " [button disabled]"); break;
                 case Slider s: sb.Append(" [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]"); break;
                 case Dropdown d: sb.Append(" [dropdown " + d.value + "]"); break;
             }
@@ -142,15 +148,16 @@ public static class Commands
     }
 
     /// <summary>
-    /// call Component.Method args...: a public method of the live component, as an inspector-wired button
+    /// call Component.Method args... (or Component[n].Method: the n-th live one): a public method of the live component, as an inspector-wired button
     /// would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int dot = words[0].LastIndexOf('.');
-        string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
+        var (typeName, nth) = Nth(words[0].Substring(0, dot));
+        string method = words[0].Substring(dot + 1);
+        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name == typeName).Skip(nth).FirstOrDefault()
             ?? Singleton(typeName);
         System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();

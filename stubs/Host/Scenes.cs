@@ -3,7 +3,9 @@
 // scripts on them, plus the few inspector values and prefab fields the scripts can't run without.
 // Everything else is filled by the Unity stand-in's lookups and placeholders.
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public static class Scenes
@@ -57,10 +59,24 @@ public static class Scenes
         SceneManager.Register("Shop", () =>
         {
             GameObject main = Root("ShopControl", typeof(ShopControl));
-            Child(main, "CardsShop", typeof(CardsShop));
-            Child(main, "CardsOtherShop", typeof(CardsOtherShop));
+            CardsShop cards = Child(main, "CardsShop", typeof(CardsShop)).GetComponent<CardsShop>();
+            // The black market's entry sits on the shop's canvas: showing the canvas again rechecks its lock.
+            GameObject canvas = main.GetComponent<ShopControl>().ShopCanvas.gameObject;
+            CardsOtherShop market = Child(canvas, "CardsOtherShop", typeof(CardsOtherShop)).GetComponent<CardsOtherShop>();
             Child(main, "CardDetailShow", typeof(CardDetailShow));
-            Child(main, "PayShop", typeof(PayShop));
+            // The purchase under way is set by a click, not in the scene.
+            PayShop pay = Child(main, "PayShop", typeof(PayShop)).GetComponent<PayShop>();
+            UnityEngine.Object.Destroy(pay.当前购买商品.gameObject);
+            pay.当前购买商品 = null;
+            // The tabs (packs, dust shop, diamond store, black market), PackShop on the first, and their areas on
+            // the canvas, the shops' slots in theirs: a slot shown again rechecks its card.
+            ShopControl shop = main.GetComponent<ShopControl>();
+            shop.BtnLength = new[] { "PackTab", "DustShopTab", "PayShopTab", "BlackMarketTab" }
+                .Select((name, i) => Child(main, name, i == 0 ? new[] { typeof(Button), typeof(PackShop) } : new[] { typeof(Button) }).GetComponent<Button>()).ToArray();
+            shop.AreaLength = new[] { "PackArea", "DustShopArea", "PayShopArea", "BlackMarketArea" }.Select(name => Child(canvas, name)).ToArray();
+            cards.Layout = shop.AreaLength[1].transform;
+            market.Layout = shop.AreaLength[3].transform;
+            shop.CardPaskCtPrefab = Prefab("CardPaskCtPrefab");
         });
         SceneManager.Register("Achievement", () => Root("AchievementControl", typeof(AchievementControl)));
         SceneManager.Register("RankList", () => Root("RankListControl", typeof(RankListControl)));
@@ -75,6 +91,17 @@ public static class Scenes
         Resources.Prefabs["Prefabs/UI/UIBoonForm"] = p => p.AddComponent<UIBoonForm>();
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
+        // The pack opening: five cards, each turned over by a click.
+        Resources.Prefabs["CardPaskCtPrefab"] = p =>
+        {
+            CardPaskCt pack = p.AddComponent<CardPaskCt>();
+            pack.Cards = Enumerable.Range(0, 5).Select(i => p.transform.Find("Card" + i).gameObject.AddComponent<NewCardCt>()).ToArray();
+            // Shown once the last card has turned.
+            pack.OK.gameObject.SetActive(false);
+            pack.ShareObj.SetActive(false);
+        };
+        Resources.Prefabs["Prefabs/UI/UICardRecommendForm"] = p =>
+            p.AddComponent<UICardRecommendForm>().CardCommonArray = Enumerable.Range(0, 3).Select(i => p.transform.Find("Card" + i).gameObject.AddComponent<CardCommon>()).ToArray();
     }
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);

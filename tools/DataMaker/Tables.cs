@@ -73,7 +73,7 @@ public static partial class DataMaker
 
         // id, name, unlock type (解锁类型), value
         Table("t_function", new T_functionBean(),
-            Row((int)功能枚举.粉尘黑市, "粉尘黑市", (int)解锁类型.开包数量解锁, 10),
+            Row((int)功能枚举.粉尘黑市, "粉尘黑市", (int)解锁类型.开包数量解锁, 2),
             Row(8, "积分赛", (int)解锁类型.战斗力解锁, 300),
             Row(9, "流星拳赛", (int)解锁类型.卡牌数, 30),
             Row(10, "远征星海", (int)解锁类型.战斗力解锁, 500),
@@ -91,6 +91,10 @@ public static partial class DataMaker
                 L("首次购买额外赠送60钻石", "First purchase: 60 bonus diamonds"), L("获得60钻石", "Get 60 diamonds"), L("购买成功，获得60钻石", "You got 60 diamonds"), L("钻石可用于购买卡包", "Diamonds buy card packs")),
             Row(商品前缀 + "diamond330", L("330钻石", "330 Diamonds"), "shop_gem2", 5, 1, 1, (int)奖励类型.钻石, 330, 0, 330,
                 L("首次购买额外赠送330钻石", "First purchase: 330 bonus diamonds"), L("获得330钻石", "Get 330 diamonds"), L("购买成功，获得330钻石", "You got 330 diamonds"), "钻石可用于购买卡包"),
+            Row(商品前缀 + "gold1000", L("1000金币", "1000 Gold"), "shop_gold", 1, 1, 1, (int)奖励类型.金币, 1000, 0, 0,
+                L("1000金币", "1000 Gold"), L("1000金币", "1000 Gold"), L("购买成功，获得1000金币", "You got 1000 gold"), L("金币可用于购买卡包", "Gold buys card packs")),
+            Row(商品前缀 + "dust1000", L("1000粉尘", "1000 Dust"), "shop_dust", 1, 1, 1, (int)奖励类型.粉尘, 1000, 0, 0,
+                L("1000粉尘", "1000 Dust"), L("1000粉尘", "1000 Dust"), L("购买成功，获得1000粉尘", "You got 1000 dust"), L("粉尘可用于粉尘商铺", "Dust buys cards in the dust shop")),
             Row(商品前缀 + "monthcard", L("月卡", "Month Card"), "shop_month", 5, 1, 1, (int)奖励类型.钻石, 300, 0, 0,
                 L("立得300钻石，30天内每天领取礼包", "300 diamonds now and a gift every day for 30 days"), L("续期30天", "Extend by 30 days"),
                 L("月卡已激活，请到福利中心每天领取礼包", "Month card active: claim your gift daily in the welfare centre"), L("月卡说明", "Month card details")),
@@ -211,5 +215,34 @@ public static partial class DataMaker
         Table("t_storeDiscountRate", new T_storeDiscountRateBean(), Row(50), Row(70), Row(80));
         // id, the UTC hour the shops restock
         Table("t_storeRefreshTime", new T_storeRefreshTimeBean(), Row(1, 0), Row(2, 12));
+
+        // The shop's texts: the packs and their opening, the dust shop and black market, the diamond store.
+        foreach (int 折扣 in new[] { 50, 70, 80 })
+            文本(折扣 + "折", 折扣 + "折", (100 - 折扣) + "% off");
+        L("金币", "Gold");
+        L("粉尘", "Dust");
+        L("钻石", "Diamonds");
+        L("金币不足", "Not enough gold");
+        L("粉尘不足", "Not enough dust");
+        L("钻石不足", "Not enough diamonds");
+        L("免费次数: {0}", "Free draws: {0}");
+        L("抽包获取积分", "+{0} points");
+        L("卡牌超出上限", "Duplicate: +{0} dust");
+        L("你的金币不足抽取失败", "Not enough gold to open the pack");
+        L("你的钻石不足抽取失败", "Not enough diamonds to open the pack");
+        L("恭喜你！开启了神秘黑市，是否前往查看？", "The black market is open! Go there now?");
+        L("今日免费刷新次数", "Free refreshes today: {0}");
+        L("刷新已达上限", "No refreshes left today");
+        L("商店自动刷新倒计时", "Restock in {0}");
+        L("是否花费{0}x{1}进行刷新", "Refresh for {1} {0}?");
+        L("原价", "Was {0}");
+        L("已集齐", "Collected");
+        L("售 罄", "Sold out");
+        L("黑市未开启", "The black market is locked");
+        L("该商品已经被购买", "Already bought");
+        L("购买货币不够", "Not enough to pay");
+        L("剩余时间", "Time left: {0}");
+        L("购买后30天有效", "30 days from purchase");
+        L("额外获得", " (+{0})");
     }
 }
