@@ -47,7 +47,7 @@ public class DataTests
         Assert.Equal("[[3,10],[4,10]]", SrcFactory.t_toolsbufContainer.GetBean(4).BuffEffect);
         Assert.Equal("再开{0}个卡包解锁", SrcFactory.t_gemStoreContainer.GetBean("com.selrifen.fistoftruth.mila").Des04);
         Assert.Equal(2, SrcFactory.t_cardpieceContainer.GetBean(102).Type);
-        Assert.Equal(10, SrcFactory.t_functionContainer.GetBean((int)功能枚举.粉尘黑市).Value);
+        Assert.Equal(2, SrcFactory.t_functionContainer.GetBean((int)功能枚举.粉尘黑市).Value);
 
         using (FileStream fs = File.OpenRead(Application.streamingAssetsPath + "/language.proto"))
         {
