@@ -16,7 +16,7 @@ public class CardTests
         using var game = new Game(server, "collector").NewPlayer(server, "收藏家");
         // K3: a new player's free epic pack, in the shop: the fragments of the epic card held fewest.
         game.Do("call GameMain.EnterShop");
-        const string Pack = "ShopControl/ShopCanvas/PackShop/Content/UIFragmentPackForm(Clone)";
+        const string Pack = "ShopControl/PackTab/Content/UIFragmentPackForm(Clone)";
         Assert.Contains("Epic fragment pack", game.Until(Pack, "Left: 1"));
         game.Do("click " + Pack + "/BuyPackBtn");
         server.WaitFor("^gift 2 of collector: 碎片 1107 x20$");

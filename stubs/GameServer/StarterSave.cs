@@ -21,6 +21,7 @@ public static class StarterSave
         // One free epic fragment pack (gift 2; PackShop lists it in the shop). The legendary one, 3, is earned.
         save.奖励礼包次数[2] = 1;
         PveHandlers.解锁战役(save);
+        ShopHandlers.开张(save);
         return save;
     }
 

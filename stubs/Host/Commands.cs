@@ -71,6 +71,11 @@ public static class Commands
         return null;
     }
 
+    /// <summary>"name[n]" is the n-th (from 0) of the objects or components of that name.</summary>
+    static (string, int) Nth(string name) =>
+        name.EndsWith("]") && name.LastIndexOf('[') is int at && at > 0 && int.TryParse(name.Substring(at + 1, name.Length - at - 2), out int n)
+            ? (name.Substring(0, at), n) : (name, 0);
+
     public static string Tree(string path)
     {
         var sb = new StringBuilder();
@@ -97,7 +102,7 @@ public static class Commands
                 case InputField f: sb.Append(" [input \"" + f.text + "\"" + (f.interactable ? "" : " disabled") + "]"); break;
                 case Text x when x.text.Length > 0: sb.Append(" \"" + x.text.Replace("\n", "\\n") + "\""); break;
                 case Toggle g: sb.Append(g.isOn ? " [x]" : " [ ]"); break;
-                case Button b: sb.Append(b.interactable ? " [button]" : " [button disabled]"); break;
+                case Button b: sb.Append(b.interactable && b.enabled ? " [button]" : " [button disabled]"); break;
                 case Slider s: sb.Append(" [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]"); break;
                 case Dropdown d: sb.Append(" [dropdown " + d.value + "]"); break;
             }
@@ -147,9 +152,9 @@ public static class Commands
     }
 
     /// <summary>
-    /// call [path] Component.Method args...: a public method of the live component (the one on the object
-    /// at the path, if given), as an inspector-wired button would call it; also of a plain singleton's
-    /// Instance, or a static method of a game class. Prints a result.
+    /// call [path] Component.Method args... (or Component[n].Method: the n-th live one): a public method of
+    /// the live component (the one on the object at the path, if given), as an inspector-wired button would
+    /// call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
@@ -158,9 +163,10 @@ public static class Commands
         GameObject at = words[0].Contains('/') ? Find(words[0]) : null;
         if (at != null) words = words.Skip(1).ToArray();
         int dot = words[0].LastIndexOf('.');
-        string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
+        var (typeName, nth) = Nth(words[0].Substring(0, dot));
+        string method = words[0].Substring(dot + 1);
         object target = (object)(at != null ? at.GetComponents<MonoBehaviour>() : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-            .FirstOrDefault(m => m.GetType().Name == typeName) ?? Singleton(typeName);
+            .Where(m => m.GetType().Name == typeName).Skip(nth).FirstOrDefault() ?? Singleton(typeName);
         System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
