@@ -139,6 +139,7 @@ public class Title : MonoBehaviour
         SelriFenObj.SetActive(true);
         goLoginButtons.SetActive(false);
         StatisticsSelriFen.LoginOnClick();
+        LoginNoticeManager.Instance().showNoticeUI(transform);
     }
 
     void Update()

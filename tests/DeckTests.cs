@@ -58,6 +58,7 @@ public class DeckTests
         game.Do("call GameMain.EnterDeckManager");
         game.Do("call CardControl.AddNewDeckOnClick");
         server.WaitFor("^deck new chooser #1$");
+        game.Until(Form + "/DeckGroupTrans", "Unnamed deck");
         game.Do("call CardControl.QuitCardManager");
         game.Do("call GameMain.EnterPVE");
         game.Do("call WarMap.ShowDeckList");

@@ -30,6 +30,7 @@ public static class Commands
                 case "call": Call(rest); break;
                 case "drag": Drag(rest); break;
                 case "wait": Engine.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(rest); break;
                 case "quit": return false;
                 default: Console.WriteLine("unknown command: " + verb + " (tree, click, type, call, drag, wait, quit)"); break;
             }

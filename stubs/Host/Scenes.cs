@@ -37,6 +37,7 @@ public static class Scenes
             GameMain game = main.GetComponent<GameMain>();
             game.prefabDeckSelect = Prefab("prefabDeckSelect");
             game.guidePrefab = Prefab("guidePrefab");
+            LobbyParts.Fill(main);
         });
         // GameMain's seven additive scenes.
         SceneManager.Register("Tournament", () =>
@@ -77,6 +78,7 @@ public static class Scenes
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
         CardPrefabs.Register();
+        EditorScene.Register();
     }
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);

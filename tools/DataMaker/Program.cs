@@ -28,6 +28,7 @@ public static partial class DataMaker
         写星海();
         写表格();
         写杂项();
+        写公告和邮件();
         Proto("/language.proto", new Language { Entries = 语言.ToArray() });
         Console.WriteLine("数据已写入 " + 输出目录);
     }

@@ -114,7 +114,8 @@ public static partial class DataMaker
             Row(3, 1, 1008, 90, -1, 拥有卡牌, "[1,1008]"),
             Row(4, 1, 1108, 90, -1, 拥有卡牌, "[1,1108]"),
             Row(5, 2, 1205, 90, 30, L("{0}", "{0}"), "[2,\"" + L("周赛前十名", "Top ten of a weekly tournament") + "\"]"),
-            Row(6, 3, 1605, 90, -1, "{0}", "[2,\"" + L("活动奖励", "An event reward") + "\"]"));
+            Row(6, 3, 1605, 90, -1, "{0}", "[2,\"" + L("活动奖励", "An event reward") + "\"]"),
+            Row(7, 1, 1007, 90, 7, 拥有卡牌, "[1,1007]"));
 
         // id (page), kind (0 all rewards, 1 choose one), pack points needed, rewards
         Table("t_integral", new T_integralBean(),

@@ -1,0 +1,2 @@
+
+�9[["chinese","欢迎礼物"],["english","A welcome gift"]]�[["chinese","欢迎！请收下200金币和蛮石之王。"],["english","Welcome! Here are 200 gold and the King of Stone. See <a href=https://localhost/guide>the guide</a>."]]"System*[[1,200],[13,1,1108]]BJ

@@ -1,0 +1,4 @@
+
+���9(d2欢迎来到大陆:开服礼：领取100金币。BWelcome to the continentJ!A gift for the opening: 100 gold.RWelcome to the continentZ!A gift for the opening: 100 gold.bWelcome to the continentj!A gift for the opening: 100 gold.rWelcome to the continentz!A gift for the opening: 100 gold.
+���92维护完成:服务器维护已完成。BMaintenance doneJThe server maintenance is done.RMaintenance doneZThe server maintenance is done.bMaintenance donejThe server maintenance is done.rMaintenance donezThe server maintenance is done.
+���9 (22	旧活动:活动已结束。BA past eventJThe event is over.RA past eventZThe event is over.bA past eventjThe event is over.rA past eventzThe event is over.
