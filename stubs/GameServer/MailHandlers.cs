@@ -132,7 +132,7 @@ public static class Mail
     /// A table's reward list as the client's 领取结果, added to the player's save with the client's
     /// own Player.获取奖励 (the buffs' gold and dust bonus included), as the client adds it.
     /// </summary>
-    public static List<领取结果> 发放(Account a, string 奖励)
+    static List<领取结果> 发放(Account a, string 奖励)
     {
         var results = new List<领取结果>();
         JSONArray list = JSON.Parse(奖励).AsArray;
