@@ -96,6 +96,13 @@ public class ChildProcess : IDisposable
         }
     }
 
+    /// <summary>Ends the program with its quit command.</summary>
+    public void Quit()
+    {
+        Write("quit");
+        if (!process.WaitForExit(30000)) throw new TimeoutException("the program did not quit");
+    }
+
     public int LineCount { get { lock (seen) { while (lines.TryTake(out string l)) seen.Add(l); return seen.Count; } } }
     protected void Write(string line) => process.StandardInput.WriteLine(line);
     public bool Exited => process.HasExited;
@@ -220,7 +227,7 @@ public sealed class Game : ChildProcess
         LogIn("CreatePlayer").CreateCharacter(server, name);
         if (firstBattle)
             return this;
-        Dispose();
+        Quit();
         string prefs = Path.Combine(Folder, "PersistentData", "PlayerPrefs.json");
         var values = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(prefs));
         values[account + "NewPlayerStep"] = "i:19";

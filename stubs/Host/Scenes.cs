@@ -40,6 +40,7 @@ public static class Scenes
             GameMain game = main.GetComponent<GameMain>();
             game.prefabDeckSelect = Prefab("prefabDeckSelect");
             game.guidePrefab = Prefab("guidePrefab");
+            LobbyParts.Fill(main);
         });
         // GameMain's seven additive scenes.
         SceneManager.Register("Tournament", () =>
@@ -109,6 +110,7 @@ public static class Scenes
         };
         Resources.Prefabs["Prefabs/UI/UICardRecommendForm"] = p =>
             p.AddComponent<UICardRecommendForm>().CardCommonArray = Enumerable.Range(0, 3).Select(i => p.transform.Find("Card" + i).gameObject.AddComponent<CardCommon>()).ToArray();
+        EditorScene.Register();
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Threading;
 
@@ -28,7 +29,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
         static double s_LastFrameReal, s_NextFrameAt;
@@ -117,21 +117,39 @@ namespace UnityEngine
             foreach (GameObject root in roots().ToArray()) Activate(root);
         }
 
-        static void Call(MonoBehaviour mb, string message)
+        static readonly string[] s_MessageNames = { "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
+        static readonly Dictionary<Type, Func<MonoBehaviour, object>[]> s_Messages = new Dictionary<Type, Func<MonoBehaviour, object>[]>();
+
+        /// <summary>A type's message methods (the most derived of each name, public or not), compiled once.</summary>
+        static Func<MonoBehaviour, object>[] Messages(Type type)
         {
-            Type type = mb.GetType();
-            if (!s_Methods.TryGetValue((type, message), out MethodInfo m))
+            if (s_Messages.TryGetValue(type, out var found)) return found;
+            var calls = new Func<MonoBehaviour, object>[s_MessageNames.Length];
+            for (int i = 0; i < calls.Length; i++)
             {
+                MethodInfo m = null;
                 for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                s_Methods[(type, message)] = m;
+                    m = t.GetMethod(s_MessageNames[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (m == null) continue;
+                ParameterExpression mb = Expression.Parameter(typeof(MonoBehaviour));
+                Expression call = Expression.Call(Expression.Convert(mb, m.DeclaringType), m);
+                calls[i] = Expression.Lambda<Func<MonoBehaviour, object>>(m.ReturnType == typeof(void)
+                    ? Expression.Block(call, Expression.Constant(null)) : Expression.Convert(call, typeof(object)), mb).Compile();
             }
-            if (m == null) return;
+            return s_Messages[type] = calls;
+        }
+
+        static void Call(MonoBehaviour mb, string message) => Call(mb, Array.IndexOf(s_MessageNames, message));
+
+        static void Call(MonoBehaviour mb, int message)
+        {
+            Func<MonoBehaviour, object> call = (mb.m_Messages ??= Messages(mb.GetType()))[message];
+            if (call == null) return;
             try
             {
-                if (m.Invoke(mb, null) is IEnumerator e) StartCoroutine(mb, e, null);
+                if (call(mb) is IEnumerator e) StartCoroutine(mb, e, null);
             }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
 
         // ---- destroy --------------------------------------------------------------------------
@@ -402,12 +420,12 @@ namespace UnityEngine
                     mb.m_Started = true;
                     Call(mb, "Start");
                 }
-            foreach (string message in new[] { "FixedUpdate", "Update" })
+            foreach (int message in new[] { 3, 4 })  // FixedUpdate, Update
                 foreach (MonoBehaviour mb in all)
-                    if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, message);
+                    if (mb.m_Started && !mb.m_Destroyed && mb.m_Messages[message] != null && mb.isActiveAndEnabled) Call(mb, message);
             StepCoroutines();
             foreach (MonoBehaviour mb in all)
-                if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
+                if (mb.m_Started && !mb.m_Destroyed && mb.m_Messages[5] != null && mb.isActiveAndEnabled) Call(mb, 5);  // LateUpdate
             ProcessDestroys();
             SceneManagement.SceneManager.ProcessPending();
         }
