@@ -102,8 +102,8 @@ public class SessionTests
         // The client beats every 30 s of real time: a 40 s limit keeps it, a 3 s one does not.
         using var patient = new GameServer(new Dictionary<string, string> { ["GAMESERVER_HEARTBEAT_LIMIT"] = "40" });
         using var strict = new GameServer(new Dictionary<string, string> { ["GAMESERVER_HEARTBEAT_LIMIT"] = "3" });
-        using var lively = new Game(patient, "lively").NewPlayer(patient, "活跃的玩家");
-        using var quiet = new Game(strict, "quiet").NewPlayer(strict, "安静的玩家");
+        using var lively = new Game(patient, "lively").NewPlayer(patient, "活跃的玩家", firstBattle: true);
+        using var quiet = new Game(strict, "quiet").NewPlayer(strict, "安静的玩家", firstBattle: true);
         strict.WaitFor("^kicked quiet: 客户端无心跳", 30);
         quiet.Message("message \"Idle too long; please log in again\"");
         quiet.Until("Title", "LoginBtnObj");

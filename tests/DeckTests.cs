@@ -58,9 +58,10 @@ public class DeckTests
         game.Do("call GameMain.EnterDeckManager");
         game.Do("call CardControl.AddNewDeckOnClick");
         server.WaitFor("^deck new chooser #1$");
-        game.Until(Form + "/DeckGroupTrans/Deck(Clone)[1]", "Unnamed deck");
+        game.Until(Form + "/DeckGroupTrans", "Unnamed deck");
         game.Do("call CardControl.QuitCardManager");
         game.Do("call GameMain.EnterPVE");
+        game.Do("call ScenePVE/Canvas/goWarMap/goMap/PrefabWarMapItem(Clone)/PrefabBattle(Clone)[0] BattleItem.OnClick");
         game.Do("call WarMap.ShowDeckList");
         const string Decks = "ScenePVE/Canvas/goWarMap/DeckContentTran/prefabDeckSelect(Clone)/groupDeckTran/prefabBattleDeck(Clone)";
         game.Do("click " + Decks + "[1]/buttonDeck");

@@ -96,6 +96,13 @@ public class ChildProcess : IDisposable
         }
     }
 
+    /// <summary>Ends the program with its quit command.</summary>
+    public void Quit()
+    {
+        Write("quit");
+        if (!process.WaitForExit(30000)) throw new TimeoutException("the program did not quit");
+    }
+
     public int LineCount { get { lock (seen) { while (lines.TryTake(out string l)) seen.Add(l); return seen.Count; } } }
     protected void Write(string line) => process.StandardInput.WriteLine(line);
     public bool Exited => process.HasExited;
@@ -139,7 +146,12 @@ public sealed class Game : ChildProcess
             ("SELRIFEN_SERVER_PORT", server.Port.ToString()), ("SELRIFEN_ACCOUNT", account), ("UNITY_SPEED", "4")))
     {
         Folder = folder;
+        this.account = account;
+        this.env = env;
     }
+
+    readonly string account;
+    readonly Dictionary<string, string> env;
 
     /// <summary>Runs one host command and returns what it printed.</summary>
     public string Do(string command)
@@ -205,8 +217,26 @@ public sealed class Game : ChildProcess
         return this;
     }
 
-    /// <summary>A new player: log in, create the character, wait until the lobby has loaded.</summary>
-    public Game NewPlayer(GameServer server, string name) => LogIn("CreatePlayer").CreateCharacter(server, name);
+    /// <summary>
+    /// A new player: log in, create the character, wait until the lobby has loaded. The tutorial's first
+    /// battle starts by itself there; unless the test wants it, the player comes back (a new program,
+    /// the same client folder) as one who has done the tutorial, to the plain lobby where other jobs start.
+    /// </summary>
+    public Game NewPlayer(GameServer server, string name, bool firstBattle = false)
+    {
+        LogIn("CreatePlayer").CreateCharacter(server, name);
+        if (firstBattle)
+            return this;
+        Quit();
+        string prefs = Path.Combine(Folder, "PersistentData", "PlayerPrefs.json");
+        var values = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(prefs));
+        values[account + "NewPlayerStep"] = "i:19";
+        File.WriteAllText(prefs, System.Text.Json.JsonSerializer.Serialize(values));
+        int from = server.LineCount;
+        var again = new Game(server, account, env, Folder).LogIn("GameMain");
+        server.WaitFor("^lobby " + account + "$", 60, from);
+        return again;
+    }
 
     /// <summary>In CreatePlayer: create the character and wait until the lobby has loaded.</summary>
     public Game CreateCharacter(GameServer server, string name)

@@ -30,6 +30,7 @@ public static class Commands
                 case "call": Call(rest); break;
                 case "drag": Drag(rest); break;
                 case "wait": Engine.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(rest); break;
                 case "quit": return false;
                 default: Console.WriteLine("unknown command: " + verb + " (tree, click, type, call, drag, wait, quit)"); break;
             }
@@ -71,6 +72,11 @@ public static class Commands
         return null;
     }
 
+    /// <summary>"name[n]" is the n-th (from 0) of the objects or components of that name.</summary>
+    static (string, int) Nth(string name) =>
+        name.EndsWith("]") && name.LastIndexOf('[') is int at && at > 0 && int.TryParse(name.Substring(at + 1, name.Length - at - 2), out int n)
+            ? (name.Substring(0, at), n) : (name, 0);
+
     public static string Tree(string path)
     {
         var sb = new StringBuilder();
@@ -97,7 +103,7 @@ public static class Commands
                 case InputField f: sb.Append(" [input \"" + f.text + "\"" + (f.interactable ? "" : " disabled") + "]"); break;
                 case Text x when x.text.Length > 0: sb.Append(" \"" + x.text.Replace("\n", "\\n") + "\""); break;
                 case Toggle g: sb.Append(g.isOn ? " [x]" : " [ ]"); break;
-                case Button b: sb.Append(b.interactable ? " [button]" : " [button disabled]"); break;
+                case Button b: sb.Append(b.interactable && b.enabled ? " [button]" : " [button disabled]"); break;
                 case Slider s: sb.Append(" [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]"); break;
                 case Dropdown d: sb.Append(" [dropdown " + d.value + "]"); break;
             }
@@ -147,16 +153,21 @@ public static class Commands
     }
 
     /// <summary>
-    /// call Component.Method args...: a public method of the live component, as an inspector-wired button
-    /// would call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
+    /// call [path] Component.Method args... (or Component[n].Method: the n-th live one): a public method of
+    /// the live component (the one on the object at the path, if given), as an inspector-wired button would
+    /// call it; also of a plain singleton's Instance, or a static method of a game class. Prints a result.
     /// </summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // "call <path> Component.Method ...": the component on that object, one of several alike
+        GameObject at = words[0].Contains('/') ? Find(words[0]) : null;
+        if (at != null) words = words.Skip(1).ToArray();
         int dot = words[0].LastIndexOf('.');
-        string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-        object target = (object)UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == typeName)
-            ?? Singleton(typeName);
+        var (typeName, nth) = Nth(words[0].Substring(0, dot));
+        string method = words[0].Substring(dot + 1);
+        object target = (object)(at != null ? at.GetComponents<MonoBehaviour>() : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            .Where(m => m.GetType().Name == typeName).Skip(nth).FirstOrDefault() ?? Singleton(typeName);
         System.Type type = target?.GetType() ?? typeof(GameMain).Assembly.GetType(typeName) ?? throw new ArgumentException("no live " + typeName);
         string[] args = words.Skip(1).ToArray();
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
@@ -180,27 +191,35 @@ public static class Commands
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>drag from to: the drag handlers of the dragged object, moved over the target, then the drop.</summary>
+    /// <summary>
+    /// drag from to: the drag handlers of the dragged object, moved over the target (found once the
+    /// drag has begun: it may show a drop zone), then the drop.
+    /// </summary>
     static void Drag(string rest)
     {
         string[] paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        GameObject from = Find(paths[0]), to = Find(paths[1]);
-        Vector3 start = from.transform.position, end = to.transform.position;
+        GameObject from = Find(paths[0]);
+        Vector3 start = from.transform.position;
         var data = new PointerEventData(null) { position = start };
         Input.mousePosition = start;
         foreach (var h in from.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
         Message(from, "OnMouseDown");
         Engine.RunFrame();
+        GameObject to = Find(paths[1]);
+        Vector3 end = to.transform.position;
         data.delta = (Vector2)(end - start);
         data.position = end;
         Input.mousePosition = end;
         foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
+        foreach (var h in to.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         Message(to, "OnMouseEnter");
         Engine.RunFrame();
+        foreach (var h in to.GetComponents<IDropHandler>()) h.OnDrop(data);
         foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
         foreach (var h in from.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         Message(to, "OnMouseUp");
+        foreach (var h in to.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
         Message(to, "OnMouseExit");
     }
 }

@@ -3,8 +3,11 @@
 // scripts on them, plus the few inspector values and prefab fields the scripts can't run without.
 // Everything else is filled by the Unity stand-in's lookups and placeholders.
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -37,6 +40,7 @@ public static class Scenes
             GameMain game = main.GetComponent<GameMain>();
             game.prefabDeckSelect = Prefab("prefabDeckSelect");
             game.guidePrefab = Prefab("guidePrefab");
+            LobbyParts.Fill(main);
         });
         // GameMain's seven additive scenes.
         SceneManager.Register("Tournament", () =>
@@ -50,18 +54,34 @@ public static class Scenes
         {
             GameObject main = Root("ScenePVE");
             GameObject canvas = Child(main, "Canvas");
-            Child(canvas, "goWarMap", typeof(WarMap));
+            GameObject warMap = Child(canvas, "goWarMap", typeof(WarMap));
+            // the campaign map's panels and windows start closed
+            foreach (string panel in new[] { "goDesc", "goBattleDesc", "goBattleBonus", "goBattleMessageBox", "mpTipObj" })
+                warMap.transform.Find(panel).gameObject.SetActive(false);
             Child(canvas, "goWorldMap", typeof(WorldMap), typeof(MoveWorldMap));
             main.AddComponent<ScenePVE>();
         });
         SceneManager.Register("Shop", () =>
         {
             GameObject main = Root("ShopControl", typeof(ShopControl));
-            Child(main, "CardsShop", typeof(CardsShop));
-            Child(main, "CardsOtherShop", typeof(CardsOtherShop));
+            CardsShop cards = Child(main, "CardsShop", typeof(CardsShop)).GetComponent<CardsShop>();
+            // The black market's entry sits on the shop's canvas: showing the canvas again rechecks its lock.
+            GameObject canvas = main.GetComponent<ShopControl>().ShopCanvas.gameObject;
+            CardsOtherShop market = Child(canvas, "CardsOtherShop", typeof(CardsOtherShop)).GetComponent<CardsOtherShop>();
             Child(main, "CardDetailShow", typeof(CardDetailShow));
-            Child(main, "PayShop", typeof(PayShop));
-            Child(main.GetComponent<ShopControl>().ShopCanvas.gameObject, "PackShop", typeof(PackShop));
+            // The purchase under way is set by a click, not in the scene.
+            PayShop pay = Child(main, "PayShop", typeof(PayShop)).GetComponent<PayShop>();
+            UnityEngine.Object.Destroy(pay.当前购买商品.gameObject);
+            pay.当前购买商品 = null;
+            // The tabs (packs, dust shop, diamond store, black market), PackShop on the first, and their areas on
+            // the canvas, the shops' slots in theirs: a slot shown again rechecks its card.
+            ShopControl shop = main.GetComponent<ShopControl>();
+            shop.BtnLength = new[] { "PackTab", "DustShopTab", "PayShopTab", "BlackMarketTab" }
+                .Select((name, i) => Child(main, name, i == 0 ? new[] { typeof(Button), typeof(PackShop) } : new[] { typeof(Button) }).GetComponent<Button>()).ToArray();
+            shop.AreaLength = new[] { "PackArea", "DustShopArea", "PayShopArea", "BlackMarketArea" }.Select(name => Child(canvas, name)).ToArray();
+            cards.Layout = shop.AreaLength[1].transform;
+            market.Layout = shop.AreaLength[3].transform;
+            shop.CardPaskCtPrefab = Prefab("CardPaskCtPrefab");
         });
         SceneManager.Register("Achievement", () => Root("AchievementControl", typeof(AchievementControl)));
         SceneManager.Register("RankList", () => Root("RankListControl", typeof(RankListControl)));
@@ -69,15 +89,79 @@ public static class Scenes
         SceneManager.Register("Replay", () => Root("ReplayControl", typeof(ReplayControl)));
 
         // Prefabs whose scripts nothing else adds.
-        Resources.Prefabs["BattleScene"] = p => p.AddComponent<BattleUI_Sys>();
+        Resources.Prefabs["BattleScene"] = BattleScene;
+        Resources.Prefabs["Card_inHand"] = HandCard;
+        Resources.Prefabs["EnCard_inHand"] = HandCard;
         Resources.Prefabs["prefabDeckSelect"] = p => p.AddComponent<DeckSelect>();
         Resources.Prefabs["guidePrefab"] = p => p.AddComponent<Guide>();
         Resources.Prefabs["Prefabs/UI/UIPVPForm"] = p => p.AddComponent<PvpControl>();
         Resources.Prefabs["Prefabs/UI/UINewPlayerBuffForm"] = p => p.AddComponent<UINewPlayerBuffForm>();
         Resources.Prefabs["Prefabs/LoginNoticeUI"] = p => p.AddComponent<LoginNoticeUI>();
         CardPrefabs.Register();
+        // The pack opening: five cards, each turned over by a click.
+        Resources.Prefabs["CardPaskCtPrefab"] = p =>
+        {
+            CardPaskCt pack = p.AddComponent<CardPaskCt>();
+            pack.Cards = Enumerable.Range(0, 5).Select(i => p.transform.Find("Card" + i).gameObject.AddComponent<NewCardCt>()).ToArray();
+            // Shown once the last card has turned.
+            pack.OK.gameObject.SetActive(false);
+            pack.ShareObj.SetActive(false);
+        };
+        Resources.Prefabs["Prefabs/UI/UICardRecommendForm"] = p =>
+            p.AddComponent<UICardRecommendForm>().CardCommonArray = Enumerable.Range(0, 3).Select(i => p.transform.Find("Card" + i).gameObject.AddComponent<CardCommon>()).ToArray();
+        EditorScene.Register();
         WelfareScenes.Register();
     }
+
+    /// <summary>
+    /// Loading's battle prefab: the two arms with their nine cells (Cell i at row i / 3, column i % 3
+    /// counted from the player's back row), the arrays BattleUI_Sys indexes, the swap panel's four
+    /// card slots (not picked) and the hand-card prefabs; its overlays start hidden.
+    /// </summary>
+    static void BattleScene(GameObject p)
+    {
+        BattleUI_Sys sys = p.AddComponent<BattleUI_Sys>();
+        sys.P2Arm = Part<HAND_UI>(p, "P2Arm");
+        foreach (HAND_UI arm in new[] { sys.P1Arm, sys.P2Arm })
+        {
+            for (int i = 0; i < 9; i++)
+                arm.CELLS[i] = Part<BattleCell>(arm.gameObject, "Cell" + i);
+            arm.各横列特效位置 = new[] { Part<Transform>(arm.gameObject, "Row0"), Part<Transform>(arm.gameObject, "Row1"), Part<Transform>(arm.gameObject, "Row2") };
+        }
+        sys.P1Arm.LeftHand = true;
+        sys.ArmAnimator = new[] { sys.P1Arm.GetComponent<Animator>(), sys.P2Arm.GetComponent<Animator>() };
+        sys.replayHandZone = new[] { Part<Transform>(p, "replayHandZone0"), Part<Transform>(p, "replayHandZone1") };
+        sys.repmana = new[] { Part<Text>(p, "RepMana/0"), Part<Text>(p, "RepMana/1") };
+        sys.录像已准备提示 = new[] { Part<Transform>(p, "Ready0").gameObject, Part<Transform>(p, "Ready1").gameObject };
+        sys.教学攻击玩家说明 = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+            (sys.教学攻击玩家说明[i] = Part<Transform>(p, "教学攻击玩家说明" + i).gameObject).SetActive(false);
+        for (int i = 0; i < 4; i++)
+            Part<Image>(sys.m_ChangeCardPanel, "cardPanel/card" + i + "/selectImage").color = new Color(1, 1, 1, 0);
+        // the burn zone's pointer events, wired to the battle screen in the inspector
+        EventTrigger burn = sys.BurnZone.AddComponent<EventTrigger>();
+        foreach (var (id, call) in new (EventTriggerType, Action<BattleUI_Sys>)[] { (EventTriggerType.PointerEnter, s => s.Enter燃烧卡牌区域()),
+            (EventTriggerType.PointerExit, s => s.Exit燃烧卡牌区域()), (EventTriggerType.Drop, s => s.Dorp燃烧卡牌区域()) })
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(_ => call(UnityEngine.Object.FindObjectOfType<BattleUI_Sys>()));
+            burn.triggers.Add(entry);
+        }
+        sys.Card_inHand = Prefab("Card_inHand");
+        sys.EnCard_inHand = Prefab("EnCard_inHand");
+        foreach (GameObject overlay in new[] { sys.获胜画面, sys.失败画面, sys.SettlementWait, sys.WaitMask, sys.确认回合结束窗口, sys.教学点击MASK,
+            sys.m_ChangeCardPanel, sys.m_enemyChangeCarding.gameObject, sys.RepZone, sys.TutoGo, sys.设置界面, sys.燃烧卡牌提示, sys.烧卡限制提示, sys.lvObj })
+            overlay.SetActive(false);
+    }
+
+    /// <summary>A hand card: its drag and click handlers (the EventTrigger) sit on the card itself.</summary>
+    static void HandCard(GameObject p)
+    {
+        p.AddComponent<BattleUI_HandCard>().et = p.AddComponent<EventTrigger>();
+    }
+
+    /// <summary>A component at a path under a prefab, made when missing.</summary>
+    static T Part<T>(GameObject prefab, string path) where T : Component => prefab.transform.Find(path).gameObject.GetComponent<T>();
 
     static GameObject Root(string name, params Type[] scripts) => new GameObject(name, scripts);
 

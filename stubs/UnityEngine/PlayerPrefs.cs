@@ -43,7 +43,9 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+            // Written beside and moved into place, so a reader never sees a half-written file.
+            File.WriteAllText(FilePath + ".tmp", JsonSerializer.Serialize(Values));
+            File.Move(FilePath + ".tmp", FilePath, true);
         }
     }
 }
