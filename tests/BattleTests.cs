@@ -111,11 +111,11 @@ public class PveBattleTests : IClassFixture<PveWinFixture>
     [Fact]
     public void A_PvE_win_stores_the_stages_first_win_rewards()
     {
-        // stage 1: 100 gold and card 1101, of which the starter deck already holds the three allowed: dust
-        Assert.Matches(@"pve victor 1-1: win money 100 cards \[1101\] 金钱 100 总挑战次数 1", f.Server.Output);
+        // stage 1: 100 gold (and the day's sign-in's 100) and card 1101, of which the starter deck already holds the three allowed: dust
+        Assert.Matches(@"pve victor 1-1: win money 100 cards \[1101\] 金钱 200 总挑战次数 1", f.Server.Output);
         using var again = new Game(f.Server, "victor").LogIn("GameMain");
         again.Do("call GameMain.EnterPVE");
-        again.Until("ScenePVE/Canvas/goWarMap/textPlayerGold", "\"100\"");
+        again.Until("ScenePVE/Canvas/goWarMap/textPlayerGold", "\"200\"");
         Assert.Contains("完成次数 \"1/3\"", again.Do("tree ScenePVE/Canvas/goWarMap/goMap"));
     }
 
@@ -150,7 +150,7 @@ public class SurrenderTests
         game.Until(BattleScreen.B, "EndTurnButton [button]");
         game.Do("call BattleUI_Sys.发起投降");
         server.WaitFor(@"^battle \d+ ends: 新兵训练 wins \(玩家投降\)");
-        server.WaitFor("^pve quitter 1-1: loss money 0 cards \\[\\] 金钱 0 总挑战次数 1");
+        server.WaitFor("^pve quitter 1-1: loss money 0 cards \\[\\] 金钱 100 总挑战次数 1");
         game.Until(BattleScreen.B, "\n  失败画面\n");
         BattleScreen.Leave(game);
         // stage 1 cost 5 of the 100 energy; this period's balloon gives 20

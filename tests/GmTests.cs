@@ -21,7 +21,8 @@ public class GmTests
         }
         Gm("加钱 500");
         server.WaitFor("^gm gm1 加钱 500: 加钱成功$");
-        game.Until("ShopControl/金币Text", "500");
+        // with the day's sign-in's 100
+        game.Until("ShopControl/金币Text", "600");
         Gm("加钻石 30");
         game.Until("ShopControl/钻石Text", "30");
         Gm("加卡牌 1205");
@@ -34,7 +35,7 @@ public class GmTests
         game.Do("type GameMain/playerProperty/TempAddDiamondInput 20");
         game.Do("type GameMain/playerProperty/TempAddCrystalInput 30");
         game.Do("call playerProperty.AddMoney");
-        server.WaitFor("^cheat money gm1: gold 510 diamonds 50 dust 30$");
+        server.WaitFor("^cheat money gm1: gold 610 diamonds 50 dust 30$");
         game.Do("click GameMain/playerProperty/AddAllBtn");
         server.WaitFor("^cheat all cards gm1: 135 cards$");
         game.Do("click GameMain/playerProperty/UnlockBtn");

@@ -27,12 +27,13 @@ public class MailTests
         Assert.Contains("[Application.OpenURL] https://localhost/guide", game.Output);
 
         game.Do("call UIEmail.Rec_Email");
-        server.WaitFor("^mail claim mailer #" + id + ": 金钱 0 x200, 卡牌 1108 x1; gold 200, cards 31$");
+        // with the day's sign-in's 100 gold
+        server.WaitFor("^mail claim mailer #" + id + ": 金钱 0 x200, 卡牌 1108 x1; gold 300, cards 31$");
         game.Until("MessageAwardPrefab(Clone)", "You got these rewards");
         game.Do("click MessageAwardPrefab(Clone)/OkBtn1");
         Assert.Contains("DelectBtn", game.Until(Mail, "已领取图标"));
         Assert.DoesNotContain("RecBtn", game.Do("tree " + Mail));
-        Assert.Contains("金币Text \"200\"", game.Do("tree ShopControl"));
+        Assert.Contains("金币Text \"300\"", game.Do("tree ShopControl"));
 
         game.Do("call UIEmail.Delect_Email");
         server.WaitFor("^mail delete mailer #" + id + ": 1 deleted, 0 left$");

@@ -34,7 +34,8 @@ public class NoticeTests
         game.Do("call BroadcastSys.领取公告奖励");
         server.WaitFor("^notice reader 1: 成功 金币 100$");
         game.Until("GameMain/content/PrefabNoticeItem(Clone)[1]", "读取状态 \"Read\"");
-        Assert.Contains("金币Text \"100\"", game.Do("tree ShopControl"));
+        // and the day's sign-in's 100
+        Assert.Contains("金币Text \"200\"", game.Do("tree ShopControl"));
         game.Do("click GameMain/content/PrefabNoticeItem(Clone)[0]");
         game.Do("call BroadcastSys.领取公告奖励");
         server.WaitFor("^notice reader 2: 成功 金币 0$");

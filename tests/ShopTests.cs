@@ -80,8 +80,9 @@ public class ShopTests
 
         Assert.Contains("\"100\"", game.Do("tree ShopControl/PackTab/Content/CardPackPrefab0/CurrentPackCoinText"));
         Paid(server, game, "opener", 2, "gold1000", "You got 1000 gold");
-        Assert.Matches(@"^pack opener 1: .* paid 100 金币, gold 900 ", OpenPack(server, game, 0));
-        Assert.Equal("900", Text(game, "ShopControl/金币Text"));
+        // with the day's sign-in's 100
+        Assert.Matches(@"^pack opener 1: .* paid 100 金币, gold 1000 ", OpenPack(server, game, 0));
+        Assert.Equal("1000", Text(game, "ShopControl/金币Text"));
     }
 
     [Fact]
@@ -115,7 +116,7 @@ public class ShopTests
         game.Do("click ShopControl/RefreshConfirmBtn");
         server.WaitFor("^refresh duster shop 1: paid 50 金币, count 2", 30, from);
         game.Until("ShopControl/CardsShop/RefresMoneyText", "\"100\"");
-        Assert.Equal("950", Text(game, "ShopControl/金币Text"));
+        Assert.Equal("1050", Text(game, "ShopControl/金币Text"));
     }
 
     [Fact]
@@ -186,6 +187,14 @@ public class ShopTests
         game.Message("Not enough dust");
         Assert.DoesNotContain("shop rejected", server.Output);
 
+        // the day's sign-in's 100 gold, less a paid refresh of the dust shop, is too little for a pack
+        game.Do("call CardsShop.Show");
+        game.Do("call CardsShop.RefreshCardsShop");
+        server.WaitFor("^refresh rejected shop 1: paid 0 金币, count 1");
+        game.Until("ShopControl/CardsShop/RefresMoneyText", "\"50\"");
+        game.Do("call CardsShop.RefreshCardsShop");
+        game.Do("click ShopControl/RefreshConfirmBtn");
+        server.WaitFor("^refresh rejected shop 1: paid 50 金币, count 2");
         OpenPack(server, game, 0);
         game.Do("click ShopControl/PackTab/Content/CardPackPrefab0/BuyPackBtn");
         game.Message("Not enough gold to open the pack");

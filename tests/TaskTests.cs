@@ -26,6 +26,25 @@ public class TaskTests
     }
 
     [Fact]
+    public void A_won_battle_of_the_days_race_completes_the_days_task_whose_reward_opens_an_activity_chest()
+    {
+        using var server = new GameServer();
+        // The tutorial's first stage, with the starter deck, whose races the day's race is one of.
+        using var game = new Game(server, "winner").NewPlayer(server, "赢家", firstBattle: true);
+        BattleScreen.PlayToTheEnd(game);
+        server.WaitFor("^task winner 每日随机种族任务: 1$");
+        BattleScreen.Leave(game);
+        game.Do("call GameMain.EnterTask");
+        game.Until("TaskControl/scrollTrans", "1 / 1");
+        game.Do("call TaskDetail.taskBtnOnClick");
+        server.WaitFor(@"^task reward winner 每日随机种族任务: stage 0, 金钱 0 x100, 活跃度 0 x20; ");
+        game.Until("TaskControl/scrollTrans", "1 / 3");
+        game.Until("TaskControl", "mDailyValue \"20\"");
+        game.Do("call TaskBoxItem.DailyBoxButton 1");
+        server.WaitFor(@"^chest winner 1: 金钱 0 x50; ");
+    }
+
+    [Fact]
     public void Achievements_show_their_progress_from_the_save_and_a_reached_stage_is_claimed()
     {
         using var server = new GameServer();

@@ -88,7 +88,6 @@ public static class CardHandlers
             if (!save.拥有卡牌.Contains(id))
                 save.新卡列表.Add(id);
             save.拥有卡牌.Add(id);
-            Tasks.刷新成就(s.Account);
         }
         Console.WriteLine("combine " + (s.Account?.账号) + " " + id + ": " + (res == 成功 ? "card made" : "refused " + res));
         s.Send(MsgType.S2C_合成碎片结果, new 消息_合成碎片结果 { 结果 = res, 碎片ID = id });

@@ -15,14 +15,22 @@ public static class Days
         get { return (int)Math.Floor((DateTime.UtcNow - 起点).TotalSeconds / Seconds); }
     }
 
-    /// <summary>Runs action at each day's change.</summary>
-    public static void AtChange(Server server, Action action)
+    /// <summary>At each day's change.</summary>
+    public static event Action Changed;
+
+    public static void Register(Server server)
     {
         server.After((Today + 1) * Seconds - (DateTime.UtcNow - 起点).TotalSeconds, () =>
         {
-            action();
-            server.Every(Seconds, action);
+            换日();
+            server.Every(Seconds, 换日);
         });
+    }
+
+    static void 换日()
+    {
+        Console.WriteLine("day " + Today);
+        Changed?.Invoke();
     }
 
     public static double Setting(string name, double fallback)

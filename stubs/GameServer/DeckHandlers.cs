@@ -52,7 +52,6 @@ public static class DeckHandlers
             deck.Deck = new List<int>(cards);
             DeckTools.重算套牌(deck);
             s.Account.存档.最高战力 = Math.Max(s.Account.存档.最高战力, deck.战斗力);
-            Tasks.刷新成就(s.Account);
             Console.WriteLine("deck saved " + s.Account.账号 + " #" + msg.套牌索引值 + ": " + string.Join(",", deck.Deck));
         }
         else

@@ -65,10 +65,11 @@ public static class GmHandlers
         {
             if (nums.Length != 0)
                 return false;
-            Player.增加BUFF(buff);
             // the client adds the other buffs itself
             if (type == GM命令执行结果枚举.加月卡成功)
-                s.Send(MsgType.S2C_增加BUFF, save.BUFFS[buff]);
+                Buffs.增加(s.Account, buff);
+            else
+                Player.增加BUFF(buff);
             return true;
         }
         if (type == GM命令执行结果枚举.加卡牌成功)

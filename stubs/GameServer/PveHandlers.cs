@@ -11,8 +11,7 @@ using SimpleJSON;
 public static class PveHandlers
 {
     public const int 胜利经验 = 20, 失败经验 = 10;
-    /// <summary>When each account last regained energy, and the balloon period it last got a balloon in.</summary>
-    static readonly Dictionary<Account, DateTime> 活力计时 = new Dictionary<Account, DateTime>();
+    /// <summary>The balloon period each account last got a balloon in.</summary>
     static readonly Dictionary<Account, long> 气球时段 = new Dictionary<Account, long>();
 
     public static void Register(Server server)
@@ -62,20 +61,10 @@ public static class PveHandlers
         return true;
     }
 
-    /// <summary>One point of energy each 玩家活力恢复时间间隔 minutes below the maximum.</summary>
+    /// <summary>The energy due since it last came back (Buffs keeps it up to date by the second).</summary>
     static void 恢复活力(Account a)
     {
-        玩家存档数据 save = a.存档;
-        double step = GameDatas.clientGameData.玩家活力恢复时间间隔 * 60.0;
-        DateTime now = DateTime.UtcNow, since;
-        if (!活力计时.TryGetValue(a, out since) || save.活力 >= GameDatas.clientGameData.玩家活力值上限 || step <= 0)
-        {
-            活力计时[a] = now;
-            return;
-        }
-        int n = (int)((now - since).TotalSeconds / step);
-        save.活力 = Math.Min(GameDatas.clientGameData.玩家活力值上限, save.活力 + n);
-        活力计时[a] = since.AddSeconds(n * step);
+        Buffs.恢复活力(a);
     }
 
     /// <summary>The sum of a buff effect (t_toolsbuf BuffEffect [[effect, value]...]) over the player's buffs, as Player computes it.</summary>
@@ -182,6 +171,8 @@ public static class PveHandlers
             foreach (int id in reward.卡牌奖励)
                 获得卡牌(save, id);
         }
+        if (win)
+            Tasks.战斗胜利(me.Account, me.Deck);
         解锁战役(save);
         int exp = win ? 胜利经验 : 失败经验;
         增加经验(save, exp);

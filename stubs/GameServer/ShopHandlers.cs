@@ -313,11 +313,7 @@ public static class ShopHandlers
         // The buff goes first: the delivery redraws the month card's item, with its time left.
         if (product.Id == 月卡)
         {
-            Player.增加BUFF((int)BUFF类型.海魔免死);
-            Buff buff = save.BUFFS[(int)BUFF类型.海魔免死];
-            Console.WriteLine("buff " + a.账号 + " " + buff.ID + " until " + buff.到期时间.ToString("u"));
-            if (a.Session != null)
-                a.Session.Send(MsgType.S2C_增加BUFF, buff);
+            Buffs.增加(a, (int)BUFF类型.海魔免死);
         }
         if (a.Session != null)
             a.Session.Send(MsgType.S2C_付费项目发货, product.Id);

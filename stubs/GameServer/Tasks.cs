@@ -1,7 +1,8 @@
 // The game server's stand-in: the daily tasks and achievements (t_task, t_taskreward) and the
 // activity chests (t_active). Each server day brings the day's tasks and a fresh day's activity (and
 // week's, at a new week). The jobs that count for a daily task call Tasks.进度 (a won battle:
-// Tasks.战斗胜利); the achievements follow the save (Tasks.刷新成就). The client is told by pushes.
+// Tasks.战斗胜利); the achievements follow the save, checked each second (Tasks.刷新成就). The client
+// is told by pushes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,11 +42,17 @@ public static class Tasks
             刷新每日(s.Account);
             刷新成就(s.Account);
         };
-        Days.AtChange(server, () =>
+        // The achievements follow the save, whichever job changed it.
+        server.Every(1, () =>
+        {
+            foreach (Session s in server.Sessions.Where(x => x.LoggedIn && x.InLobby && x.Account.玩家名称 != null))
+                刷新成就(s.Account);
+        });
+        Days.Changed += () =>
         {
             foreach (Session s in server.Sessions.Where(x => x.LoggedIn && x.InLobby))
                 刷新每日(s.Account);
-        });
+        };
     }
 
     /// <summary>A daily task's progress grows by amount; the client is told.</summary>

@@ -26,11 +26,11 @@ public static class WelfareHandlers
         server.Handlers[MsgType.C2S_领取积分礼包] = (s, ms) => 领取积分礼包(s, Serializer.Deserialize<消息_领取积分礼包>(ms));
         CardHandlers.礼包[1] = 领取月卡礼包;
         server.EnteredLobby += 签到;
-        Days.AtChange(server, () =>
+        Days.Changed += () =>
         {
             foreach (Session s in server.Sessions.Where(x => x.LoggedIn && x.InLobby))
                 签到(s);
-        });
+        };
     }
 
     public static 玩家存档数据 存档(Session s)
