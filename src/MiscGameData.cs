@@ -96,6 +96,15 @@ public class MiscGameData
 	public int 米拉财富解锁开包数;
 	[ProtoMember(32)]
 	public List<渠道对应下载地址> 各渠道新版下载地址 = new List<渠道对应下载地址>();
+	// The server's schedules: the first opening (UTC), how long it lasts and the minutes to the next;
+	// for 积分赛 also the first season's end and number (the first season starts on the day of the first
+	// opening, the next ones are as long).
+	[ProtoMember(33)]
+	public 消息_PVP开放时间 积分赛开放时间;
+	[ProtoMember(34)]
+	public 消息_PVP开放时间 娱乐赛开放时间;
+	[ProtoMember(35)]
+	public 消息_PVP开放时间 金库开放时间;
 
 	public MiscGameData() { }
 }

@@ -36,16 +36,29 @@ public sealed class ProtocolClient : IDisposable
     public void Send<T>(MsgType type, T msg) => link.SendMsg(type, msg);
 
     /// <summary>The next message of the type (others are passed over).</summary>
-    public T Reply<T>(MsgType type)
+    public T Reply<T>(MsgType type, double seconds = 10)
     {
         Stopwatch sw = Stopwatch.StartNew();
         while (true)
         {
             RecMsg m = link.RecMsg();
             if (m != null && (MsgType)m.type == type) return Serializer.Deserialize<T>(m.ms);
-            Assert.True(sw.Elapsed < TimeSpan.FromSeconds(10), "no " + type);
+            Assert.True(sw.Elapsed < TimeSpan.FromSeconds(seconds), "no " + type);
             if (m == null) Thread.Sleep(5);
         }
+    }
+
+    /// <summary>An RPC (the server's RPC事件列表) and its result.</summary>
+    public TRet Call<TArg, TRet>(RPCTYPE type, TArg arg)
+    {
+        RPC_Ret<TRet> ret = link.Rpc<TArg, TRet>(null, type, arg);
+        Stopwatch sw = Stopwatch.StartNew();
+        while (ret.keepWaiting)
+        {
+            Assert.True(sw.Elapsed < TimeSpan.FromSeconds(10), "no reply to " + type);
+            Thread.Sleep(5);
+        }
+        return ret.msg;
     }
 
     public void Dispose() => link.断开("test over");

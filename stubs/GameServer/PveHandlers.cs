@@ -220,7 +220,7 @@ public static class PveHandlers
     }
 
     /// <summary>The levels of t_exp, as the battle screen counts them (BattleUI_Sys.ShowExp).</summary>
-    static void 增加经验(玩家存档数据 save, int exp)
+    public static void 增加经验(玩家存档数据 save, int exp)
     {
         List<T_expBean> levels = SrcFactory.t_expContainer.GetList;
         save.经验 += exp;

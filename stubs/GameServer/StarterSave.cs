@@ -22,6 +22,7 @@ public static class StarterSave
         save.奖励礼包次数[2] = 1;
         PveHandlers.解锁战役(save);
         ShopHandlers.开张(save);
+        StarOceanHandlers.刷新(save);
         return save;
     }
 

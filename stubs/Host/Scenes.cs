@@ -49,6 +49,7 @@ public static class Scenes
             Child(main, "weekTour", typeof(weekTour));
             Child(main, "PveTournament", typeof(PveTournament));
             Child(main, "BoxTour", typeof(BoxTour));
+            TournamentParts.Fill(main);
         });
         SceneManager.Register("PVE", () =>
         {

@@ -227,7 +227,7 @@ public static partial class DataMaker
             {
                 允许失败次数 = 3,
                 参赛所需活力 = 20,
-                可开包数 = 4,
+                可开包数 = 5,
                 开启UTC时段 = { 12, 20 },
                 最大胜利次数 = 7,
                 每次胜利奖励金币 = 40,
@@ -239,6 +239,14 @@ public static partial class DataMaker
             娱乐赛获胜奖励金币 = 10,
             积分赛获胜奖励金币 = 20,
             积分赛失败奖励金币 = 5,
+            // ranked daily 08:00-24:00 UTC in seasons of four weeks, casual all day, the vault 12:00-14:00 UTC
+            积分赛开放时间 = new 消息_PVP开放时间
+            {
+                最近开放UTC时间 = new DateTime(2024, 1, 1, 8, 0, 0, DateTimeKind.Utc), 开放持续分钟 = 960, 间隔分钟 = 480,
+                本赛季结束时间 = new DateTime(2024, 1, 29, 0, 0, 0, DateTimeKind.Utc), 当前赛季 = 1,
+            },
+            娱乐赛开放时间 = new 消息_PVP开放时间 { 最近开放UTC时间 = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc), 开放持续分钟 = 1440 },
+            金库开放时间 = new 消息_PVP开放时间 { 最近开放UTC时间 = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc), 开放持续分钟 = 120, 间隔分钟 = 1320 },
             梅基幻术盒粉尘加成比例 = 0.5f,
             米拉财富解锁开包数 = 10,
             各渠道新版下载地址 =
