@@ -353,7 +353,7 @@ public class RankListControl : MonoBehaviour
         if (UITool.当前页面 == 当前页面类型.周赛)
         {
             RankDetailContentTrans.gameObject.SetActive(true);
-            weekTour.me.显示周赛排行榜(NPWeekRankList);
+            weekTour.me.显示周赛排行榜(OPWeekRankList);
         }
         else
         {

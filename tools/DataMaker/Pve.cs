@@ -83,7 +83,7 @@ public static partial class DataMaker
         文本("蔚 蓝 星 海", "蔚 蓝 星 海", "AZURE  SEA");
         文本("噩 梦 星 海", "噩 梦 星 海", "NIGHTMARE  SEA");
         文本("地 狱 星 海", "地 狱 星 海", "INFERNAL  SEA");
-        Proto("/Datas/StarOcean1.pb", 星海(100, "蔚蓝星海", "Azure Sea", 20, 1004, 1104, 1203, 1303, 1403));
+        Proto("/Datas/StarOcean1.pb", 星海(100, "蔚蓝星海", "Azure Sea", 20, 1002, 1104, 1203, 1303, 1403));
         Proto("/Datas/StarOcean2.pb", 星海(200, "噩梦星海", "Nightmare Sea", 40, 1007, 1107, 1204, 1304, 1404));
         Proto("/Datas/StarOcean3.pb", 星海(300, "地狱星海", "Infernal Sea", 80, 1008, 1108, 1205, 1305, 1405));
     }
