@@ -64,7 +64,8 @@ public class RankedMatchFixture : System.IDisposable
         }
         Server.WaitFor("^battle \\d+ 积分赛: 决斗者甲 vs 决斗者乙");
         Loser.Until(BattleScreen.B, "EndTurnButton [button]", 60);
-        Loser.Do("call BattleUI_Sys.发起投降");
+        Assert.DoesNotContain("! call", Loser.Do("call BattleUI_Sys.发起投降"));
+        Server.WaitFor("^battle \\d+ ends: 决斗者甲 wins \\(玩家投降\\)");
         Winner.Until(BattleScreen.B, "\n  获胜画面\n", 60);
         BattleScreen.Leave(Winner);
     }

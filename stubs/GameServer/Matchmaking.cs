@@ -10,7 +10,7 @@ using FistNet;
 
 public class 匹配队列
 {
-    public const string 对手名称 = "挑战者";
+    const string 对手名称 = "挑战者";
     static readonly string 等待设置 = Environment.GetEnvironmentVariable("GAMESERVER_MATCH_WAIT");
     static readonly List<匹配队列> 全部 = new List<匹配队列>();
 
