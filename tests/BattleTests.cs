@@ -24,21 +24,22 @@ public static class BattleScreen
             string screen = game.Do("tree " + B);
             if (screen.Contains("\n  获胜画面\n") || screen.Contains("\n  失败画面\n"))
                 return screen;
-            if (!screen.Contains("\n  EndTurnButton [button]"))
+            Match mana = Regex.Match(screen, @"\n  ManaNum ""(?:<[^>]+>)?(\d+)");
+            if (!screen.Contains("\n  EndTurnButton [button]") || !mana.Success)
             {
                 game.Do("call BattleUI_Sys.结束教学");
                 game.Do("wait 0.5");
                 continue;
             }
-            int mana = int.Parse(Regex.Match(screen, @"\n  ManaNum ""(?:<[^>]+>)?(\d+)").Groups[1].Value);
+            int left = int.Parse(mana.Groups[1].Value);
             string hand = Section(screen, "HandCardsZone");
             List<int> costs = Regex.Matches(hand, @"\n      Cost ""(\d+)""").Select(m => int.Parse(m.Groups[1].Value)).ToList();
             string arm = Section(screen, "P1Arm");
             var free = new Queue<int>(前排优先.Where(i => !Regex.IsMatch(arm, @"\n    Cell" + i + @"\n(      .*\n)*?      HPUI\n")));
             for (int i = 0; i < costs.Count && free.Count > 0; i++)
-                if (costs[i] <= mana)
+                if (costs[i] <= left)
                 {
-                    mana -= costs[i];
+                    left -= costs[i];
                     game.Do("drag " + B + "/HandCardsZone/Card_inHand(Clone)[" + i + "] " + B + "/P1Arm/Cell" + free.Dequeue());
                     game.UntilGone(B + "/WaitMask");
                 }
@@ -148,7 +149,7 @@ public class SurrenderTests
         using var game = new Game(server, "quitter").NewPlayer(server, "认输者", firstBattle: true);
         server.WaitFor("^battle \\d+ PVE: 认输者");
         game.Until(BattleScreen.B, "EndTurnButton [button]");
-        game.Do("call BattleUI_Sys.发起投降");
+        Assert.DoesNotContain("! call", game.Do("call BattleUI_Sys.发起投降"));
         server.WaitFor(@"^battle \d+ ends: 新兵训练 wins \(玩家投降\)");
         server.WaitFor("^pve quitter 1-1: loss money 0 cards \\[\\] 金钱 100 总挑战次数 1");
         game.Until(BattleScreen.B, "\n  失败画面\n");

@@ -92,8 +92,9 @@ public class RankedMatchTests : IClassFixture<RankedMatchFixture>
     {
         f.Server.WaitFor(@"^pvp match duelist1 积分赛: 成功进入匹配");
         f.Server.WaitFor(@"^matching duelist2 pvp 积分赛: meets duelist1");
-        f.Server.WaitFor(@"^pvp duelist1 积分赛: win, score \+30 = 30, rank 1 \(青铜 1 stars\), wins 1 of 1, gold 20");
-        f.Server.WaitFor(@"^pvp duelist2 积分赛: loss, score \+0 = 0, rank 1 \(青铜 1 stars\), wins 0 of 1, gold 5");
+        // gold: 100 of it the day's sign-in's
+        f.Server.WaitFor(@"^pvp duelist1 积分赛: win, score \+30 = 30, rank 1 \(青铜 1 stars\), wins 1 of 1, gold 120");
+        f.Server.WaitFor(@"^pvp duelist2 积分赛: loss, score \+0 = 0, rank 1 \(青铜 1 stars\), wins 0 of 1, gold 105");
         Assert.Contains("textBonusCount \"+20\"", f.Winner.Until("GameMain", "textBonusCount"));
         f.Winner.Do("call GameMain.关闭奖励界面");
         string screen = f.Winner.Until(RankedMatchFixture.Pvp, "TextRankScore \"30/ 100\"");
@@ -139,7 +140,7 @@ public class PvpTests
         game.Do("call GameMain.EnterPvp");
         game.Until(RankedMatchFixture.Pvp + "/m_showAwardBtn", "m_showAwardBtn [button]");
         game.Do("click " + RankedMatchFixture.Pvp + "/m_getAwardBtn");
-        server.WaitFor("^season reward veteran season 1 rank 1: 金钱 100, 粉尘 20, gold 120 dust 20 diamonds 0$");
+        server.WaitFor("^season reward veteran season 1 rank 1: 金钱 100, 粉尘 20, gold 220 dust 20 diamonds 0$");
         game.Until("MessageAwardPrefab(Clone)", "AwardNumText1 \"X100\"");
         // the client asks again: this season's reward is claimed
         game.UntilGone(RankedMatchFixture.Pvp + "/m_showAwardBtn");

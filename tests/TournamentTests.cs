@@ -27,7 +27,8 @@ public class TournamentTests
         rival.Send(MsgType.C2S_金库匹配对手, 0);
         Assert.Equal(匹配金库结果.成功进入匹配, rival.Reply<匹配金库结果>(MsgType.S2C_匹配金库结果));
         Events.Surrender(rival);
-        server.WaitFor("^vault vaulter: win, today 1 wins 0 losses, gold 50$");
+        // gold: 100 of it the day's sign-in's
+        server.WaitFor("^vault vaulter: win, today 1 wins 0 losses, gold 150$");
         game.Until(BattleScreen.B, "\n  获胜画面\n", 60);
         BattleScreen.Leave(game);
         Assert.Contains("textWin \"1\"", game.Until("SceneTournament", "AwardNum \"+50\""));
@@ -126,7 +127,7 @@ public class TournamentTests
         rival.Send(MsgType.C2S_周赛匹配对手, 0);
         Assert.Equal(匹配周赛结果.成功进入匹配, rival.Reply<匹配周赛结果>(MsgType.S2C_匹配周赛结果));
         Events.Surrender(rival);
-        server.WaitFor(@"^weekly weekly1: win, medals 1, races out \[\], back -1, gold 30$");
+        server.WaitFor(@"^weekly weekly1: win, medals 1, races out \[\], back -1, gold 130$");
         server.WaitFor(@"^weekly weekly2: loss, medals 0, races out \[0,1\], back -1, gold 0$");
         game.Until(BattleScreen.B, "\n  获胜画面\n", 60);
         BattleScreen.Leave(game);
@@ -209,7 +210,7 @@ public class TournamentTests
         server.WaitFor("^battle \\d+ 流星拳赛: 魔盒玩家 vs 挑战者");
         game.Until(BattleScreen.B, "EndTurnButton [button]", 60);
         game.Do("call BattleUI_Sys.发起投降");
-        server.WaitFor("^limited drafter: loss, 0 wins 1 losses, gold 0$");
+        server.WaitFor("^limited drafter: loss, 0 wins 1 losses, gold 100$");
         game.Until("SceneTournament/BoxTour", "失败提示内容 \"魔盒赛前2败提示1\"");
         BattleScreen.Leave(game);
         game.Until("SceneTournament/BoxTour", "负场 \"2/3\"");

@@ -370,6 +370,9 @@ public class Battle
         Console.WriteLine("battle " + 编号 + " ends: " + Sides[State.获胜方].名称 + " wins (" + State.结束原因 + ") round "
             + State.回合数 + " life " + State.玩家状态[0].生命 + ":" + State.玩家状态[1].生命);
         ReplayHandlers.保存(this);
+        // a won battle, whatever its mode, counts for the day's tasks
+        if (!Sides[State.获胜方].是AI)
+            Tasks.战斗胜利(Sides[State.获胜方].Account, Sides[State.获胜方].Deck);
         Ended?.Invoke(this);
     }
 }

@@ -171,8 +171,6 @@ public static class PveHandlers
             foreach (int id in reward.卡牌奖励)
                 获得卡牌(save, id);
         }
-        if (win)
-            Tasks.战斗胜利(me.Account, me.Deck);
         解锁战役(save);
         int exp = win ? 胜利经验 : 失败经验;
         增加经验(save, exp);

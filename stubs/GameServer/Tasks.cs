@@ -1,7 +1,7 @@
 // The game server's stand-in: the daily tasks and achievements (t_task, t_taskreward) and the
 // activity chests (t_active). Each server day brings the day's tasks and a fresh day's activity (and
 // week's, at a new week). The jobs that count for a daily task call Tasks.进度 (a won battle:
-// Tasks.战斗胜利); the achievements follow the save, checked each second (Tasks.刷新成就). The client
+// Battle's end: Tasks.战斗胜利); the achievements follow the save, checked each second (Tasks.刷新成就). The client
 // is told by pushes.
 using System;
 using System.Collections.Generic;
