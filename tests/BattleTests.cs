@@ -49,6 +49,18 @@ public static class BattleScreen
         throw new TimeoutException("the battle did not end");
     }
 
+    /// <summary>Waits for the player's deployment: the end-turn button with the round's mana (the scene shows its button until the battle is set up).</summary>
+    public static void Deploying(Game game)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(60);
+        while (!Regex.IsMatch(game.Until(B, "EndTurnButton [button]", 60), @"\n  ManaNum ""(?:<[^>]+>)?\d"))
+        {
+            if (DateTime.UtcNow > end)
+                throw new TimeoutException("no deployment");
+            game.Do("wait 0.3");
+        }
+    }
+
     /// <summary>The lines of a direct child of the battle scene and everything under it.</summary>
     static string Section(string screen, string name)
     {
@@ -148,7 +160,7 @@ public class SurrenderTests
         using var server = new GameServer();
         using var game = new Game(server, "quitter").NewPlayer(server, "认输者", firstBattle: true);
         server.WaitFor("^battle \\d+ PVE: 认输者");
-        game.Until(BattleScreen.B, "EndTurnButton [button]");
+        BattleScreen.Deploying(game);
         Assert.DoesNotContain("! call", game.Do("call BattleUI_Sys.发起投降"));
         server.WaitFor(@"^battle \d+ ends: 新兵训练 wins \(玩家投降\)");
         server.WaitFor("^pve quitter 1-1: loss money 0 cards \\[\\] 金钱 100 总挑战次数 1");

@@ -63,7 +63,7 @@ public class RankedMatchFixture : System.IDisposable
             game.Do("click " + Pvp + "/matching");
         }
         Server.WaitFor("^battle \\d+ 积分赛: 决斗者甲 vs 决斗者乙");
-        Loser.Until(BattleScreen.B, "EndTurnButton [button]", 60);
+        BattleScreen.Deploying(Loser);
         Assert.DoesNotContain("! call", Loser.Do("call BattleUI_Sys.发起投降"));
         Server.WaitFor("^battle \\d+ ends: 决斗者甲 wins \\(玩家投降\\)");
         Winner.Until(BattleScreen.B, "\n  获胜画面\n", 60);

@@ -82,7 +82,7 @@ public class ShopTests
         Paid(server, game, "opener", 2, "gold1000", "You got 1000 gold");
         // with the day's sign-in's 100
         Assert.Matches(@"^pack opener 1: .* paid 100 金币, gold 1000 ", OpenPack(server, game, 0));
-        Assert.Equal("1000", Text(game, "ShopControl/金币Text"));
+        game.Until("ShopControl/金币Text", "\"1000\"");
     }
 
     [Fact]
@@ -116,7 +116,7 @@ public class ShopTests
         game.Do("click ShopControl/RefreshConfirmBtn");
         server.WaitFor("^refresh duster shop 1: paid 50 金币, count 2", 30, from);
         game.Until("ShopControl/CardsShop/RefresMoneyText", "\"100\"");
-        Assert.Equal("1050", Text(game, "ShopControl/金币Text"));
+        game.Until("ShopControl/金币Text", "\"1050\"");
     }
 
     [Fact]

@@ -208,7 +208,7 @@ public class TournamentTests
         game.Until(Box + "开始匹配按钮", "开始匹配按钮 [button]");
         game.Do("click " + Box + "开始匹配按钮");
         server.WaitFor("^battle \\d+ 流星拳赛: 魔盒玩家 vs 挑战者");
-        game.Until(BattleScreen.B, "EndTurnButton [button]", 60);
+        BattleScreen.Deploying(game);
         game.Do("call BattleUI_Sys.发起投降");
         server.WaitFor("^limited drafter: loss, 0 wins 1 losses, gold 100$");
         game.Until("SceneTournament/BoxTour", "失败提示内容 \"魔盒赛前2败提示1\"");

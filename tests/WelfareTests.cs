@@ -98,7 +98,7 @@ public class WelfareTests
         using var game = new Game(server, "tired").NewPlayer(server, "疲惫的玩家", firstBattle: true);
         server.WaitFor("^energy tired: 96$", 30);
         server.WaitFor("^energy tired: 100$", 10);
-        game.Until(BattleScreen.B, "EndTurnButton [button]");
+        BattleScreen.Deploying(game);
         game.Do("call BattleUI_Sys.发起投降");
         game.Until(BattleScreen.B, "\n  失败画面\n");
         BattleScreen.Leave(game);
