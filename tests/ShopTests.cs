@@ -21,7 +21,7 @@ public class ShopTests
     /// unpaid. Then the payment platform, played here and nowhere else, tells the server that the
     /// account has paid, as a paid store would; the server delivers. Returns the server's line.
     /// </summary>
-    static string Paid(GameServer server, Game game, string account, int item, string product, string text)
+    internal static string Paid(GameServer server, Game game, string account, int item, string product, string text)
     {
         game.Do("call ShopControl.区域显示 2");
         game.Do("call PayItem[" + item + "].BuyOnClick");

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using FistNet;
 using Xunit;
 
 /// <summary>The welfare jobs from the program's start against the server: the daily sign-in, the
@@ -43,16 +40,9 @@ public class WelfareTests
         using var server = new GameServer(new Dictionary<string, string> { ["GAMESERVER_BUFF_MINUTE_SECONDS"] = "0.0005" });
         using var game = new Game(server, "carded").NewPlayer(server, "月卡玩家");
         game.Do("call GameMain.EnterShop");
-        game.Do("call ShopControl.区域显示 2");
-        game.Do("call PayItem[4].BuyOnClick");
-        // The payment platform, played here alone, tells the server the month card is paid.
-        using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
-        {
-            socket.Connect(IPAddress.Loopback, server.Port);
-            new LinkInClient(socket, false).SendMsg(MsgType.S2C_付费项目发货, new ProtoMsg<string, string>("carded", "com.selrifen.fistoftruth.monthcard"));
-            server.WaitFor("^buff carded 4 until ");
-        }
-        game.Message("Month card active");
+        // The payment platform, played by the tests alone, tells the server the month card is paid.
+        ShopTests.Paid(server, game, "carded", 4, "monthcard", "Month card active");
+        server.WaitFor("^buff carded 4 until ");
         game.Do("call ShopControl.BackOnClick");
         game.Do("call GameMain.OpenUIBoonForm");
         game.Until(Boon + "/MonthCard", "GetMonthCardBtn [button]");

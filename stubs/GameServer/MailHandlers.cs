@@ -147,7 +147,7 @@ public static class Mail
         return results;
     }
 
-    static 领取类型 领取类型Of(奖励类型 type)
+    public static 领取类型 领取类型Of(奖励类型 type)
     {
         switch (type)
         {

@@ -151,7 +151,7 @@ public static class PvpHandlers
         {
             JSONArray list = JSON.Parse(rank.Reward).AsArray;
             for (int i = 0; i < list.Count; i++)
-                reply.领取结果列表.Add(new 领取结果 { 领取类型 = (int)领取类型Of((奖励类型)list[i][0].AsInt), 数量 = list[i][1].AsInt });
+                reply.领取结果列表.Add(new 领取结果 { 领取类型 = (int)Mail.领取类型Of((奖励类型)list[i][0].AsInt), 数量 = list[i][1].AsInt });
             已领赛季[s.Account] = info.当前周期;
             匹配队列.以玩家(s.Account);
             Player.获取奖励(reply.领取结果列表);
@@ -160,17 +160,5 @@ public static class PvpHandlers
             + (rank != null && reply.领取结果列表.Count > 0 ? string.Join(", ", reply.领取结果列表.Select(r => (领取类型)r.领取类型 + " " + r.数量)) : "refused")
             + ", gold " + s.Account.存档.金钱 + " dust " + s.Account.存档.粉尘 + " diamonds " + s.Account.存档.钻石);
         s.Send(MsgType.S2C_领取积分赛礼包结果, reply);
-    }
-
-    static 领取类型 领取类型Of(奖励类型 type)
-    {
-        switch (type)
-        {
-            case 奖励类型.金币: return 领取类型.金钱;
-            case 奖励类型.粉尘: return 领取类型.粉尘;
-            case 奖励类型.体力: return 领取类型.体力;
-            case 奖励类型.钻石: return 领取类型.钻石;
-            default: throw new NotSupportedException("reward type " + type);
-        }
     }
 }
