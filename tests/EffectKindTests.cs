@@ -4,46 +4,14 @@ using System.Linq;
 using Xunit;
 
 // Each effect kind of the data's events, resolved through TriggeredEvent on a board set up by the
-// rules' own code, as the server runs them (no presentation).
+// rules' own code, in the server's own battle (no presentation).
 [Collection("游戏数据")]
 public class EffectKindTests
 {
-    class 战场 : BattleState
+    /// <summary>The server's battle, with its death step at hand.</summary>
+    class 战场 : ServerBattle
     {
         public bool 死亡结算() { return 单位死亡结算(); }
-        public override void 等待玩家加入阶段处理(float deltaTime) { }
-        public override void 战斗开始阶段处理() { }
-        public override void 换牌阶段处理() { }
-        public override void 换牌阶段结束处理() { }
-        public override void 回合开始阶段处理() { }
-        public override void 部署阶段处理() { }
-        public override void 己方结束阶段处理() { }
-        public override void 单位阶段结束处理() { }
-        public override void 对垒结束阶段处理() { }
-        public override void 战斗结束阶段处理() { }
-        public override void 换牌阶段摸牌后同步状态(int index) { }
-        public override void 换牌录像处理(playBattleData 换卡玩家, int CardGuid) { }
-        public override void 玩家受伤表现(int dam, int pindex, float 结算延迟, string 类型) { }
-        public override void 单位受伤表现(int dam, 战场单位 target, float 结算延迟) { }
-        public override void 单位行动表现(战场单位 atker, 攻击动作枚举 动作, float 延迟时间 = 0f) { }
-        public override void 更新单位显示(战场单位 ut, float 结算延迟) { }
-        public override void 拳头相撞动画() { }
-        public override void 客户端更新手牌费用(playBattleData p, 手牌 item) { }
-        public override void 客户端中心提示(string text, params object[] ps) { }
-        public override void 客户端获得卡牌表现(int pINDEX, 手牌 card, float 延迟, 获得卡牌表现枚举 表现方式) { }
-        public override void 客户端恢复法力表现(int index, int 剩余法力) { }
-        public override void 客户端表现烧卡(int v, int item) { }
-        public override void 客户端提示使用法术(dCard 相关卡牌, playBattleData owenPlayer, int 触发坐标X, int 触发坐标Y, float 提示时间) { }
-        public override void 客户端表现对目标特效(int index, string 目标格特效ID, int 触发坐标X, int 触发坐标Y, int x, int y, float 结算延迟) { }
-        public override void 心灵操控表现(战场单位 ut, int x, int y, float 结算延迟) { }
-        public override void 客户端表现特效(int 触发坐标X, int 触发坐标Y, int index, string 触发特效ID) { }
-        public override void 客户端表现结算效应(int 触发坐标X, int 触发坐标Y, int index, string 说明, int 说明参数, float 持续时间, dCard 相关卡牌, List<Vect> 影响区域 = null, 异能提示类型 type = 异能提示类型.烧卡) { }
-        public override void 客户端表现暴露卡牌(int seeguid, playBattleData p, float delay) { }
-        public override void 客户端提示单位静止异能(int x, int y, string key, float 结算延迟, params object[] ps) { }
-        public override void 客户端表现冰封格子(int x, int y, float v) { }
-        public override void 治疗单位表现(战场单位 target, int heal, float 动画时间) { }
-        public override void 游戏结束(int 获胜方, 游戏结束原因 res = 游戏结束原因.玩家生命为0) { }
-        public override void 死亡处理表现(战场单位 ut) { }
     }
 
     static EffectKindTests()
