@@ -41,7 +41,7 @@ public static partial class DataMaker
     static void 写战役()
     {
         战役地图 海湾 = new 战役地图 { 背景图精灵名 = "warmap_1" };
-        海湾.关卡列表.Add(Stage(1, "新兵训练", "Recruit Training", false, 0, 0, 300, 420, 1001, 1002, 1101));
+        海湾.关卡列表.Add(Stage(1, "新兵训练", "Recruit Training", false, 0, 0, 300, 420, 1001, 1401, 1101));
         海湾.关卡列表.Add(Stage(2, "旷野边境", "Wilds Border", false, 1, 3, 620, 300, 1101, 1102, 1003));
         海湾.关卡列表.Add(Stage(3, "石桥之战", "Battle of the Stone Bridge", false, 1, 6, 940, 460, 1103, 1104, 1004));
         海湾.关卡列表.Add(Stage(4, "酋长营地", "Chieftain's Camp", true, 1, 9, 1260, 340, 1106, 1105, 1103, 1005));
@@ -83,7 +83,7 @@ public static partial class DataMaker
         文本("蔚 蓝 星 海", "蔚 蓝 星 海", "AZURE  SEA");
         文本("噩 梦 星 海", "噩 梦 星 海", "NIGHTMARE  SEA");
         文本("地 狱 星 海", "地 狱 星 海", "INFERNAL  SEA");
-        Proto("/Datas/StarOcean1.pb", 星海(100, "蔚蓝星海", "Azure Sea", 20, 1002, 1104, 1203, 1303, 1403));
+        Proto("/Datas/StarOcean1.pb", 星海(100, "蔚蓝星海", "Azure Sea", 20, 1001, 1104, 1203, 1303, 1403));
         Proto("/Datas/StarOcean2.pb", 星海(200, "噩梦星海", "Nightmare Sea", 40, 1007, 1107, 1204, 1304, 1404));
         Proto("/Datas/StarOcean3.pb", 星海(300, "地狱星海", "Infernal Sea", 80, 1008, 1108, 1205, 1305, 1405));
     }
