@@ -145,6 +145,23 @@ public class SessionTests
         server.WaitFor("^logout leaver", 30, from);
         game.Until("Title", "LoginBtnObj");
     }
+
+    [Fact]
+    public void Escape_in_the_lobby_asks_before_quitting_the_game()
+    {
+        using var server = new GameServer();
+        using var game = new Game(server, "escaper").NewPlayer(server, "逃离者");
+        game.Do("key Escape");
+        game.Until("MessageBoxPrefab(Clone)", "cancelBtn [button]");
+        game.Do("click MessageBoxPrefab(Clone)/cancelBtn");
+        game.UntilGone("MessageBoxPrefab(Clone)");
+        Assert.Contains("GameMain", game.Do("tree GameMain"));
+        int from = server.LineCount;
+        game.Do("key Escape");
+        game.Until("MessageBoxPrefab(Clone)", "okBtn [button]");
+        Assert.True(game.Ends("click MessageBoxPrefab(Clone)/okBtn"));
+        server.WaitFor("^logout escaper", 30, from);
+    }
 }
 
 /// <summary>The settings the client keeps: the language for the next start, music and volume.</summary>

@@ -103,6 +103,13 @@ public class ChildProcess : IDisposable
         if (!process.WaitForExit(30000)) throw new TimeoutException("the program did not quit");
     }
 
+    /// <summary>Runs a command that ends the program; true once it has ended.</summary>
+    public bool Ends(string command)
+    {
+        Write(command);
+        return process.WaitForExit(30000);
+    }
+
     public int LineCount { get { lock (seen) { while (lines.TryTake(out string l)) seen.Add(l); return seen.Count; } } }
     protected void Write(string line) => process.StandardInput.WriteLine(line);
     public bool Exited => process.HasExited;

@@ -37,9 +37,20 @@ public class GmTests
         game.Do("call playerProperty.AddMoney");
         server.WaitFor("^cheat money gm1: gold 610 diamonds 50 dust 30$");
         game.Do("click GameMain/playerProperty/AddAllBtn");
-        server.WaitFor("^cheat all cards gm1: 135 cards$");
+        server.WaitFor("^cheat all cards gm1: 131 cards$");
         game.Do("click GameMain/playerProperty/UnlockBtn");
         server.WaitFor(@"^cheat unlock packs gm1: level 5, draws \[1, 1\]$");
+
+        // the next login's lobby counts every card under its race
+        game.Quit();
+        int from = server.LineCount;
+        using var again = new Game(server, "gm1", folder: game.Folder).LogIn("GameMain");
+        server.WaitFor("^lobby gm1$", 60, from);
+        again.Do("call GameMain.EnterDeckManager");
+        string filters = again.Do("tree GameMain/GameMainCanvasObj/UICardManagerForm(Clone)/RaceFilterTrans");
+        // all, and the seven races that the data has cards of
+        Assert.Equal(8, filters.Split("RaceItem [button]\n").Length - 1);
+        Assert.DoesNotContain("Exception", again.Output);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using FistNet;
 using Xunit;
 
 /// <summary>The profile, from the program's start against the server: head icons activated,
-/// browsed, used and expired (H1), with the client's error log (G4); the national flag and the
+/// browsed, used and expired (H1), with the client's error log and its viewer (G4); the national flag and the
 /// honours panel after the next login (H2, H3), the forum and the share (X3, X4); then the head rules.</summary>
 public class ProfileTests
 {
@@ -59,6 +59,9 @@ public class ProfileTests
             Assert.True(i < 40, "the error is not in outLog.txt");
             game.Do("wait 0.5");
         }
+        // and shown by the log viewer, which a touch of five fingers opens
+        game.Do("touch 5");
+        Assert.Contains("头像过期", game.Do("tree GameMain/DebugTool/DebugFace"));
     }
 
     [Fact]

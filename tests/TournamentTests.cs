@@ -132,6 +132,8 @@ public class TournamentTests
         game.Until(BattleScreen.B, "\n  获胜画面\n", 60);
         BattleScreen.Leave(game);
         game.Until("SceneTournament/weekTour", "胜利增加金币 \"+30\"");
+        game.Do("click SceneTournament/weekTour/周赛奖励Canvas/奖励窗口/关闭按钮");
+        game.Until("SceneTournament/weekTour/胜利次数", "\"1\"");
     }
 
     [Fact]

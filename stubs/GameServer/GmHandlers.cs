@@ -95,13 +95,16 @@ public static class GmHandlers
         }
     }
 
-    /// <summary>Every card, as many copies as a player may hold (Player.获得卡牌 adds one at a time).</summary>
+    /// <summary>
+    /// Every card of a race, as many copies as a player may hold (Player.获得卡牌 adds one at a time); the
+    /// wildcard pieces (race none) are no cards to own.
+    /// </summary>
     static void 添加所有卡(Session s)
     {
         玩家存档数据 save = GM存档(s, "add all cards");
         if (save == null)
             return;
-        foreach (dCard card in GameDatas.Cards_Dic.Values)
+        foreach (dCard card in GameDatas.Cards_Dic.Values.Where(c => c.种族 != 种族枚举.none))
             for (int i = save.拥有卡牌.Count(c => c == card.ID); i < (card.稀有度 == 卡牌稀有度.传说 ? 1 : 3); i++)
                 Player.获得卡牌(card.ID);
         Console.WriteLine("cheat all cards " + s.Account.账号 + ": " + save.拥有卡牌.Count + " cards");

@@ -1,5 +1,5 @@
 // Part of the host program that plays the Unity player: the commands a person (or a test) uses to
-// see and drive the game between frames: tree, click, type, call, drag, wait, quit.
+// see and drive the game between frames: tree, click, type, call, drag, key, touch, wait, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,10 +29,12 @@ public static class Commands
                 case "type": TypeText(rest); break;
                 case "call": Call(rest); break;
                 case "drag": Drag(rest); break;
+                case "key": Input.keyDown = Enum.Parse<KeyCode>(rest); Engine.RunFrame(); Input.keyDown = KeyCode.None; break;
+                case "touch": Input.touchCount = int.Parse(rest); Engine.RunFrame(); Input.touchCount = 0; break;
                 case "wait": Engine.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                 case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(rest); break;
                 case "quit": return false;
-                default: Console.WriteLine("unknown command: " + verb + " (tree, click, type, call, drag, wait, quit)"); break;
+                default: Console.WriteLine("unknown command: " + verb + " (tree, click, type, call, drag, key, touch, wait, quit)"); break;
             }
         }
         catch (Exception e)

@@ -36,7 +36,11 @@ public static class Scenes
             Child(main, "rongyu", typeof(rongyu));
             Child(main, "UIGM", typeof(UIGM));
             Child(main, "playerProperty", typeof(playerProperty));
-            Child(main, "DebugTool", typeof(DebugTool));
+            // the log viewer is open to a development build's touch; its text sits in its panel, which starts closed
+            DebugTool debug = Child(main, "DebugTool", typeof(DebugTool)).GetComponent<DebugTool>();
+            debug.是否开放Debug界面 = true;
+            debug.debugText.transform.SetParent(debug.DebugFace.transform, false);
+            debug.DebugFace.SetActive(false);
             GameMain game = main.GetComponent<GameMain>();
             game.prefabDeckSelect = Prefab("prefabDeckSelect");
             game.guidePrefab = Prefab("guidePrefab");

@@ -1,7 +1,8 @@
 // Part of the host program that plays the Unity player: what the Tournament scene holds in the
 // inspector: the weekly tournament's race marks (one per race), its reward window inside the reward
-// canvas with each reward's icon in a frame, star ocean's islands (each opens after as many of the
-// day's wins as its place, clicked as the inspector wires them), and the windows that start closed.
+// canvas with each reward's icon in a frame and a close button, star ocean's islands (each opens after
+// as many of the day's wins as its place, clicked as the inspector wires them), and the windows that
+// start closed.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +18,8 @@ public static class TournamentParts
         // each reward's icon in a frame of its own, which the window shows or hides
         foreach (Component icon in new Component[] { week.金币奖励ICON, week.粉尘奖励ICON, week.卡牌奖励 })
             icon.transform.SetParent(week.奖励窗口.transform.Find(icon.name + "框"), false);
+        // the window's close button hides the reward canvas, as the inspector wires it
+        Part<Button>(week.奖励窗口, "关闭按钮").onClick.AddListener(() => week.周赛奖励Canvas.SetActive(false));
         PveTournament star = main.GetComponentInChildren<PveTournament>();
         star.mapList = Enumerable.Range(0, 5).Select(i =>
         {

@@ -111,7 +111,9 @@ namespace UnityEngine
         internal static bool[] s_Mouse = new bool[3], s_MouseDown = new bool[3];
         public static bool GetMouseButton(int button) => s_Mouse[button];
         public static bool GetMouseButtonDown(int button) => s_MouseDown[button];
-        public static bool GetKeyDown(KeyCode key) => false;
+        /// <summary>The key pressed this frame (the host's key command), None when none is.</summary>
+        public static KeyCode keyDown { get; set; }
+        public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == keyDown;
     }
 
     public static class Debug
