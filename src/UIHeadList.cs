@@ -131,9 +131,8 @@ public class UIHeadList : MonoBehaviour
                             break;
                         }
                     }
-
-                    allHeadIcon.Add(headData);
                 }
+                allHeadIcon.Add(headData);
                 
                 
             }

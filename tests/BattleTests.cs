@@ -175,6 +175,26 @@ public class SurrenderTests
     }
 }
 
+public class BattleSoundTests
+{
+    [Fact]
+    public void Sound_off_and_the_volume_set_in_a_battle_are_kept_for_the_next_battle()
+    {
+        using var server = new GameServer();
+        using var game = new Game(server, "hearer").NewPlayer(server, "战斗听众", firstBattle: true);
+        BattleScreen.Deploying(game);
+        game.Do("click " + BattleScreen.B + "/audioTogle");
+        game.Do("type " + BattleScreen.B + "/audioSlider 0.4");
+        game.Do("call BattleUI_Sys.发起投降");
+        game.Until(BattleScreen.B, "\n  失败画面\n");
+        BattleScreen.Leave(game);
+        game.Do("call GameMain.EnterPVE");
+        game.Do("call ScenePVE/Canvas/goWarMap/goMap/PrefabWarMapItem(Clone)/PrefabBattle(Clone)[0] BattleItem.OnClick");
+        game.Do("call WarMap.ChallengeBattle");
+        Assert.Contains("audioTogle [ ]", game.Until(BattleScreen.B, "audioSlider [slider 0.4]"));
+    }
+}
+
 /// <summary>The server's battle and campaign rules, through the game's own link and messages.</summary>
 public class BattleRuleTests
 {

@@ -65,6 +65,35 @@ public class ProfileTests
     }
 
     [Fact]
+    public void A_previewed_head_gives_way_to_each_filters_heads_and_a_head_is_still_used()
+    {
+        using var server = new GameServer();
+        using var game = new Game(server, "filter").NewPlayer(server, "挑头像的人");
+        game.Do("call UIPlayerNameForm.OnOpenHeadIonc");
+        // the head with days (item 2) is told after the lobby has loaded: previewed once it is held
+        string Preview()
+        {
+            game.Do("click " + Form + "/headList/headGrid/headItem2");
+            return game.Do("tree " + Form + "/headPreview");
+        }
+        for (int i = 0; !Preview().Contains("useButton [button]"); i++)
+            Assert.True(i < 40, "the head with days is not held");
+        foreach (var (filter, heads, shown) in new[] { ("matchButton", 1, "Top ten of a weekly tournament"), ("specialButton", 1, "An event reward"),
+            ("cardButton", 5, "Own "), ("allButton", 7, "Own ") })
+        {
+            game.Do("click " + Form + "/" + filter);
+            string list = game.Do("tree " + Form + "/headList/headGrid");
+            Assert.Equal(heads, list.Split("\n  headItem").Length - 1);
+            Assert.Contains(shown, game.Do("tree " + Form + "/headPreview"));
+        }
+        game.Do("click " + Form + "/headList/headGrid/headItem3");
+        game.Do("call UIHeadPreview.OnUseHead");
+        server.WaitFor("^head use filter 1: ok$");
+        game.Until(Form + "/headList/headGrid/headItem3", "checkBox");
+        Assert.DoesNotContain("Exception", game.Output);
+    }
+
+    [Fact]
     public void The_flag_and_the_honours_are_shown_again_after_the_next_login_and_the_forum_and_share_use_the_SDKs()
     {
         using var server = new GameServer();

@@ -45,6 +45,19 @@ public class TaskTests
     }
 
     [Fact]
+    public void A_chest_tapped_before_the_activity_reaches_it_shows_its_rewards()
+    {
+        using var server = new GameServer();
+        using var game = new Game(server, "early").NewPlayer(server, "心急的玩家");
+        game.Do("call GameMain.EnterTask");
+        game.Do("call TaskControl/TaskCanvas/Box7 TaskBoxItem.DailyBoxButton 7");
+        string tip = game.Do("tree TaskControl/TaskCanvas/Box7/Tipsbox");
+        Assert.Contains("Icon0\n      Num \"x30\"", tip);
+        Assert.Contains("Icon1\n      Num \"x200\"", tip);
+        Assert.DoesNotContain("Exception", game.Output);
+    }
+
+    [Fact]
     public void Achievements_show_their_progress_from_the_save_and_a_reached_stage_is_claimed()
     {
         using var server = new GameServer();

@@ -152,6 +152,9 @@ public static class Scenes
             entry.callback.AddListener(_ => call(UnityEngine.Object.FindObjectOfType<BattleUI_Sys>()));
             burn.triggers.Add(entry);
         }
+        // the sound toggle and slider, wired to the battle screen's audioSwich in the inspector
+        sys.audioTogle.gameObject.AddComponent<BattleAudioControl>();
+        sys.audioSlider.gameObject.AddComponent<BattleAudioControl>();
         sys.Card_inHand = Prefab("Card_inHand");
         sys.EnCard_inHand = Prefab("EnCard_inHand");
         foreach (GameObject overlay in new[] { sys.获胜画面, sys.失败画面, sys.SettlementWait, sys.WaitMask, sys.确认回合结束窗口, sys.教学点击MASK,
@@ -183,5 +186,17 @@ public static class Scenes
         GameObject p = Resources.CreatePrefab(name);
         if (Resources.Prefabs.TryGetValue(name, out Action<GameObject> build)) build(p);
         return p;
+    }
+}
+
+/// <summary>The battle's sound controls' On Value Changed (), as the inspector sets it: BattleUI_Sys.audioSwich.</summary>
+public class BattleAudioControl : MonoBehaviour
+{
+    void Awake()
+    {
+        foreach (Toggle toggle in GetComponents<Toggle>())
+            toggle.onValueChanged.AddListener(_ => FindObjectOfType<BattleUI_Sys>().audioSwich());
+        foreach (Slider slider in GetComponents<Slider>())
+            slider.onValueChanged.AddListener(_ => FindObjectOfType<BattleUI_Sys>().audioSwich());
     }
 }

@@ -1,6 +1,6 @@
 // Part of the host program that plays the Unity player: the welfare panel's prefabs and the Task
 // scene, with the inspector lists their scripts can't run without (the panel's four tabs, the
-// points page's reward anchors, the seven activity chests).
+// points page's reward anchors, the seven activity chests and their tips).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,6 +47,13 @@ public static class WelfareScenes
             box.mItemindex = i;
             box.当前类型 = i <= 5 ? 宝箱类型.日宝箱 : 宝箱类型.周宝箱;
             box.宝箱图片资源 = sprites;
+            // the chest's tip, closed until the chest is tapped: its two reward icons, each with its count
+            TaskBoxDes tip = box.boxdes;
+            tip.transform.SetParent(box.Tipsbox.transform, false);
+            tip.IconObj = Enumerable.Range(0, 2).Select(n => Child(tip.gameObject, "Icon" + n)).ToArray();
+            tip.IconImage = tip.IconObj.Select(o => o.AddComponent<Image>()).ToArray();
+            tip.IconText = tip.IconObj.Select(o => Child(o, "Num").AddComponent<Text>()).ToArray();
+            box.Tipsbox.SetActive(false);
             task.mItems.Add(box);
         }
     }
