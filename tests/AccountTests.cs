@@ -141,7 +141,7 @@ public class SessionTests
         using var game = new Game(server, "leaver").NewPlayer(server, "离开的玩家");
         int from = server.LineCount;
         game.Do("call GameSetting.QuitLoginOnClick");
-        game.Message("message \"即将退出游戏返回登录页面\"", "okBtn");
+        game.Message("message \"You will leave the game for the login screen\"", "okBtn");
         server.WaitFor("^logout leaver", 30, from);
         game.Until("Title", "LoginBtnObj");
     }
@@ -159,7 +159,7 @@ public class SettingsTests
         {
             game.Do("type GameMain/LanguageDropDown 0");
             game.Do("call GameMain.切换语言");
-            game.Message("message \"修改语言需重启后生效\"", "okBtn");
+            game.Message("message \"The new language takes effect after a restart\"", "okBtn");
             game.Until("Title", "LoginBtnObj");
             folder = game.Folder;
         }

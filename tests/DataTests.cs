@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ProtoBuf;
 using UnityEngine;
 using Xunit;
@@ -51,9 +52,24 @@ public class DataTests
 
         using (FileStream fs = File.OpenRead(Application.streamingAssetsPath + "/language.proto"))
         {
-            Assert.Contains(Serializer.Deserialize<Language>(fs).Entries, e => e.Key == "加载游戏配置" && e.EN == "Loading game data");
+            LanguageEntry[] 文本 = Serializer.Deserialize<Language>(fs).Entries;
+            Assert.Contains(文本, e => e.Key == "加载游戏配置" && e.EN == "Loading game data");
+            Assert.All(GameDatas.Cards_Dic.Keys, id => Assert.Contains(文本, e => e.Key == "Desc" + id));
         }
         Assert.Equal(结果.成功, GankTools.加载敏感字库(Application.streamingAssetsPath + "/Datas/sensitiveWords.txt"));
         Assert.True(GankTools.检测是否含有敏感字符("超级管理员"));
+    }
+
+    // The string literals that src/ looks up: GetTextByKey's, MessageBox's title and text, and the
+    // battle tips' keys that BattleState hands to the client.
+    [Fact]
+    public void 代码查找的文本都在语言文件中()
+    {
+        string 代码 = string.Join("\n", Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "../src"), "*.cs", SearchOption.AllDirectories).Select(File.ReadAllText));
+        using FileStream fs = File.OpenRead(Application.streamingAssetsPath + "/language.proto");
+        var 键 = Serializer.Deserialize<Language>(fs).Entries.Select(e => e.Key).ToHashSet();
+        Assert.Empty(new[] { @"(?:GetTextByKey|ShowMessage)\(", @"MessageBox\.ShowMessage\([^,]*,", @"客户端(?:提示单位静止异能|中心提示|表现结算效应)\((?:[^,""()]*,)*" }
+            .SelectMany(调用 => Regex.Matches(代码, 调用 + @"\s*""((?:[^""\\]|\\.)*)""\s*[,)]").Select(m => Regex.Unescape(m.Groups[1].Value)))
+            .Where(k => !键.Contains(k)).Distinct());
     }
 }

@@ -58,7 +58,7 @@ public class RankedMatchFixture : System.IDisposable
         foreach (Game game in new[] { Winner, Loser })
         {
             game.Do("call GameMain.EnterPvp");
-            game.Until(Pvp, "积分赛_倒计时标题 \"已开启\"");
+            game.Until(Pvp, "积分赛_倒计时标题 \"Open\"");
             game.Do("click " + Pvp + "/RankFrameBtn");
             game.Do("click " + Pvp + "/matching");
         }

@@ -17,10 +17,10 @@ public class TournamentTests
         using var server = Events.Server(Events.周六午后);
         using var game = new Game(server, "vaulter").NewPlayer(server, "金库挑战者");
         game.Do("call GameMain.EnterTourments");
-        game.Until("SceneTournament/金库活动", "TextDesc \"活动进行中\"");
+        game.Until("SceneTournament/金库活动", "TextDesc \"In progress\"");
         game.Do("call Tournament.OnClick");
-        game.Message("金库提醒");
-        Assert.Matches("textCountdown \"活动结束倒计时01:[0-2][0-9]:[0-5][0-9]\"", game.Do("tree SceneTournament"));
+        game.Message("losses are limited each day");
+        Assert.Matches("textCountdown \"Ends in 01:[0-2][0-9]:[0-5][0-9]\"", game.Do("tree SceneTournament"));
         game.Do("call SceneTournament.StartTournamentOnClick");
         server.WaitFor("^matching vaulter vault: waits");
         using var rival = new ProtocolClient(server, "vaultrival", "金库对手乙");
@@ -120,7 +120,7 @@ public class TournamentTests
         using var game = new Game(server, "weekly1").NewPlayer(server, "周赛选手甲");
         game.Do("call GameMain.EnterTourments");
         game.Do("call weekTour.Open");
-        Assert.Contains("挑战按钮 [button]", game.Until("SceneTournament/weekTour", "描述内容 \"活动进行中\""));
+        Assert.Contains("挑战按钮 [button]", game.Until("SceneTournament/weekTour", "描述内容 \"In progress\""));
         game.Do("click SceneTournament/weekTour/挑战按钮");
         server.WaitFor("^matching weekly1 weekly: waits");
         using var rival = new ProtocolClient(server, "weekly2", "周赛选手乙");
@@ -182,11 +182,11 @@ public class TournamentTests
         using var game = new Game(server, "drafter").NewPlayer(server, "魔盒玩家");
         game.Do("call GameMain.EnterTourments");
         game.Do("call BoxTour.Open");
-        game.Until(Box + "BoxTourOpenTime", "活动进行中");
+        game.Until(Box + "BoxTourOpenTime", "In progress");
         game.Do("click " + Box + "报名按钮");
-        game.Message("报名魔盒对决说明", "okBtn");
+        game.Message("Entering the Magic Box duel", "okBtn");
         server.WaitFor("^limited sign-up drafter: 成功, energy 80$");
-        game.Message("限制赛_报名成功后说明");
+        game.Message("You are in!");
         for (int box = 1; box <= 5; box++)
         {
             game.Do("click " + Deckbd + "开启按钮");
@@ -198,7 +198,7 @@ public class TournamentTests
                 game.Until(Deckbd + "开启按钮", "开启按钮 [button]");
             }
         }
-        game.Message("限制赛_第一次替换卡牌教学说明");
+        game.Message("Put new cards into the deck");
         game.Until(Deckbd + "卡组数量", "\"20/20\"");
         game.Do("click " + Deckbd + "确定换卡按钮");
         game.Message("你确定不替换任何卡牌保存吗", "okBtn");

@@ -55,7 +55,7 @@ public class WelfareTests
         // Shown again, the tab reads the buffs anew.
         Tab(game, 0, 1);
         Tab(game, 1, 0);
-        game.Until(Boon + "/MonthCard", "未激活");
+        game.Until(Boon + "/MonthCard", "Not active");
     }
 
     [Fact]
@@ -104,7 +104,7 @@ public class WelfareTests
         // The new player signs in on the first lobby; back the same day, no second sign-in.
         using var game = new Game(server, "greedy").NewPlayer(server, "贪心的玩家");
         game.Do("call GameMain.OpenUIBoonForm");
-        Assert.Contains("未激活", game.Until(Boon + "/MonthCard", "MonthCardTipText"));
+        Assert.Contains("Not active", game.Until(Boon + "/MonthCard", "MonthCardTipText"));
         game.Do("call UIMonthCardOfBoonForm.GetMonthCard");
         game.Message("message \"This gift is not unlocked\"");
         server.WaitFor("^gift 1 of greedy: refused -2$");

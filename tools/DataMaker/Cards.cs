@@ -86,6 +86,8 @@ public static partial class DataMaker
     {
         文本("Name101", "万能史诗碎片", "Epic Wildcard Piece");
         文本("Name102", "万能传说碎片", "Legendary Wildcard Piece");
+        文本("Desc101", "可代替任意史诗卡牌的碎片。", "Stands in for the fragments of any epic card.");
+        文本("Desc102", "可代替任意传说卡牌的碎片。", "Stands in for the fragments of any legendary card.");
         yield return new dCard_Other { ID = 101, Name = "万能史诗碎片", 类型 = 卡牌类型.辅助, 稀有度 = 卡牌稀有度.史诗, 种族 = 种族枚举.none, 图片精灵 = "101", ICON缩放比例 = 1 };
         yield return new dCard_Other { ID = 102, Name = "万能传说碎片", 类型 = 卡牌类型.辅助, 稀有度 = 卡牌稀有度.传说, 种族 = 种族枚举.none, 图片精灵 = "102", ICON缩放比例 = 1 };
     }
@@ -228,10 +230,12 @@ public static partial class DataMaker
 
         List<UnitBuffMod> buffs = new List<UnitBuffMod>
         {
-            new UnitBuffMod { ID = 1, 说明 = "帝国号令", 数据 = new UnitData { 攻击 = 1 } },
-            new UnitBuffMod { ID = 2, 说明 = "石肤", 数据 = new UnitData { 护甲 = 1 } },
-            new UnitBuffMod { ID = 3, 说明 = "狂暴", 回合结束消失 = true, 数据 = new UnitData { 攻击 = 2 } },
+            new UnitBuffMod { ID = 1, 说明 = L("帝国号令", "Imperial Command"), 数据 = new UnitData { 攻击 = 1 } },
+            new UnitBuffMod { ID = 2, 说明 = L("石肤", "Stoneskin"), 数据 = new UnitData { 护甲 = 1 } },
+            new UnitBuffMod { ID = 3, 说明 = L("狂暴", "Rage"), 回合结束消失 = true, 数据 = new UnitData { 攻击 = 2 } },
         };
+
+        写卡牌描述(事件, buffs);
 
         Proto("/Datas/UnitCards.pb", 单位卡.ToArray());
         Proto("/Datas/OtherCards.pb", 法术卡.Concat(万能碎片卡()).ToList());

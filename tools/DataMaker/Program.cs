@@ -29,6 +29,10 @@ public static partial class DataMaker
         写表格();
         写杂项();
         写公告和邮件();
+        写战斗文本();
+        写战役地图文本();
+        写活动文本();
+        写福利文本();
         Proto("/language.proto", new Language { Entries = 语言.ToArray() });
         Console.WriteLine("数据已写入 " + 输出目录);
     }
@@ -177,6 +181,37 @@ public static partial class DataMaker
         文本("Language_FR", "法语", "French");
         文本("Language_DE", "德语", "German");
         文本("Language_RU", "俄语", "Russian");
+        L(账号注册结果.账号长度不合法.ToString(), "The account name must be 4 to 16 characters");
+        L(账号注册结果.密码长度不合法.ToString(), "The password must be 6 to 16 characters");
+        L(账号注册结果.账号含非法字符.ToString(), "The account name may hold only letters and digits");
+        L(账号注册结果.两次密码不一致.ToString(), "The passwords do not match");
+        L(账号注册结果.账号已存在.ToString(), "This account already exists");
+        L(密保验证结果.账号不存在.ToString(), "No such account");
+        L(密保验证结果.未绑定邮箱.ToString(), "This account has no e-mail address");
+        L(密码修改结果.验证码错误.ToString(), "Wrong verification code");
+        L("请求验证码", "Verification code");
+        L("密码修改验证码已发送至你的注册邮箱，请查收并在10分钟内填写密码修改信息。", "A verification code was sent to your e-mail address: enter it with your new password within 10 minutes.");
+        L("请求验证码超时", "The verification code request timed out");
+        L("无法连接服务器", "Cannot connect to the server");
+        L("退出登录", "Log out");
+        L("即将退出游戏返回登录页面", "You will leave the game for the login screen");
+        L("是否确认退出游戏", "Quit the game?");
+        L("修改语言需重启后生效", "The new language takes effect after a restart");
+        L("录像已过期，无法观看", "This replay has expired");
+        文本("pve失败引导", "屡战屡败？去商店购买卡包，增强你的卡组吧。", "Lost again? Buy card packs in the shop to make your deck stronger.");
+
+        // The guide (Guide.新手引导): the map, the shop, then the deck manager.
+        L("关卡挑战", "Challenge a stage");
+        文本("新手引导4", "挑战下一座岛屿", "Challenge the next island");
+        文本("新手引导6", "购买卡包获得新的卡牌", "Buy a card pack to get new cards");
+        文本("新手引导7", "打开卡组，使用新的卡牌", "Open your deck to use the new cards");
+        文本("新手引导8", "这里是你拥有的全部卡牌", "Here are all the cards you own");
+        文本("新手引导9", "这里是你的卡组", "Here are your decks");
+        文本("新手引导10", "点击卡组进行编辑", "Tap a deck to edit it");
+        文本("新手引导11", "卡组需要放满30张卡牌", "A deck needs 30 cards");
+        文本("新手引导12", "点击卡组中的卡牌将它移出卡组", "Tap a card in the deck to take it out");
+        文本("新手引导13", "点击新的卡牌将它加入卡组", "Tap a new card to put it into the deck");
+        文本("新手引导14", "点击保存卡组", "Tap to save the deck");
     }
 
     // MiscDatas.pb, Tasks.pb, CardPacks.pb and the name check's word list.
@@ -256,6 +291,8 @@ public static partial class DataMaker
             },
         };
         Proto("/Datas/MiscDatas.pb", misc);
+        foreach (联赛开放时间设定item 开放 in misc.周赛开放时间设定.开放时间)
+            文本(开放.开放日.ToString(), "星期" + "日一二三四五六"[(int)开放.开放日], 开放.开放日.ToString());
 
         Proto("/Datas/Tasks.pb", new[]
         {

@@ -15,14 +15,24 @@ public static partial class DataMaker
         List<dCard> 卡牌 = 单位卡.Cast<dCard>().Concat(法术卡).ToList();
 
         // id, modelID (1 day, 2 week), activity needed, reward
-        Table("t_active", new T_activeBean(),
+        object[][] 活跃宝箱 =
+        {
             Row(1, 1, 20, "[[1,50]]"),
             Row(2, 1, 40, "[[2,30]]"),
             Row(3, 1, 60, "[[1,100]]"),
             Row(4, 1, 80, "[[2,60]]"),
             Row(5, 1, 100, "[[1,150],[7,5]]"),
             Row(6, 2, 300, "[[1,300],[2,100]]"),
-            Row(7, 2, 600, "[[7,30],[2,200]]"));
+            Row(7, 2, 600, "[[7,30],[2,200]]"),
+        };
+        Table("t_active", new T_activeBean(), 活跃宝箱);
+        // TaskBoxItem and TaskBoxDes name the chests 一 to 七 by id
+        foreach (object[] 宝箱 in 活跃宝箱)
+        {
+            bool 每日 = (int)宝箱[1] == 1;
+            文本("活跃宝箱" + "一二三四五六七"[(int)宝箱[0] - 1] + "tips提示", (每日 ? "每日" : "每周") + "活跃度达到" + 宝箱[2] + "可开启",
+                "Opens at " + 宝箱[2] + (每日 ? " daily" : " weekly") + " activity points");
+        }
 
         // id, rank (language key), icon, points per win, points per loss, reward, points in the rank,
         // rank type, star, stars of the rank, points per purchase
@@ -63,6 +73,8 @@ public static partial class DataMaker
         Table("t_cardshow", new T_cardshowBean(), 卡牌.Select(c =>
         {
             List<int> 同族 = 卡牌.Where(o => o.种族 == c.种族 && o.ID != c.ID).Select(o => o.ID).ToList();
+            文本("Recommend" + c.ID, c.Name + "适合与" + c.种族 + "的" + string.Join("、", 同族.Take(3).Select(id => 卡牌.Find(o => o.ID == id).Name)) + "一起使用。",
+                英文("Name" + c.ID) + " goes well with these cards of the " + 英文(c.种族.ToString()) + ": " + string.Join(", ", 同族.Take(3).Select(id => 英文("Name" + id))) + ".");
             return Row(c.ID, 同族[0], 同族[1], 同族[2]);
         }).ToArray());
 
@@ -83,6 +95,10 @@ public static partial class DataMaker
         L("卡组战力达到{0}解锁此活动", "Unlocks at a deck power of {0}");
         L("等级到达{0}级解锁", "Unlocks at level {0}");
         L("抽取新手包{0}次解锁", "Unlocks after {0} Novice Packs");
+        L("抽取启程包{0}次解锁", "Unlocks after {0} Journey Packs");
+        L("抽取专家包{0}次解锁", "Unlocks after {0} Expert Packs");
+        L("充值金额{0}解锁", "Unlocks after spending ${0}");
+        L("充值钻石{0}解锁", "Unlocks after buying {0} diamonds");
 
         // product id, name, icon, price ($), on sale, limit (0 = once), reward type, reward,
         // bought diamonds (0 counts as 充值钻石), first-purchase bonus diamonds, texts 01-04
@@ -174,6 +190,8 @@ public static partial class DataMaker
         // round, the seven days' rewards
         文本("第1轮七日签到标题", "第一轮七日签到", "Seven-day sign-in, round 1");
         文本("第2轮七日签到标题", "第二轮七日签到", "Seven-day sign-in, round 2");
+        for (int 天 = 1; 天 <= 7; 天++)
+            文本("第" + 天 + "天", "第" + 天 + "天", "Day " + 天);
         Table("t_signin", new T_signinBean(),
             Row(1, "[[1,100],[2,50],[13,1,1005],[1,200],[7,10],[14,5,1007],[13,1,1008]]"),
             Row(2, "[[1,150],[2,80],[13,1,1105],[1,300],[7,20],[14,5,1107],[13,1,1108]]"));
@@ -246,5 +264,26 @@ public static partial class DataMaker
         L("剩余时间", "Time left: {0}");
         L("购买后30天有效", "30 days from purchase");
         L("额外获得", " (+{0})");
+        L("不足", " not enough");
+        L("您的{0}不足", "Not enough {0}");
+        L("没有该商品", "No such item");
+        L("该卡牌已集齐", "You have collected this card");
+        L("物品不正确", "Wrong item");
+        L("刷新次数异常", "Wrong refresh count");
+        L("刷新已经达到上限", "No refreshes left");
+        L("您今日的刷新次数已达上限", "You have no refreshes left today");
+        文本("种族包解锁提示{0}", "{0}已解锁，是否前往购买？", "{0} is unlocked. Go and buy it?");
+        L("(限购1次)", "(once only)");
+        L("该类型商品限购1次", "This item can be bought once only");
+        文本("米拉的财富可购买次数", "可购买次数：{0}", "Left: {0}");
+        文本("米拉解锁条件", "再开{0}个卡包解锁", "Open {0} more packs to unlock");
+        L("抱歉，您的金币不足", "Sorry, not enough gold");
+        L("抱歉，您的钻石不足", "Sorry, not enough diamonds");
+        L("抱歉，该卡包已售完", "Sorry, this pack is sold out");
+        L("抱歉，该卡包未解锁", "Sorry, this pack is locked");
+        L("抱歉，数据错误，请重启游戏", "Sorry, a data error: please restart the game");
+        L("购买卡包失败", "The pack could not be bought");
+        L("超出上限\n转化为", "Over the limit:\nturned into ");
+        L("水晶", " dust");
     }
 }
