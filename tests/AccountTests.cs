@@ -32,9 +32,9 @@ public class AccountTests
             Register(game, "tester01", "secret12", "t@example.com");
             game.Message("message \"Account registered\"");
             Register(game, "tester01", "secret34", "t@example.com");
-            game.Message("message \"账号已存在\"");
+            game.Message("message \"This account already exists\"");
             Register(game, "ab", "secret12", "t@example.com");
-            game.Message("message \"账号长度不合法\"");
+            game.Message("message \"The account name must be 4 to 16 characters\"");
         }
         using var signedIn = new Game(server, "tester01", Env(("SELRIFEN_PASSWORD", "secret12")));
         signedIn.LogIn("CreatePlayer");
@@ -56,12 +56,12 @@ public class AccountTests
             game.Do("call Title.请求验证邮件");
             string code = server.WaitFor(@"验证码 tester02: (\d+)").Groups[1].Value;
             Assert.True(int.Parse(code) >= 100000);
-            game.Message("message \"密码修改验证码已发送至你的注册邮箱");
+            game.Message("message \"A verification code was sent to your e-mail address");
             game.Do("type Title/密码找回验证码 " + (int.Parse(code) == 999999 ? 100000 : int.Parse(code) + 1));
             game.Do("type Title/密码找回新密码 newpass99");
             game.Do("type Title/密码找回新密码2 newpass99");
             game.Do("call Title.修改密码");
-            game.Message("message \"验证码错误\"");
+            game.Message("message \"Wrong verification code\"");
             game.Do("type Title/密码找回验证码 " + code);
             game.Do("call Title.修改密码");
             game.Message("message \"Password changed\"");
@@ -159,7 +159,7 @@ public class SettingsTests
         {
             game.Do("type GameMain/LanguageDropDown 0");
             game.Do("call GameMain.切换语言");
-            game.Message("message \"The new language takes effect after a restart\"", "okBtn");
+            game.Message("message \"修改语言需重启后生效\"", "okBtn");
             game.Until("Title", "LoginBtnObj");
             folder = game.Folder;
         }

@@ -98,7 +98,7 @@ public class RankedMatchTests : IClassFixture<RankedMatchFixture>
         Assert.Contains("textBonusCount \"+20\"", f.Winner.Until("GameMain", "textBonusCount"));
         f.Winner.Do("call GameMain.关闭奖励界面");
         string screen = f.Winner.Until(RankedMatchFixture.Pvp, "TextRankScore \"30/ 100\"");
-        Assert.Contains("累计获胜 \"1场\"", screen);
+        Assert.Contains("累计获胜 \"1 wins\"", screen);
     }
 
     [Fact]

@@ -201,7 +201,7 @@ public class TournamentTests
         game.Message("Put new cards into the deck");
         game.Until(Deckbd + "卡组数量", "\"20/20\"");
         game.Do("click " + Deckbd + "确定换卡按钮");
-        game.Message("你确定不替换任何卡牌保存吗", "okBtn");
+        game.Message("Save without swapping any card", "okBtn");
         server.WaitFor("^limited deck drafter: 成功 \\(5 thrown\\), deck 20$");
         game.Until(Deckbd + "返回按钮", "返回按钮 [button]");
         game.Do("click " + Deckbd + "返回按钮");
@@ -211,7 +211,7 @@ public class TournamentTests
         BattleScreen.Deploying(game);
         game.Do("call BattleUI_Sys.发起投降");
         server.WaitFor("^limited drafter: loss, 0 wins 1 losses, gold 100$");
-        game.Until("SceneTournament/BoxTour", "失败提示内容 \"魔盒赛前2败提示1\"");
+        game.Until("SceneTournament/BoxTour", "失败提示内容 \"Losses so far: 1\"");
         BattleScreen.Leave(game);
         game.Until("SceneTournament/BoxTour", "负场 \"2/3\"");
     }

@@ -46,7 +46,7 @@ public static partial class DataMaker
         L("魔盒解锁卡牌数量达到{0}", "Unlocks when you own {0} cards");
         L("魔盒解锁等级达到{0}", "Unlocks at level {0}");
         文本("活动倒计时2参数", "剩余{0}分{1}秒", "Ends in {0} min {1} s");
-        文本("魔盒赛前2败提示{0}", "你已失败{0}次", "You have lost {0} times");
+        文本("魔盒赛前2败提示{0}", "你已失败{0}次", "Losses so far: {0}");
         文本("魔盒赛第三败提示", "失败次数已用完，本次魔盒对决结束。", "Your losses are used up: this Magic Box duel is over.");
         L("宝箱中奖励金币{0}", "The chest holds {0} gold");
         L("宝箱中奖励粉尘{0}", "The chest holds {0} dust");
@@ -74,7 +74,7 @@ public static partial class DataMaker
         L("前往地狱星海的大门将于明日开启", "The gate to the Infernal Sea opens tomorrow");
         L("参战卡组数量不足", "The deck holds too few cards to fight");
         L("完成", "Complete ");
-        L("场", " battles");
+        L("场", " wins");
 
         L("已开启", "Open");
         L("积分赛开启倒计时", "Ranked opens in");

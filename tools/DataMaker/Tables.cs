@@ -264,7 +264,8 @@ public static partial class DataMaker
         L("剩余时间", "Time left: {0}");
         L("购买后30天有效", "30 days from purchase");
         L("额外获得", " (+{0})");
-        L("不足", " not enough");
+        // CardDetailShow joins this to the currency's name into a key (粉尘不足) that the message box looks up.
+        L("不足", "不足");
         L("您的{0}不足", "Not enough {0}");
         L("没有该商品", "No such item");
         L("该卡牌已集齐", "You have collected this card");
