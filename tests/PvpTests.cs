@@ -58,7 +58,7 @@ public class RankedMatchFixture : System.IDisposable
         foreach (Game game in new[] { Winner, Loser })
         {
             game.Do("call GameMain.EnterPvp");
-            game.Until(Pvp, "积分赛_倒计时标题 \"已开启\"");
+            game.Until(Pvp, "积分赛_倒计时标题 \"Open\"");
             game.Do("click " + Pvp + "/RankFrameBtn");
             game.Do("click " + Pvp + "/matching");
         }
@@ -98,7 +98,7 @@ public class RankedMatchTests : IClassFixture<RankedMatchFixture>
         Assert.Contains("textBonusCount \"+20\"", f.Winner.Until("GameMain", "textBonusCount"));
         f.Winner.Do("call GameMain.关闭奖励界面");
         string screen = f.Winner.Until(RankedMatchFixture.Pvp, "TextRankScore \"30/ 100\"");
-        Assert.Contains("累计获胜 \"1场\"", screen);
+        Assert.Contains("累计获胜 \"1 wins\"", screen);
     }
 
     [Fact]
