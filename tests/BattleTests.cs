@@ -14,9 +14,10 @@ public static class BattleScreen
 
     /// <summary>
     /// Plays as the server's own player does: each round the cards it can pay for, in hand order, on
-    /// the free cells front first, then ends the turn; until the win or lose screen shows.
+    /// the free cells front first (none in the first idle rounds), then ends the turn with its button,
+    /// answering yes when it asks; until the win or lose screen shows.
     /// </summary>
-    public static string PlayToTheEnd(Game game)
+    public static string PlayToTheEnd(Game game, int idleRounds = 0)
     {
         DateTime end = DateTime.UtcNow.AddSeconds(240);
         while (DateTime.UtcNow < end)
@@ -36,14 +37,17 @@ public static class BattleScreen
             List<int> costs = Regex.Matches(hand, @"\n      Cost ""(\d+)""").Select(m => int.Parse(m.Groups[1].Value)).ToList();
             string arm = Section(screen, "P1Arm");
             var free = new Queue<int>(前排优先.Where(i => !Regex.IsMatch(arm, @"\n    Cell" + i + @"\n(      .*\n)*?      HPUI\n")));
-            for (int i = 0; i < costs.Count && free.Count > 0; i++)
+            for (int i = 0; i < costs.Count && free.Count > 0 && idleRounds <= 0; i++)
                 if (costs[i] <= left)
                 {
                     left -= costs[i];
                     game.Do("drag " + B + "/HandCardsZone/Card_inHand(Clone)[" + i + "] " + B + "/P1Arm/Cell" + free.Dequeue());
                     game.UntilGone(B + "/WaitMask");
                 }
-            game.Do("call BattleUI_Sys.EndTrun");
+            idleRounds--;
+            game.Do("click " + B + "/EndTurnButton");
+            if (game.Do("tree " + B + "/确认回合结束窗口").Contains("确定按钮 [button]"))
+                game.Do("click " + B + "/确认回合结束窗口/确定按钮");
             game.UntilGone(B + "/EndTurnButton");
         }
         throw new TimeoutException("the battle did not end");

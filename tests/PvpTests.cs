@@ -179,3 +179,23 @@ public class PvpTests
         Assert.Equal(匹配对手结果.每日PVP次数到上限, Match(a, 匹配类型枚举.娱乐赛));
     }
 }
+
+public class ServerPlayerTests
+{
+    [Fact]
+    public void A_casual_match_against_the_servers_player_played_round_by_round_ends_with_the_servers_result()
+    {
+        using var server = Events.Server(Events.周六午后, ("GAMESERVER_MATCH_WAIT", "2"));
+        using var game = new Game(server, "casual").NewPlayer(server, "娱乐玩家");
+        game.Do("call GameMain.EnterPvp");
+        game.Until(RankedMatchFixture.Pvp, "matching [button]");
+        game.Do("click " + RankedMatchFixture.Pvp + "/NewbieFrameBtn");
+        game.Do("click " + RankedMatchFixture.Pvp + "/matching");
+        server.WaitFor("^battle \\d+ 娱乐赛: 娱乐玩家 vs 挑战者", 60);
+        // two rounds ended with nothing played (the second asks first), then cards every round
+        string end = BattleScreen.PlayToTheEnd(game, idleRounds: 2);
+        var last = server.WaitFor(@"^battle \d+ ends: \S+ wins \(\S+\) round \d+ life (-?\d+):(-?\d+)");
+        Assert.Equal((int.Parse(last.Groups[1].Value), int.Parse(last.Groups[2].Value)), BattleScreen.Life(end));
+        Assert.DoesNotContain("Exception", game.Output);
+    }
+}

@@ -148,6 +148,19 @@ public static class Scenes
             entry.callback.AddListener(_ => call(UnityEngine.Object.FindObjectOfType<BattleUI_Sys>()));
             burn.triggers.Add(entry);
         }
+        // the end-of-turn question's answers, wired in the inspector: each closes it, yes ends the turn
+        foreach (var (answer, endTurn) in new[] { ("确定按钮", true), ("取消按钮", false) })
+        {
+            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+            entry.callback.AddListener(_ =>
+            {
+                BattleUI_Sys live = UnityEngine.Object.FindObjectOfType<BattleUI_Sys>();
+                live.确认回合结束窗口.SetActive(false);
+                if (endTurn)
+                    live.EndTrun();
+            });
+            Child(sys.确认回合结束窗口, answer, typeof(Button), typeof(EventTrigger)).GetComponent<EventTrigger>().triggers.Add(entry);
+        }
         sys.Card_inHand = Prefab("Card_inHand");
         sys.EnCard_inHand = Prefab("EnCard_inHand");
         foreach (GameObject overlay in new[] { sys.获胜画面, sys.失败画面, sys.SettlementWait, sys.WaitMask, sys.确认回合结束窗口, sys.教学点击MASK,

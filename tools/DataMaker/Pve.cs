@@ -72,7 +72,8 @@ public static partial class DataMaker
             {
                 编号 = 编号, 名称 = 文本("星海关卡" + 编号, cn + " 第" + (i + 1) + "关", en + " " + (i + 1)), 图标名称 = "star_island",
                 坐标X = 200 + 300 * i, 坐标Y = i % 2 == 0 ? 300 : 500, 关卡图标显示卡牌编号 = boss,
-                关卡显示敌方卡牌编号 = { boss, boss - 1, boss - 2 }, 奖励数量 = 奖励 * (i + 1),
+                // the boss and the two cards before it in its race, those the card table has
+                关卡显示敌方卡牌编号 = new List<int> { boss, boss - 1, boss - 2 }.FindAll(id => 单位卡.Exists(c => c.ID == id)), 奖励数量 = 奖励 * (i + 1),
             });
         }
         return set;
