@@ -128,8 +128,8 @@ public class PveBattleTests : IClassFixture<PveWinFixture>
     [Fact]
     public void A_PvE_win_stores_the_stages_first_win_rewards()
     {
-        // stage 1: 100 gold (and the day's sign-in's 100) and card 1101, of which the starter deck already holds the three allowed: dust
-        Assert.Matches(@"pve victor 1-1: win money 100 cards \[1101\] 金钱 200 总挑战次数 1", f.Server.Output);
+        // stage 1: 100 gold (and the day's sign-in's 100)
+        Assert.Matches(@"pve victor 1-1: win money 100 cards \[\] 金钱 200 总挑战次数 1", f.Server.Output);
         int from = f.Server.LineCount;
         using var again = new Game(f.Server, "victor").LogIn("GameMain");
         f.Server.WaitFor("^lobby victor$", 60, from);
@@ -270,5 +270,30 @@ public class BattleRuleTests
         Assert.Equal(BattleState.游戏结束原因.玩家投降, 收<BattleState.游戏结束原因>(link, MsgType.S2C_游戏失败));
         Assert.False(收<PVE关卡结果>(link, MsgType.S2C_PVE关卡战斗结果).是否获胜);
         link.断开("done");
+    }
+}
+
+public class PveRewardTests
+{
+    [Fact]
+    public void A_stages_card_reward_shows_the_card_and_is_given_once()
+    {
+        using var server = new GameServer();
+        using var game = new Game(server, "collector").NewPlayer(server, "收藏者");
+        game.Do("call GameMain.EnterPVE");
+        // stage 1 gives gold for the first win, then its card (1101) for the second; a lost battle is played again
+        for (int battles = 0; battles < 3 && Regex.Matches(server.Output, "pve collector 1-1: win").Count < 2; battles++)
+        {
+            game.Do("call WarMap.CloseBattleBonus");
+            game.Do("call ScenePVE/Canvas/goWarMap/goMap/PrefabWarMapItem(Clone)/PrefabBattle(Clone)[0] BattleItem.OnClick");
+            game.Do("call WarMap.ChallengeBattle");
+            BattleScreen.PlayToTheEnd(game);
+            BattleScreen.Leave(game);
+        }
+        server.WaitFor(@"^pve collector 1-1: win money 0 cards \[1101\]");
+        Assert.Contains("Wilds Scout", game.Until("ScenePVE/Canvas/goWarMap/imageBonusWindow", "CardCommon(Clone)"));
+        // the starter deck holds the three allowed: the card becomes dust, once
+        game.Do("call GameMain.EnterShop");
+        game.Until("ShopControl/粉尘Text", "\"5\"");
     }
 }

@@ -176,9 +176,8 @@ public static class PveHandlers
         增加经验(save, exp);
         Console.WriteLine("pve " + me.Account.账号 + " " + war.编号 + "-" + stage.编号 + ": " + (win ? "win" : "loss")
             + " money " + reward.金钱奖励 + " cards [" + string.Join(",", reward.卡牌奖励) + "] 金钱 " + save.金钱 + " 总挑战次数 " + save.总挑战次数);
+        // the client gives and shows the stage's rewards from this result (ScenePVE); a S2C_胜利奖励 would give its cards again
         me.Session.Send(MsgType.S2C_PVE关卡战斗结果, new PVE关卡结果 { 是否获胜 = win, 战役ID = war.编号, 关卡ID = stage.编号 });
-        if (reward.金钱奖励 > 0 || reward.卡牌奖励.Count > 0)
-            me.Session.Send(MsgType.S2C_胜利奖励, reward);
         me.Session.Send(MsgType.S2C_增加经验, exp);
     }
 

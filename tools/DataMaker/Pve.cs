@@ -7,20 +7,30 @@ using System.Collections.Generic;
 public static partial class DataMaker
 {
     /// <summary>
-    /// A stage cleared by three wins; a boss stage shows its first enemy card on the map. The first
-    /// win also gives the last enemy card.
+    /// A stage cleared by three wins; a boss stage shows its first enemy card on the map. A reward is
+    /// gold or cards, as WarMap shows it: the first win gives the last enemy card, the others gold. The
+    /// tutorial's stage (open from the start) gives gold first, which its reward window shows, then
+    /// the card.
     /// </summary>
     static 关卡 Stage(int 编号, string cn, string en, bool boss, int 需战役, int 需胜, float x, float y, params int[] 敌方)
     {
-        return new 关卡
+        关卡 stage = new 关卡
         {
             编号 = 编号, 名称 = L(cn, en), 关卡类型 = (int)(boss ? 关卡类型.Boss : 关卡类型.小岛),
             图标名称 = boss ? "island_boss" : 编号 % 2 == 0 ? "island_m" : "island", 关卡图标显示卡牌编号 = boss ? 敌方[0] : 0,
             挑战需完成的关卡数 = 需胜, 挑战需完成的战役编号 = 需战役, 完成所需通关次数 = 3, 坐标X = x, 坐标Y = y,
             关卡显示敌方卡牌编号 = new List<int>(敌方),
-            首胜奖励金钱数 = boss ? 200 : 100, 首胜奖励卡牌编号 = { 敌方[敌方.Length - 1] },
             两胜奖励金钱数 = 50, 三胜奖励金钱数 = 30, 挑战所需活力值 = boss ? 10 : 5,
         };
+        if (需胜 > 0)
+        {
+            stage.首胜奖励卡牌编号.Add(敌方[敌方.Length - 1]);
+            return stage;
+        }
+        stage.首胜奖励金钱数 = 100;
+        stage.两胜奖励金钱数 = 0;
+        stage.两胜奖励卡牌编号.Add(敌方[敌方.Length - 1]);
+        return stage;
     }
 
     static 战役 Campaign(int 编号, string cn, string en, string 描述en, int 种族, int 最少卡牌, params 战役地图[] 地图)
