@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -71,5 +73,40 @@ public class DataTests
         Assert.Empty(new[] { @"(?:GetTextByKey|ShowMessage)\(", @"MessageBox\.ShowMessage\([^,]*,", @"客户端(?:提示单位静止异能|中心提示|表现结算效应)\((?:[^,""()]*,)*" }
             .SelectMany(调用 => Regex.Matches(代码, 调用 + @"\s*""((?:[^""\\]|\\.)*)""\s*[,)]").Select(m => Regex.Unescape(m.Groups[1].Value)))
             .Where(k => !键.Contains(k)).Distinct());
+    }
+
+    // The keys that src/ builds at run time: a result's prefix with each member that the server sends
+    // and the screen shows, the enum names looked up as they are, the race penalty of 3 races and
+    // more, and the server's own player, whose name the battle looks up. And the texts that the code
+    // formats: the Chinese text takes the same values as the English one.
+    [Fact]
+    public void 运行时拼出的键都在语言文件中_中英文的占位符相同()
+    {
+        using FileStream fs = File.OpenRead(Application.streamingAssetsPath + "/language.proto");
+        LanguageEntry[] 文本 = Serializer.Deserialize<Language>(fs).Entries;
+        var 键 = 文本.Select(e => e.Key).ToHashSet();
+        var 拼出的键 = 成员("匹配周赛结果_", 匹配周赛结果.成功, 匹配周赛结果.成功进入匹配, 匹配周赛结果.超时)
+            .Concat(成员("匹配金库结果_", 匹配金库结果.成功, 匹配金库结果.超时, 匹配金库结果.胜利次数到上限, 匹配金库结果.成功进入匹配, 匹配金库结果.匹配取消))
+            .Concat(成员("匹配限制赛结果_", 匹配限制赛结果.成功, 匹配限制赛结果.成功进入匹配, 匹配限制赛结果.超时))
+            .Concat(成员("限制赛_参赛结果_", 限制赛_参赛结果.成功))
+            .Concat(成员("限制赛_开启魔盒结果枚举_", 限制赛_开启魔盒结果枚举.开启))
+            .Concat(成员("请求挑战星海结果_", 请求挑战星海结果枚举.成功))
+            .Concat(成员("", 奖励类型.无)).Concat(成员<匹配类型枚举>("")).Concat(成员("", 战斗前页面类型.None))
+            .Concat(成员("", 赛事类型.远征星海)).Concat(成员("", 赛事类型.远征星海).Select(k => k + "规则"))
+            .Concat(成员("", 种族枚举.none, 种族枚举.四芒帝国, 种族枚举.无)).Concat(成员<任务枚举>("task"))
+            .Concat(Enumerable.Range(3, 5).Select(n => n + "种族惩罚"))
+            .Append("挑战者");
+        Assert.Empty(拼出的键.Where(k => !键.Contains(k)).ToList());
+        Assert.Empty(文本.Where(e => 占位符(e.CN) != 占位符(e.EN)).Select(e => e.Key).ToList());
+    }
+
+    static IEnumerable<string> 成员<T>(string 前缀, params T[] 调用处自己处理的) where T : struct, Enum
+    {
+        return Enum.GetValues<T>().Except(调用处自己处理的).Select(m => 前缀 + m);
+    }
+
+    static string 占位符(string 文本)
+    {
+        return string.Join(",", Regex.Matches(文本, @"\{\d+\}").Select(m => m.Value).Distinct().Order());
     }
 }

@@ -35,8 +35,8 @@ public static partial class DataMaker
         L("未命名套牌", "Unnamed deck");
         L("新手卡组", "Starter deck");
         L("所有种族", "All races");
-        L("卡组不足提示", "The deck holds fewer than {0} cards. Save it anyway?");
-        L("删除卡组提示", "Delete the deck {0}?");
+        文本("卡组不足提示", "卡组不足{0}张，仍要保存吗？", "The deck holds fewer than {0} cards. Save it anyway?");
+        文本("删除卡组提示", "确定删除卡组{0}吗？", "Delete the deck {0}?");
         L("不能删除该卡组", "This deck cannot be deleted");
         L("新建套牌失败", "The deck could not be created");
         L("保存套牌失败", "The deck could not be saved");
@@ -50,21 +50,21 @@ public static partial class DataMaker
         L("有更好的卡牌尚未使用", "Better cards of these races are not in the deck");
         L("当前套牌生物太少", "The deck holds too few creatures");
         L("低费生物太少", "The deck holds too few cheap creatures");
-        L("卡牌数据记录", "Battles {0}, win rate {1}, damage to players {2}");
+        文本("卡牌数据记录", "出战{0}场，胜率{1}，对玩家造成伤害{2}", "Battles {0}, win rate {1}, damage to players {2}");
         L("碎片", " fragments");
-        L("碎片数量", "{0} fragments: {1}");
-        L("万能碎片数量", "{0}: {1}");
+        文本("碎片数量", "{0}碎片：{1}", "{0} fragments: {1}");
+        文本("万能碎片数量", "{0}：{1}", "{0}: {1}");
         L("卡牌合成", "Combine");
-        L("消耗碎片合成", "Combine {1} {0} into {2}?");
-        L("消耗万能碎片合成", "Combine {1} {0} and {3} {2} into {4}?");
-        L("恭喜你成功合成", "You made {0}");
+        文本("消耗碎片合成", "消耗{1}个{0}合成{2}？", "Combine {1} {0} into {2}?");
+        文本("消耗万能碎片合成", "消耗{1}个{0}和{3}个{2}合成{4}？", "Combine {1} {0} and {3} {2} into {4}?");
+        文本("恭喜你成功合成", "恭喜你成功合成{0}", "You made {0}");
         L("碎片不存在", "No such fragments");
         L("碎片不能合成", "These fragments make no card");
         L("卡牌已满", "You hold this card as many times as you may");
         L("碎片不够", "Not enough fragments");
         L("合成失败", "The card could not be made");
-        L("史诗万能碎片说明", "Stands in for the fragments of any epic card");
-        L("传说万能碎片说明", "Stands in for the fragments of any legendary card");
+        文本("史诗万能碎片说明", "可代替任意史诗卡牌的碎片", "Stands in for the fragments of any epic card");
+        文本("传说万能碎片说明", "可代替任意传说卡牌的碎片", "Stands in for the fragments of any legendary card");
         L("你还未开启合成功能", "You have no fragments yet");
         L("礼包不存在", "No such gift");
         L("礼包未解锁", "This gift is not unlocked");
@@ -143,7 +143,7 @@ public static partial class DataMaker
             }
             foreach (EventMod e in 事件.Where(e => 事件名.Contains(e.名称)))
             {
-                cn.Add(e.说明文本);
+                cn.Add(string.Format(语言.Find(l => l.Key == e.说明文本).CN, e.说明参数));
                 en.Add(string.Format(英文(e.说明文本), e.说明参数));
             }
             string 种类 = unit != null ? "单位" : "法术";

@@ -57,10 +57,10 @@ public static partial class DataMaker
     /// An event whose met branch does 效果 with 参数 on what 阵营, 范围 and 方式 pick around the trigger
     /// cell, and whose unmet branch does nothing. Its text is its name; an entry event fires once per unit.
     /// </summary>
-    static EventMod 异能事件(string 名称, string en, 单位异能触发时机 时机, 效应类型 效果, int 参数, 影响阵营 阵营 = 影响阵营.我方,
+    static EventMod 异能事件(string 名称, string cn, string en, 单位异能触发时机 时机, 效应类型 效果, int 参数, 影响阵营 阵营 = 影响阵营.我方,
         效应范围 范围 = 效应范围.单格, 范围使用方式 方式 = 范围使用方式.全部, 效应条件 条件 = 效应条件.无)
     {
-        L(名称, en);
+        文本(名称, cn, en);
         return new EventMod
         {
             名称 = 名称, 触发时机 = 时机, 一次性 = 时机 == 单位异能触发时机.单位_登场阶段, 说明文本 = 名称, 说明参数 = 参数, 条件 = 条件, 结算顺序 = 1,
@@ -182,7 +182,7 @@ public static partial class DataMaker
         自身(1602, "天港祈祷");
         自身(1603, "舷炮齐射");
         自身(1604, "寻找传说");
-        EventMod 祈祷 = 异能事件("天港祈祷", "Round end: you gain life for each unit that died this round", 回合结束, 效应类型.玩家回复生命, 1);
+        EventMod 祈祷 = 异能事件("天港祈祷", "回合结束：本回合每死亡一个单位，你回复生命", "Round end: you gain life for each unit that died this round", 回合结束, 效应类型.玩家回复生命, 1);
         祈祷.符合条件效应.数据类型 = 效果数据.每个本轮死亡单位;
 
         List<EventMod> 事件 = new List<EventMod>
@@ -191,36 +191,36 @@ public static partial class DataMaker
             获得卡牌事件("获得石肤蛮兵", 单位异能触发时机.法术_登场阶段, 1102),
             获得卡牌事件("获得深渊小鬼", 单位异能触发时机.法术_登场阶段, 1201),
             获得卡牌事件("登场获得旷野斥候", 单位异能触发时机.单位_登场阶段, 1101),
-            异能事件("登场射击", "On entry: deal {0} damage to a random enemy unit", 登场, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
-            异能事件("坚守回复", "Round end: if it was damaged this round, it heals {0}", 回合结束, 效应类型.治疗单位, 2, 条件: 效应条件.主体本轮受过伤害),
-            异能事件("登场抓牌", "On entry: draw {0} card", 登场, 效应类型.抓牌, 1),
-            异能事件("圣骑号令", "On entry: it and adjacent allies gain Imperial Command", 登场, 效应类型.添加BUFF, 1, 范围: 效应范围.十字),
-            异能事件("投石", "Round end: deal {0} damage to the enemy player", 回合结束, 效应类型.玩家受伤, 1, 影响阵营.敌方),
-            异能事件("猎犬传承", "On death: a random adjacent ally gains +{0}/+{0}", 单位异能触发时机.单位_死亡, 效应类型.传承, 1, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
-            异能事件("恶语弃牌", "On entry: the enemy discards {0} random card", 登场, 效应类型.随机弃牌, 1, 影响阵营.敌方),
-            异能事件("炼狱复生", "Round end: revive an ally that died this round", 回合结束, 效应类型.复活本轮死亡单位, 1, 范围: 效应范围.全场, 方式: 范围使用方式.范围内随机1),
-            异能事件("召唤小鬼", "On entry: summon an Abyss Imp next to it", 登场, 效应类型.召唤单位, 1201, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
-            异能事件("冰镜复制", "On entry: copy a random enemy unit into your hand", 登场, 效应类型.复制单位到手牌, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
-            异能事件("寒冰加费", "On entry: a random enemy hand card costs {0} more", 登场, 效应类型.修正手牌费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
-            异能事件("龙息冰封", "On entry: freeze a random enemy cell", 登场, 效应类型.冰封格子, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
-            异能事件("寻找法术", "On entry: draw a spell from your deck", 登场, 效应类型.搜寻法术, 0),
-            异能事件("武僧换位", "Round end: it swaps places with an adjacent unit", 回合结束, 效应类型.相邻换位, 0),
-            异能事件("寻找高费牌", "On entry: draw a card costing {0} or more from your deck", 登场, 效应类型.搜寻至少N费卡牌, 6),
-            异能事件("暗影移动", "Round end: it moves to a free adjacent cell", 回合结束, 效应类型.转移单位, 0, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
-            异能事件("窃取牌库", "On entry: draw {0} card from the enemy deck", 登场, 效应类型.从对手牌库抓牌, 1),
-            异能事件("窥视手牌", "On entry: reveal {0} enemy hand cards", 登场, 效应类型.洞察手牌, 2, 影响阵营.敌方),
-            异能事件("幻影干扰", "On entry: reveal a random enemy hand card; it costs {0} more", 登场, 效应类型.洞察并修正费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
-            异能事件("镜像克隆", "On entry: clone a random enemy unit onto your side", 登场, 效应类型.克隆单位, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
-            异能事件("水手补给", "Round end: if you cast a spell this round, draw {0} card", 回合结束, 效应类型.抓牌, 1, 条件: 效应条件.本轮施放过法术),
+            异能事件("登场射击", "登场：对随机一个敌方单位造成{0}点伤害", "On entry: deal {0} damage to a random enemy unit", 登场, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("坚守回复", "回合结束：若本回合受过伤害，回复{0}点生命", "Round end: if it was damaged this round, it heals {0}", 回合结束, 效应类型.治疗单位, 2, 条件: 效应条件.主体本轮受过伤害),
+            异能事件("登场抓牌", "登场：抓{0}张牌", "On entry: draw {0} card", 登场, 效应类型.抓牌, 1),
+            异能事件("圣骑号令", "登场：自身与相邻友方获得帝国号令", "On entry: it and adjacent allies gain Imperial Command", 登场, 效应类型.添加BUFF, 1, 范围: 效应范围.十字),
+            异能事件("投石", "回合结束：对敌方玩家造成{0}点伤害", "Round end: deal {0} damage to the enemy player", 回合结束, 效应类型.玩家受伤, 1, 影响阵营.敌方),
+            异能事件("猎犬传承", "死亡：随机一个相邻友方获得+{0}/+{0}", "On death: a random adjacent ally gains +{0}/+{0}", 单位异能触发时机.单位_死亡, 效应类型.传承, 1, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("恶语弃牌", "登场：敌方随机弃{0}张牌", "On entry: the enemy discards {0} random card", 登场, 效应类型.随机弃牌, 1, 影响阵营.敌方),
+            异能事件("炼狱复生", "回合结束：复活一个本回合死亡的友方单位", "Round end: revive an ally that died this round", 回合结束, 效应类型.复活本轮死亡单位, 1, 范围: 效应范围.全场, 方式: 范围使用方式.范围内随机1),
+            异能事件("召唤小鬼", "登场：在相邻格召唤一个深渊小鬼", "On entry: summon an Abyss Imp next to it", 登场, 效应类型.召唤单位, 1201, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("冰镜复制", "登场：将随机一个敌方单位复制到你的手牌", "On entry: copy a random enemy unit into your hand", 登场, 效应类型.复制单位到手牌, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("寒冰加费", "登场：敌方随机一张手牌费用+{0}", "On entry: a random enemy hand card costs {0} more", 登场, 效应类型.修正手牌费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
+            异能事件("龙息冰封", "登场：冰封随机一个敌方格子", "On entry: freeze a random enemy cell", 登场, 效应类型.冰封格子, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("寻找法术", "登场：从牌库抓一张法术牌", "On entry: draw a spell from your deck", 登场, 效应类型.搜寻法术, 0),
+            异能事件("武僧换位", "回合结束：与一个相邻单位交换位置", "Round end: it swaps places with an adjacent unit", 回合结束, 效应类型.相邻换位, 0),
+            异能事件("寻找高费牌", "登场：从牌库抓一张费用不低于{0}的牌", "On entry: draw a card costing {0} or more from your deck", 登场, 效应类型.搜寻至少N费卡牌, 6),
+            异能事件("暗影移动", "回合结束：移动到一个相邻的空格", "Round end: it moves to a free adjacent cell", 回合结束, 效应类型.转移单位, 0, 范围: 效应范围.十字, 方式: 范围使用方式.范围内随机1),
+            异能事件("窃取牌库", "登场：从敌方牌库抓{0}张牌", "On entry: draw {0} card from the enemy deck", 登场, 效应类型.从对手牌库抓牌, 1),
+            异能事件("窥视手牌", "登场：查看敌方{0}张手牌", "On entry: reveal {0} enemy hand cards", 登场, 效应类型.洞察手牌, 2, 影响阵营.敌方),
+            异能事件("幻影干扰", "登场：查看敌方随机一张手牌，其费用+{0}", "On entry: reveal a random enemy hand card; it costs {0} more", 登场, 效应类型.洞察并修正费用, 1, 影响阵营.敌方, 方式: 范围使用方式.范围内随机1),
+            异能事件("镜像克隆", "登场：将随机一个敌方单位克隆到你的一方", "On entry: clone a random enemy unit onto your side", 登场, 效应类型.克隆单位, 0, 影响阵营.敌方, 效应范围.全场, 范围使用方式.范围内随机1),
+            异能事件("水手补给", "回合结束：若本回合施放过法术，抓{0}张牌", "Round end: if you cast a spell this round, draw {0} card", 回合结束, 效应类型.抓牌, 1, 条件: 效应条件.本轮施放过法术),
             祈祷,
-            异能事件("舷炮齐射", "Before attacking: deal {0} damage to every enemy unit in its row", 单位异能触发时机.单位_攻击前, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.横排),
-            异能事件("寻找传说", "On entry: draw a legendary card from your deck", 登场, 效应类型.搜寻传说, 0),
-            异能事件("火球伤害", "Deal {0} damage to a unit", 法术, 效应类型.单位受伤, 3, 影响阵营.敌方),
-            异能事件("火球余烬", "Deal {0} damage to the enemy player", 法术, 效应类型.玩家受伤, 1, 影响阵营.敌方),
-            异能事件("吞噬单位", "Destroy a unit", 法术, 效应类型.消灭单位, 0, 影响阵营.敌方),
-            异能事件("召回单位", "Return a unit to its owner's hand", 法术, 效应类型.单位回手, 0, 影响阵营.敌方),
-            异能事件("感化单位", "Take control of a unit", 法术, 效应类型.心灵操控, 0, 影响阵营.敌方),
-            异能事件("颠倒攻防", "Swap a unit's attack and life", 法术, 效应类型.切换攻防, 0, 影响阵营.敌方),
+            异能事件("舷炮齐射", "攻击前：对同一横排的每个敌方单位造成{0}点伤害", "Before attacking: deal {0} damage to every enemy unit in its row", 单位异能触发时机.单位_攻击前, 效应类型.单位受伤, 1, 影响阵营.敌方, 效应范围.横排),
+            异能事件("寻找传说", "登场：从牌库抓一张传说牌", "On entry: draw a legendary card from your deck", 登场, 效应类型.搜寻传说, 0),
+            异能事件("火球伤害", "对一个单位造成{0}点伤害", "Deal {0} damage to a unit", 法术, 效应类型.单位受伤, 3, 影响阵营.敌方),
+            异能事件("火球余烬", "对敌方玩家造成{0}点伤害", "Deal {0} damage to the enemy player", 法术, 效应类型.玩家受伤, 1, 影响阵营.敌方),
+            异能事件("吞噬单位", "消灭一个单位", "Destroy a unit", 法术, 效应类型.消灭单位, 0, 影响阵营.敌方),
+            异能事件("召回单位", "将一个单位返回其主人的手牌", "Return a unit to its owner's hand", 法术, 效应类型.单位回手, 0, 影响阵营.敌方),
+            异能事件("感化单位", "夺取一个单位的控制权", "Take control of a unit", 法术, 效应类型.心灵操控, 0, 影响阵营.敌方),
+            异能事件("颠倒攻防", "交换一个单位的攻击与生命", "Swap a unit's attack and life", 法术, 效应类型.切换攻防, 0, 影响阵营.敌方),
         };
         L("获得帝国新兵", "Gain an Imperial Recruit");
         L("获得石肤蛮兵", "Gain a Stoneskin Brute");

@@ -8,6 +8,39 @@ public static partial class DataMaker
     static void 写活动文本()
     {
         L(赛事类型.眠龙飞舞.ToString(), "Sleeping Dragon");
+        L(赛事类型.金库争夺.ToString(), "The Vault");
+        foreach (赛事类型 金库 in new[] { 赛事类型.眠龙飞舞, 赛事类型.金库争夺 })
+            文本(金库 + "规则", "卡组战力达到要求即可参加，连胜越多奖励越多，每天可失败的次数有限。", "Decks of the required power may enter; the longer the winning streak, the bigger the reward; losses are limited each day.");
+        // The modes' names (PvpControl, the replays' mode)
+        L(匹配类型枚举.娱乐赛.ToString(), "Casual");
+        L(匹配类型枚举.积分赛.ToString(), "Ranked");
+        L(匹配类型枚举.段位赛.ToString(), "League");
+        文本(战斗前页面类型.PVE.ToString(), "战役", "Campaign");
+        L(战斗前页面类型.金库.ToString(), "Vault");
+        文本(战斗前页面类型.流星拳赛.ToString(), "魔盒对决", "Magic Box duel");
+        L(战斗前页面类型.星海.ToString(), "Star ocean");
+        L(战斗前页面类型.周赛.ToString(), "Weekly tournament");
+        L("挑战者", "Challenger");
+        // The match results the screens show by their name after a prefix, as the server sends them
+        文本("匹配周赛结果_" + 匹配周赛结果.匹配取消, "匹配已取消", "Matching cancelled");
+        文本("匹配周赛结果_" + 匹配周赛结果.未到开放时间, "周赛尚未开放", "The weekly tournament is not open yet");
+        文本("匹配周赛结果_" + 匹配周赛结果.套牌不合法, "卡组须有两个种族，且都未被淘汰", "The deck needs two races, neither of them eliminated");
+        文本("匹配金库结果_" + 匹配金库结果.未到开放时间, "金库尚未开放", "The vault is not open yet");
+        文本("匹配金库结果_" + 匹配金库结果.套牌不合法, "卡组战力不足，无法参加金库争夺", "The deck's power is too low for the vault");
+        文本("匹配金库结果_" + 匹配金库结果.失败次数到上限, "今日可失败次数已用完", "You have no losses left today");
+        文本("匹配限制赛结果_" + 匹配限制赛结果.匹配取消, "匹配已取消", "Matching cancelled");
+        文本("匹配限制赛结果_" + 匹配限制赛结果.未到开放时间, "魔盒对决尚未开放", "The Magic Box duel is not open yet");
+        文本("匹配限制赛结果_" + 匹配限制赛结果.未参赛, "你尚未报名魔盒对决", "You have not entered the Magic Box duel");
+        文本("匹配限制赛结果_" + 匹配限制赛结果.套牌不合法, "请先开完魔盒，并保存20张的卡组", "Open all your boxes and save your 20-card deck first");
+        文本("限制赛_参赛结果_" + 限制赛_参赛结果.活力不足, "活力不足无法报名魔盒对决", "Not enough energy to enter the Magic Box duel");
+        文本("限制赛_参赛结果_" + 限制赛_参赛结果.已在参赛中, "你已经参加魔盒对决中", "You are already in the Magic Box duel");
+        文本("限制赛_开启魔盒结果枚举_" + 限制赛_开启魔盒结果枚举.没有可开的魔盒, "没有可开的魔盒", "No box left to open");
+        文本("请求挑战星海结果_" + 请求挑战星海结果枚举.套牌不合法, "卡组须有两个种族，且最高战力达到星海的要求", "The deck needs two races, and your best power must reach the star ocean's requirement");
+        文本("请求挑战星海结果_" + 请求挑战星海结果枚举.种族不可用, "卡组中有今日无法在星海出战的种族", "A race of the deck cannot fight in the star ocean today");
+        文本("请求挑战星海结果_" + 请求挑战星海结果枚举.已全部通关, "今日星海已全部通关", "You have cleared the whole star ocean today");
+        // BoxDeckbd's warning for a deck of 3 races or more (seven races have cards)
+        for (int 种族数 = 3; 种族数 <= 7; 种族数++)
+            文本(种族数 + "种族惩罚", "种族惩罚：卡组含" + 种族数 + "个种族", "Race penalty: " + 种族数 + " races in the deck");
         文本(赛事类型.眠龙飞舞 + "描述", "金库争夺：卡组战力达到{0}即可参加，连胜越多奖励越多。", "The vault: decks with a power of {0} or more may enter; the longer the winning streak, the bigger the reward.");
         L("活动开启倒计时{0}", "Opens in {0}");
         L("活动结束倒计时", "Ends in ");

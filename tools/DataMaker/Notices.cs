@@ -60,20 +60,20 @@ public static partial class DataMaker
         L("未读", "Unread");
         L("该公告已被删除", "This notice was removed");
         L("该公告已失效", "This notice has expired");
-        L(走马灯模板枚举.临时公告.ToString(), "Notice: {0}");
-        L(走马灯模板枚举.跑马灯抽卡.ToString(), "{0} opened {1}!");
+        文本(走马灯模板枚举.临时公告.ToString(), "公告：{0}", "Notice: {0}");
+        文本(走马灯模板枚举.跑马灯抽卡.ToString(), "{0}抽到了{1}！", "{0} opened {1}!");
         L("新手世界", "The newbie world");
-        L("新玩家提示", "You are in the newbie world for {0} more.");
+        文本("新玩家提示", "你还将在新手世界停留{0}。", "You are in the newbie world for {0} more.");
         L("真理世界", "The world of truth");
-        L("老玩家提示", "You have left the newbie world.");
-        L("新老玩家转化提示", "Your newbie world is over: welcome to the world of truth.");
+        文本("老玩家提示", "你已离开新手世界。", "You have left the newbie world.");
+        文本("新老玩家转化提示", "新手世界已结束：欢迎来到真理世界。", "Your newbie world is over: welcome to the world of truth.");
         L("天", " days ");
         L("小时", " h ");
         L("分", " min ");
         L("秒", " s");
         L("使用期限", "Lasts");
         L("永久", "for good");
-        L("获取条件", "To get it:{0}");
+        文本("获取条件", "获取条件：{0}", "To get it:{0}");
         L("{0}场", "{0} wins");
         L("{0}名", "#{0}");
         L("{0}次", "{0} times");
@@ -81,6 +81,6 @@ public static partial class DataMaker
         L("{0}通", "{0} clears");
         L("{0}包", "{0} packs");
         L("{0}张", "{0} cards");
-        L("月卡购买结果第一次弹窗", "Month card active");
+        文本("月卡购买结果第一次弹窗", "月卡已激活", "Month card active");
     }
 }

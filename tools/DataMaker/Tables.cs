@@ -63,11 +63,11 @@ public static partial class DataMaker
         // ({0} = unlock text), count text ({0} = draws left when capped), cards per pack
         Table("t_cardshop", new T_cardshopBean(),
             Row(1, L("新手卡包", "Novice Pack"), 10, 1, 1, "[0,1]", null, 1, "shop_pack_xsb", "shop_pack_xsb_open",
-                L("新手卡包描述", "Cards of the Imperial Citizens and the Stone Wilds."), L("新手卡包限购10次", "Limited to 10 packs"), 5),
+                文本("新手卡包描述", "帝国公民与蛮石旷野的卡牌。", "Cards of the Imperial Citizens and the Stone Wilds."), L("新手卡包限购10次", "Limited to 10 packs"), 5),
             Row(2, L("启程卡包", "Journey Pack"), 0, 11, 0, "[0,1,2,3,4,5,6]", null, 2, "shop_pack_qcb", "shop_pack_qcb_open",
-                L("启程卡包描述", "Cards of every race. {0}"), L("常驻卡包", "Always available"), 5),
+                文本("启程卡包描述", "包含所有种族的卡牌。{0}", "Cards of every race. {0}"), L("常驻卡包", "Always available"), 5),
             Row(3, L("专家卡包", "Expert Pack"), 0, 12, 0, "[0,1,2,3,4,5,6]", null, 5, "shop_pack_zjb", "shop_pack_zjb_open",
-                L("专家卡包描述", "More rare cards of every race. {0}"), L("稀有卡牌概率提升", "Better odds of rare cards"), 5));
+                文本("专家卡包描述", "稀有卡牌更多，包含所有种族。{0}", "More rare cards of every race. {0}"), L("稀有卡牌概率提升", "Better odds of rare cards"), 5));
 
         // a card and the three cards shown as its recommendations: the next cards of its race
         Table("t_cardshow", new T_cardshowBean(), 卡牌.Select(c =>
@@ -242,28 +242,41 @@ public static partial class DataMaker
         L("金币", "Gold");
         L("粉尘", "Dust");
         L("钻石", "Diamonds");
+        // the other rewards' names, which the reward boxes look up by their 奖励类型
+        L(奖励类型.体力.ToString(), "Energy");
+        L(奖励类型.随机传说卡牌.ToString(), "Random legendary card");
+        L(奖励类型.随机史诗卡牌.ToString(), "Random epic card");
+        L(奖励类型.随机稀有卡牌.ToString(), "Random rare card");
+        L(奖励类型.活跃度.ToString(), "Activity");
+        L(奖励类型.随机相同史诗碎片.ToString(), "Random epic fragments");
+        L(奖励类型.随机相同传说碎片.ToString(), "Random legendary fragments");
+        L(奖励类型.固定万能史诗碎片.ToString(), "Epic wildcard fragments");
+        L(奖励类型.固定万能传说碎片.ToString(), "Legendary wildcard fragments");
+        L(奖励类型.卡牌.ToString(), "Card");
+        L(奖励类型.固定卡牌碎片.ToString(), "Card fragments");
+        L(奖励类型.解锁战役.ToString(), "Campaign unlocked");
         L("金币不足", "Not enough gold");
         L("粉尘不足", "Not enough dust");
         L("钻石不足", "Not enough diamonds");
         L("免费次数: {0}", "Free draws: {0}");
-        L("抽包获取积分", "+{0} points");
-        L("卡牌超出上限", "Duplicate: +{0} dust");
+        文本("抽包获取积分", "+{0}积分", "+{0} points");
+        文本("卡牌超出上限", "重复卡牌：+{0}粉尘", "Duplicate: +{0} dust");
         L("你的金币不足抽取失败", "Not enough gold to open the pack");
         L("你的钻石不足抽取失败", "Not enough diamonds to open the pack");
         L("恭喜你！开启了神秘黑市，是否前往查看？", "The black market is open! Go there now?");
-        L("今日免费刷新次数", "Free refreshes today: {0}");
+        文本("今日免费刷新次数", "今日免费刷新次数：{0}", "Free refreshes today: {0}");
         L("刷新已达上限", "No refreshes left today");
-        L("商店自动刷新倒计时", "Restock in {0}");
+        文本("商店自动刷新倒计时", "商店自动刷新倒计时：{0}", "Restock in {0}");
         L("是否花费{0}x{1}进行刷新", "Refresh for {1} {0}?");
-        L("原价", "Was {0}");
+        文本("原价", "原价{0}", "Was {0}");
         L("已集齐", "Collected");
         L("售 罄", "Sold out");
         L("黑市未开启", "The black market is locked");
         L("该商品已经被购买", "Already bought");
         L("购买货币不够", "Not enough to pay");
-        L("剩余时间", "Time left: {0}");
+        文本("剩余时间", "剩余时间：{0}", "Time left: {0}");
         L("购买后30天有效", "30 days from purchase");
-        L("额外获得", " (+{0})");
+        文本("额外获得", "（额外获得{0}）", " (+{0})");
         // CardDetailShow joins this to the currency's name into a key (粉尘不足) that the message box looks up.
         L("不足", "不足");
         L("您的{0}不足", "Not enough {0}");

@@ -17,8 +17,8 @@ public static partial class DataMaker
         L("请选择礼包后在领取", "Pick a gift first");
         L("月卡剩余时间", "Month card time left: ");
         L("未激活", "Not active");
-        L("随机传说卡奖励说明", "A random legendary card");
-        L("随机史诗卡奖励说明", "A random epic card");
+        文本("随机传说卡奖励说明", "随机一张传说卡牌", "A random legendary card");
+        文本("随机史诗卡奖励说明", "随机一张史诗卡牌", "A random epic card");
         L("达成对应条件将获得", "Reach the goal to get it");
         L("领取任务奖励失败", "The task reward could not be claimed");
         文本("活跃图标tips提示", "活跃度：完成每日任务获得，用于开启活跃宝箱", "Activity points: earned by daily tasks, they open the activity chests");
