@@ -13,7 +13,7 @@ public class BattleBGSC : MonoBehaviour {
         }
         else
         {
-            transform.localScale = 190 * new Vector3(sc, sc / fd, 1);
+            transform.localScale = 190 * new Vector3(1, sc / fd, 1);
         }     
     }
 }
