@@ -357,7 +357,7 @@ public class BattleCell : MonoBehaviour
         while (渐变时间 > 0)
         {
             渐变时间 -= Time.deltaTime;
-            地表改变.color = new Color(1f, 1f, 1f, Mathf.Lerp(0.4f, 0f, 渐变时间));
+            地表改变.color = new Color(1f, 1f, 1f, Mathf.Lerp(0.4f, 0f, 渐变时间 / 0.2f));
             yield return 0;
         }
         地表改变.color = new Color(1, 1, 1, 0.4f);
@@ -722,8 +722,8 @@ public class BattleCell : MonoBehaviour
             go1.transform.position = Vector3.Lerp(stpos, edpos, dt / 0.4f) - dv * (0.2f - Mathf.Abs(0.2f - dt));
             yield return 0;
         }
-        go2.transform.position = stpos;
-        go1.transform.position = edpos;
+        go2.transform.position = edpos;
+        go1.transform.position = stpos;
         yield return 0;
         Destroy(go1);
         Destroy(go2);
