@@ -292,7 +292,7 @@ public abstract class BattleState
         {
             for (int j = 0; j < 3; j++)
             {
-                if (X != j)
+                if (X != j + ((X >= 3) ? 3 : 0))
                 {
                     触发效应容器容器表[j + ((X >= 3) ? 3 : 0), Y].注册(效果.效应_横排友军, In, UT);
                 }
@@ -304,7 +304,7 @@ public abstract class BattleState
             {
                 for (int l = 0; l < 3; l++)
                 {
-                    触发效应容器容器表[k + ((X >= 3) ? 3 : 0), l].注册(效果.效应_敌军, In, UT);
+                    触发效应容器容器表[k + ((X < 3) ? 3 : 0), l].注册(效果.效应_敌军, In, UT);
                 }
             }
         }
@@ -345,7 +345,7 @@ public abstract class BattleState
         {
             for (int num4 = X - 1; num4 < X + 2; num4++)
             {
-                if (num4 >= 0 && num4 <= 5)
+                if (num4 >= ((X < 3) ? 0 : 3) && num4 <= ((X < 3) ? 2 : 5))
                 {
                     for (int num5 = Y - 1; num5 < Y + 2; num5++)
                     {
@@ -1910,7 +1910,7 @@ public abstract class BattleState
         }
         for (int i = 0; i < 数量; i++)
         {
-            if (list.Count == 0)
+            if (list.Count == 0 || 当前部署[X, Y] != null)
             {
                 return num;
             }
