@@ -338,17 +338,19 @@ public class BattleStateClient : BattleState
     {
         yield return new WaitForSeconds(delay);
         Sprite icon = null;
+        string cardName = "";
         if (相关卡牌 != null)
         {
             icon = GameDatas.UseSprite(相关卡牌.图片精灵);
+            cardName = LanguageTool.GetTextByKey("Name" + 相关卡牌.ID);
         }
         if (pCindex == ClientUISys.本机玩家编号)
         {
-            ClientUISys.我方异能提示(LanguageTool.GetTextByKey("失去卡牌：{0}", LanguageTool.GetTextByKey("Name" + 相关卡牌.ID)), 0.5F, icon, 相关卡牌, null, null, 异能提示类型.弃牌);
+            ClientUISys.我方异能提示(LanguageTool.GetTextByKey("失去卡牌：{0}", cardName), 0.5F, icon, 相关卡牌, null, null, 异能提示类型.弃牌);
         }
         else
         {
-            ClientUISys.敌方异能提示(LanguageTool.GetTextByKey("失去卡牌：{0}", LanguageTool.GetTextByKey("Name" + 相关卡牌.ID)), 0.5F, icon, 相关卡牌, null, null, 异能提示类型.弃牌);
+            ClientUISys.敌方异能提示(LanguageTool.GetTextByKey("失去卡牌：{0}", cardName), 0.5F, icon, 相关卡牌, null, null, 异能提示类型.弃牌);
         }
     }
 
