@@ -1078,7 +1078,7 @@ public class BattleUI_Sys : MonoBehaviour
             if (敌对玩家数据.CardInLib.Count > 0)
             {
 
-                SetOpponentHead(敌对玩家数据.CardInLib[cardId]);
+                SetOpponentHead(heroCards.Count > 0 ? heroCards[cardId] : assCards.Count > 0 ? assCards[cardId] : 敌对玩家数据.CardInLib[cardId]);
             }
         }
 
@@ -1686,7 +1686,7 @@ public class BattleUI_Sys : MonoBehaviour
 
             if (敌对玩家数据.CardInLib.Count > 0)
             {
-                SetOpponentHead(敌对玩家数据.CardInLib[cardId]);
+                SetOpponentHead(heroCards.Count > 0 ? heroCards[cardId] : assCards.Count > 0 ? assCards[cardId] : 敌对玩家数据.CardInLib[cardId]);
             }
         }
 
@@ -1859,7 +1859,7 @@ public class BattleUI_Sys : MonoBehaviour
 
             if (敌对玩家数据.CardInLib.Count > 0)
             {
-                SetOpponentHead(敌对玩家数据.CardInLib[cardId]);
+                SetOpponentHead(heroCards.Count > 0 ? heroCards[cardId] : assCards.Count > 0 ? assCards[cardId] : 敌对玩家数据.CardInLib[cardId]);
             }
         }
 
@@ -2323,6 +2323,7 @@ public class BattleUI_Sys : MonoBehaviour
                     break;
             }
         }
+        nextmove = State.录像存档.操作记录表.Count;
     }
     public void RepRest()
     {
