@@ -420,6 +420,7 @@ public class BoxTour : MonoBehaviour {
 		}
 
 		int utcHour = System.DateTime.UtcNow.Hour;
+		bool 已找到时段 = false;
 		for(int i = 0; i < GameDatas.clientGameData.流星拳赛相关.开启UTC时段.Count; ++i) {
 			if(utcHour == GameDatas.clientGameData.流星拳赛相关.开启UTC时段[i]) {
 				BoxTourOpenTime.text = LanguageTool.GetTextByKey("活动进行中");
@@ -429,8 +430,14 @@ public class BoxTour : MonoBehaviour {
 						GameDatas.clientGameData.流星拳赛相关.开启UTC时段[i] - utcHour : GameDatas.clientGameData.流星拳赛相关.开启UTC时段[i]) ;
                 NextOpenHour = System.DateTime.UtcNow.AddHours(NextOpenHour).ToLocalTime().Hour;
 				OpenHours = GameDatas.clientGameData.流星拳赛相关.开启UTC时段[i];
+				已找到时段 = true;
 				break;
 			}
+		}
+		if(!已找到时段 && GameDatas.clientGameData.流星拳赛相关.开启UTC时段.Count > 0) {
+			int 首个时段 = GameDatas.clientGameData.流星拳赛相关.开启UTC时段[0];
+			NextOpenHour = System.DateTime.UtcNow.AddHours(首个时段 + 24 - utcHour).ToLocalTime().Hour;
+			OpenHours = 首个时段;
 		}
 		StringBuilder str = new StringBuilder();
 
