@@ -59,6 +59,9 @@ public class BroadcastSys : MonoBehaviour
     private Notice 当前公告;
     //缓存当前公告选中item
     private NoticeItem 当前item;
+    //已发送领取请求的公告及其item
+    private Notice 领取中公告;
+    private NoticeItem 领取中item;
     public TweenScale NoticeTipScale;
     public TweenScale EmailTipScale;
     public GameObject MessBoxObj;
@@ -328,6 +331,8 @@ public class BroadcastSys : MonoBehaviour
     {
         if (!(当前公告.已失效 || Player.玩家数据.已查看公告.Contains(当前公告.ID)))
         {
+            领取中公告 = 当前公告;
+            领取中item = 当前item;
             Network.Instance.GSLink.SendMsg(MsgType.C2S_查看公告, 当前公告.ID);
         }
         公告详细.SetActive(false);
@@ -340,12 +345,10 @@ public class BroadcastSys : MonoBehaviour
         List<Notice> temp = Serializer.Deserialize<List<Notice>>(ms);
         foreach (var notice in temp)
         {
-            if (notice.已失效)
-                break;
             var n = 公告缓存.FindIndex(s => s.ID == notice.ID);
             if (n >= 0)
                 公告缓存[n] = notice;
-            else
+            else if (!notice.已失效)
                 公告缓存.Add(notice);
         }
         刷新所有公告();
@@ -362,24 +365,24 @@ public class BroadcastSys : MonoBehaviour
                 break;
             case 公告查看结果.成功:
                 {
-                    switch (当前公告.奖品类型)
+                    switch (领取中公告.奖品类型)
                     {
                         case 公告奖品类型.体力:
-                            Player.玩家数据.活力 += 当前公告.奖品数量;
+                            Player.玩家数据.活力 += 领取中公告.奖品数量;
                             break;
                         case 公告奖品类型.粉尘:
-                            Player.玩家数据.粉尘 += 当前公告.奖品数量;
+                            Player.玩家数据.粉尘 += 领取中公告.奖品数量;
                             break;
                         case 公告奖品类型.金币:
-                            Player.玩家数据.金钱 += 当前公告.奖品数量;
+                            Player.玩家数据.金钱 += 领取中公告.奖品数量;
                             break;
                         case 公告奖品类型.卡牌:
-                            Player.获得卡牌(当前公告.奖品数量);
+                            Player.获得卡牌(领取中公告.奖品数量);
                             break;
                     }
                     Player.刷新信息();
-                    Player.玩家数据.已查看公告.Add(当前公告.ID);
-                    当前item.更新状态();
+                    Player.玩家数据.已查看公告.Add(领取中公告.ID);
+                    领取中item.更新状态();
                 }
 
                 break;

@@ -39,6 +39,8 @@ public class UIEmail : MonoBehaviour
 
     //主动删除邮件
     private long SelectMailID = 0;
+    //已发送领取请求的邮件
+    private long 领取中MailID;
     //领取类型
     private int 邮件领取方式 = 0;
     private int 邮件删除方式 = 0;
@@ -96,7 +98,7 @@ public class UIEmail : MonoBehaviour
                 {
                     MessageBox.显示奖励(dataArray.领取结果列表);
                 }
-                m_dicMailData[SelectMailID].已领取 = true;
+                m_dicMailData[领取中MailID].已领取 = true;
                 DelectBtn.SetActive(m_dicMailData[SelectMailID].已领取);
                 RecBtn.SetActive(!m_dicMailData[SelectMailID].已领取);
                 是否已经领取物品.SetActive(!m_dicMailData[SelectMailID].已领取);
@@ -118,10 +120,10 @@ public class UIEmail : MonoBehaviour
         switch (邮件领取方式)
         {
             case 1:
-                m_dicMailData[SelectMailID].已领取 = true;
-                m_dicMailItem[SelectMailID].mailData.已领取 = true;
-                m_dicMailItem[SelectMailID].ShowEmail();
-                lsMailData.Add(m_dicMailData[SelectMailID]);
+                m_dicMailData[领取中MailID].已领取 = true;
+                m_dicMailItem[领取中MailID].mailData.已领取 = true;
+                m_dicMailItem[领取中MailID].ShowEmail();
+                lsMailData.Add(m_dicMailData[领取中MailID]);
                 break;
             case 2:
                 foreach (var item in m_dicMailData.Values)
@@ -222,6 +224,7 @@ public class UIEmail : MonoBehaviour
 
     public void Rec_Email()
     {
+        领取中MailID = SelectMailID;
         Network.Instance.GSLink.SendMsg<long>(FistNet.MsgType.C2S_领取邮件, SelectMailID);
         邮件领取方式 = 1;
     }
