@@ -390,6 +390,7 @@ public class CardControl : MonoBehaviour
         }
         catch (Exception)
         {
+            isGetAddDeckCallback = true;
             Debug.Log("新建套牌失败");
         }       
     }
@@ -537,7 +538,7 @@ public class CardControl : MonoBehaviour
             套牌 tmpDeck = 玩家套牌列表[DeckIndex];
             CurrentDeckInfo.Refresh(tmpDeck, DeckIndex);
             currentCardNum = tmpDeck.Deck.Count;
-            cardInDeck = tmpDeck.Deck;
+            cardInDeck = new List<int>(tmpDeck.Deck);
         }
         if (GameMain.iNewPlayerStep == 12 && Guide.Instance != null)
         {
@@ -877,6 +878,7 @@ public class CardControl : MonoBehaviour
             Player.各个种族卡牌数量[i] = 0;
         }
         HashSet<int> a = new HashSet<int>();      
+        cardOfPlayerList.Clear();
         this.cardAllList = Player.玩家数据.拥有卡牌;
         for (int i = 0; i < this.cardAllList.Count; i++)
         {
@@ -1214,6 +1216,7 @@ public class CardControl : MonoBehaviour
         }
         else
         {
+            isSaving = false;
             MessageBox.ShowMessage("提示", "保存套牌失败", MessageBoxButtonChoice.Ok, null, null);
         }
 
