@@ -298,8 +298,8 @@ public class CardDetailShow : MonoBehaviour
 
     /// <summary>
     /// The refresh count is set from the reply before the result is looked at. Shop 2 with a
-    /// negative 结果 shows an error and returns. Any other reply, shop 1 included, ends by deducting
-    /// the amount stored by RefreshPrice.
+    /// negative 结果 shows an error and returns. Shop 1 with a negative 结果 returns without deducting.
+    /// Any other reply ends by deducting the amount stored by RefreshPrice.
     /// </summary>
     public void RefreshCardsShopCallback(MemoryStream ms)
     {
@@ -309,6 +309,10 @@ public class CardDetailShow : MonoBehaviour
         if (msg.商店类型 == 1)
         {
             CardsShop.Instance.RefreshInfo();
+            if (msg.结果 < 0)
+            {
+                return;
+            }
         }
         else if (msg.商店类型 == 2 && msg.结果 < 0)
         {

@@ -195,6 +195,13 @@ public class ShopTests
         game.Do("call CardsShop.RefreshCardsShop");
         game.Do("click ShopControl/RefreshConfirmBtn");
         server.WaitFor("^refresh rejected shop 1: paid 50 金币, count 2");
+        // a refresh the server refuses costs nothing
+        game.Until("ShopControl/CardsShop/RefresMoneyText", "\"100\"");
+        game.Do("call CardsShop.RefreshCardsShop");
+        game.Do("click ShopControl/RefreshConfirmBtn");
+        server.WaitFor("^refresh rejected shop 1: refused -3, count 2");
+        game.Do("wait 1");
+        Assert.Equal("50", Text(game, "ShopControl/金币Text"));
         OpenPack(server, game, 0);
         game.Do("click ShopControl/PackTab/Content/CardPackPrefab0/BuyPackBtn");
         game.Message("Not enough gold to open the pack");
