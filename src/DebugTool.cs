@@ -37,17 +37,41 @@ public class DebugTool : MonoBehaviour
 
     private static Application.LogCallback kv;
 
+    private static readonly object logLock = new object();
+    private static string pendingText = string.Empty;
+    private static bool textChanged;
+
     // Use this for initialization
     void Start()
     {
+        if (是否开放Debug界面)
+        {
+            lock (logLock)
+            {
+                pendingText = debugText.text;
+            }
+        }
         // The threaded event can call addlog from any thread, not only the main thread.
         Application.logMessageReceivedThreaded += addlog;
 
         outpath = Application.persistentDataPath + "/outLog.txt";
     }
 
+    private void OnDestroy()
+    {
+        Application.logMessageReceivedThreaded -= addlog;
+    }
+
     private void Update()
     {
+        lock (logLock)
+        {
+            if (textChanged)
+            {
+                debugText.text = pendingText;
+                textChanged = false;
+            }
+        }
         // Five or more simultaneous touches open the panel; Update never closes it.
         if (Input.touchCount > 4 && Instance.是否开放Debug界面)
         {
@@ -68,31 +92,32 @@ public class DebugTool : MonoBehaviour
     /// <param name="type">Type.</param>
     public static void addlog(string condition, string trace, LogType type)
     {
-        str = condition + " " + trace + "\n";
-        if (type == LogType.Error || type == LogType.Exception)
+        lock (logLock)
         {
-            // DateTime.Now's default string is joined to the message with no separator.
-            logInfoList.Add(System.DateTime.Now + str);
-            WriteToLog();
-        }
-        if (Instance.是否开放Debug界面 == false)
-        {
-            return;
-        }
-        if (messageList != null && messageList.Count > messageCount)
-        {
-            messageList.RemoveAt(0);
-            for (int i = 0; i < messageList.Count; i++)
+            str = condition + " " + trace + "\n";
+            if (type == LogType.Error || type == LogType.Exception)
             {
-                Instance.debugText.text += messageList[i];
+                // DateTime.Now's default string is joined to the message with no separator.
+                logInfoList.Add(System.DateTime.Now + str);
+                WriteToLog();
             }
-            return;
-        }
-        else if (!messageList.Contains(str))
-        {
-            // A message already in messageList is skipped, so repeated log lines appear once.
-            Instance.debugText.text += str;
-            messageList.Add(str);
+            if (Instance.是否开放Debug界面 == false)
+            {
+                return;
+            }
+            if (messageList != null && messageList.Count > messageCount)
+            {
+                messageList.RemoveAt(0);
+                pendingText = string.Concat(messageList);
+                textChanged = true;
+            }
+            if (!messageList.Contains(str))
+            {
+                // A message already in messageList is skipped, so repeated log lines appear once.
+                pendingText += str;
+                messageList.Add(str);
+                textChanged = true;
+            }
         }
     }
     private static string outpath = string.Empty;
@@ -113,7 +138,12 @@ public class DebugTool : MonoBehaviour
     public void CleanText()
     {
         // Also clears the duplicate filter, so messages shown earlier can appear again.
-        messageList.Clear();
+        lock (logLock)
+        {
+            messageList.Clear();
+            pendingText = string.Empty;
+            textChanged = false;
+        }
         Instance.debugText.text = string.Empty;
     }
 }
