@@ -51,18 +51,18 @@ public class Deck : MonoBehaviour
 
     public  void RefreshDeck(int index,套牌 DeckTemp)
     {
-        if (DeckTemp.名称==null)
+        if (DeckTemp != null && DeckTemp.名称==null)
         {
             DeckTemp.名称 = LanguageTool.GetTextByKey("未命名卡组");
             DeckNameText.text = LanguageTool.GetTextByKey("未命名卡组");
         }
-        else if (DeckTemp.名称.Equals("新手卡组"))
+        else if (DeckTemp != null && DeckTemp.名称.Equals("新手卡组"))
         {
             DeckTemp.名称 = LanguageTool.GetTextByKey("新手卡组");
             DeckNameText.text = LanguageTool.GetTextByKey("新手卡组");
         }
-        DeckNameText.text = DeckTemp.名称;
-        DeckName = DeckTemp.名称;
+        DeckNameText.text = DeckTemp != null ? DeckTemp.名称 : LanguageTool.GetTextByKey("未命名卡组");
+        DeckName = DeckNameText.text;
         DeckIndex = index;
 
         if (DeckTemp == null || DeckTemp.Deck == null)
