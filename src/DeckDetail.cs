@@ -12,7 +12,7 @@ public class DeckDetail : MonoBehaviour
         {
             if (_Instance == null)
             {
-                _Instance = new DeckDetail();
+                _Instance = FindObjectOfType<DeckDetail>();
             }
             return _Instance; 
         }
