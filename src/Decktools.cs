@@ -24,7 +24,7 @@ public class DeckTools
                     temp[tempCard.种族]++;
                 else
                 {
-                    if (temp.Count > 2)
+                    if (temp.Count >= 2)
                         continue;
                     temp.Add(tempCard.种族, 1);
                 }
