@@ -45,7 +45,7 @@ class EffectToTarget : MonoBehaviour
                 return;
             }
             if (方向类型 == 特效方向类型枚举.面向目标)
-                transform.LookAt(transform.position + Vector3.forward, 类型 == 对目标特效类型.直飞向目标 ? target.position : Caster.position);
+                transform.LookAt(transform.position + Vector3.forward, (类型 == 对目标特效类型.直飞向目标 ? target.position : Caster.position) - transform.position);
         }
 
     }
