@@ -290,9 +290,9 @@ public class EventManager : Singleton<EventManager>
         {
             return;
         }
-        // Unlike every other Broadcast, this runs handlers in registration order. Count is re-read
-        // on each pass, so a handler added during the broadcast is also called.
-        for (int i = 0; i < actions.Count; i++)
+        // Like every other Broadcast, this runs from the last entry to the first, so a handler can
+        // unregister itself without shifting the entries still to be visited.
+        for (int i = actions.Count - 1; i >= 0; --i)
         {
             Callback action = actions[i] as Callback;
             action();
