@@ -581,6 +581,7 @@ public class GameMain : MonoBehaviour
         playerNameForm.SetPlayerLv(Player.玩家数据.等级);
         if (Player.玩家数据.国家 >= 国旗资源表.Length)
             Player.玩家数据.国家 = 0;
+        当前切换国家 = Player.玩家数据.国家;
 
         PLAYER国旗.sprite = 国旗资源表[Player.玩家数据.国家];
 
@@ -939,7 +940,7 @@ public class GameMain : MonoBehaviour
         {
             if (Player.玩家数据.奖励礼包领取时间记录.ContainsKey(1))
             {
-                if (Player.玩家数据.奖励礼包领取时间记录[1].DayOfYear != System.DateTime.Now.DayOfYear)
+                if (Player.玩家数据.奖励礼包领取时间记录[1].Date != System.DateTime.Now.Date)
                 {
                     b = true;
                 }
@@ -979,6 +980,7 @@ public class GameMain : MonoBehaviour
             if (CheckIndex > 10)
             {
                 Debug.Log("分享失败 " + CheckIndex);
+                CheckIndex = 0;
                 yield break;
             }
             yield return null;

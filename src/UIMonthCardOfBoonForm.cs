@@ -40,7 +40,7 @@ public class UIMonthCardOfBoonForm : MonoBehaviour
         MonthCardTipText.text = hasMonthCardBuff ? LanguageTool.GetTextByKey("月卡剩余时间") + TimeUtils.SplitTimeHour(Player.玩家数据.BUFFS[4].到期时间.ToLocalTime()) : LanguageTool.GetTextByKey("未激活");
         GoBuyMonthCardBtn.gameObject.SetActive(!hasMonthCardBuff);
         bool canGetBonus = false;
-        if (!Player.玩家数据.奖励礼包领取时间记录.ContainsKey(1) || Player.玩家数据.奖励礼包领取时间记录[1].DayOfYear != DateTime.Now.DayOfYear)
+        if (!Player.玩家数据.奖励礼包领取时间记录.ContainsKey(1) || Player.玩家数据.奖励礼包领取时间记录[1].Date != DateTime.Now.Date)
         {
             canGetBonus = true;
             //通知主界面显示有奖励可以领取

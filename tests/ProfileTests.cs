@@ -117,6 +117,11 @@ public class ProfileTests
         using var again = new Game(server, "patriot").LogIn("GameMain");
         Assert.Contains("hiLight", again.Until("GameMain/国旗区域/国旗item(Clone)[2]", "bu [button]"));
         Assert.DoesNotContain("hiLight", again.Do("tree GameMain/国旗区域/国旗item(Clone)[0]"));
+        // confirming without picking a flag keeps the player's flag
+        int from = server.LineCount;
+        again.Do("call UIPlayerNameForm.OnOpenNationalFlag");
+        again.Do("call GameMain.确定切换国家");
+        server.WaitFor("^flag patriot 2$", 30, from);
         string honours = again.Do("tree GameMain/rongyu");
         Assert.Contains("名称 \"爱国者\"", honours);
         Assert.Contains("拥有卡牌 \"31 cards\"", honours);
