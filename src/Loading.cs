@@ -51,6 +51,8 @@ public class Loading : MonoBehaviour
 
     private static char[] charset = "0123456789ABCDEF".ToCharArray();
 
+    private bool 更新失败 = false;
+
     /// <summary>
     /// 初始化配置(显示语言,从服务器获取release文件下面的配置)
     /// </summary>
@@ -84,6 +86,7 @@ public class Loading : MonoBehaviour
                     Debug.Log("下载更新文件");
                     donenum++;
                     yield return 下载更新文件(item.Key, item.Value, donenum);
+                    if (更新失败) { yield break; }
                     loading条ref(donenum);
                 }
             }
@@ -183,6 +186,7 @@ public class Loading : MonoBehaviour
                     if (重下载次数 >= 3)
                     {
                         explain.text = LanguageTool.GetTextByKey("配置文件更新出错，无法进入游戏(MD5验证失败)");
+                        更新失败 = true;
                         break;
                         
                     }
