@@ -18,6 +18,7 @@ public class MessageAwardBox : MonoBehaviour
 {
     #region 参数
     private UnityAction _OkEvent;
+    private bool _OkAttached;
     [SerializeField]
     private GameObject CurrencyFace;
     [SerializeField]
@@ -69,6 +70,7 @@ public class MessageAwardBox : MonoBehaviour
         _Results = results;
         Strs = InfoStrs;
         _OkEvent = OkEvent;
+        _OkAttached = false;
         m_isBuff = isBuff;
         ReOpenFace();
     }
@@ -126,6 +128,7 @@ public class MessageAwardBox : MonoBehaviour
         if (_OkEvent != null && _Results.Count <= 1 + ShowIndex)
         {
             OkBtn1.onClick.AddListener(_OkEvent);
+            _OkAttached = true;
         }  
     }
     /// <summary>
@@ -157,6 +160,7 @@ public class MessageAwardBox : MonoBehaviour
         if (_OkEvent != null && this._Results.Count <= ShowIndex + 1)
         {
             OkBtn2.onClick.AddListener(_OkEvent);
+            _OkAttached = true;
         }
     }
     void CloseWin()
@@ -183,6 +187,10 @@ public class MessageAwardBox : MonoBehaviour
         if (_Results.Count < ShowIndex + 1)
         {
             CloseWin();
+            if (_OkEvent != null && !_OkAttached)
+            {
+                _OkEvent();
+            }
             return;
         }
 
