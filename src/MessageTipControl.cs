@@ -20,6 +20,7 @@ public class MessageTipControl : MonoBehaviour
     public GameObject loadingBattleObj;
     public TextAniEx loadingText;
     private bool isLoading = false;
+    private Coroutine loadingRoutine = null;
 
     // 错误信息最大个数
     public const int MaxNum = 4;
@@ -76,7 +77,11 @@ public class MessageTipControl : MonoBehaviour
     public void BeginLoading()
     {
         isLoading = true;
-        StartCoroutine(ComeBeginLoad());      
+        if (loadingRoutine != null)
+        {
+            StopCoroutine(loadingRoutine);
+        }
+        loadingRoutine = StartCoroutine(ComeBeginLoad());      
     }
 
     public void EndLoading()
