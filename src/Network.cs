@@ -165,6 +165,7 @@ public class Network
         catch (System.Exception e)
         {
             Debug.Log("使用IPV6连接...");
+            socket.Close();
         }
         //创建一个Ipv6的socket
         try
@@ -175,10 +176,15 @@ public class Network
                 socket = new Socket(serverIPv6.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 socket.Connect(serverIPv6, Network.serverPort);
             }
+            else
+            {
+                throw new SocketException((int)SocketError.NotConnected);
+            }
             return socket;
         }
         catch (System.Exception exception)
         {
+            socket.Close();
             MessageTipControl.Instance.EndLoading();
             throw exception;
         }
@@ -251,6 +257,10 @@ public class Network
         全局变化.游戏小版本号 = GameDatas.clientGameData.配置版本号;
         全局变化.安卓id = ClientSetting.AndroidId;
 
+        if (gslink == null)
+        {
+            return;
+        }
         gslink.SendMsg<消息_重连握手数据>(MsgType.C2S_重连握手, 全局变化);
     }
 
@@ -319,6 +329,7 @@ public class Network
         {
             if (重连中)
             {
+                重连时间 += Time.deltaTime;
                 // Gives up when the link is gone, reports not connected, or 重连时间 exceeds 7.
                 // Clearing isLogin sends later frames to the logged-out branch.
                 if (gslink == null || !gslink.已连接 || 重连时间 > 7)
@@ -545,6 +556,7 @@ public class Network
                     // Target.Equals(null) is true for a destroyed UnityEngine.Object whose managed
                     // wrapper still exists, which a plain null check would miss.
                     dictMsgHandlers[msgType] = (DelegateMsg)Delegate.Remove(dictMsgHandlers[msgType], item);
+                    continue;
                 }
                 // GetInvocationList returns a snapshot, so removing a delegate from the dictionary
                 // does not change this loop.
@@ -586,6 +598,7 @@ public class Network
                 if (item.Target != null && item.Target.Equals(null))
                 {
                     dictMsgHandlers[msgType] = (DelegateMsg)Delegate.Remove(dictMsgHandlers[msgType], item);
+                    continue;
                 }
                 ms.Position = 0;
                 item(ms);

@@ -770,6 +770,10 @@ public class Title : MonoBehaviour
         msg.密码 = myToken;
         Debug.Log("Network.serverIP   " + Network.serverIP + " serverPort  " + Network.serverPort + "msg.游戏中版本号 " + msg.游戏中版本号 + "msg.账号 " + ClientSetting.Account);
         Network.Instance.开始连接();
+        if (Network.Instance.GSLink == null)
+        {
+            return;
+        }
         Network.Instance.GSLink.SendMsg(FistNet.MsgType.C2S_账号登录, msg);
         Network.Instance.LoginState = true;
         LoadingObj.gameObject.SetActive(true);
