@@ -92,6 +92,7 @@ public class NewCardAward : MonoBehaviour {
             yield return 0;
         }
         transform.localPosition = edpos;
+        新牌提示.SetActive(NC);
 
         switch (Mod.稀有度)
         {
