@@ -91,7 +91,7 @@ public class PackShow : CardBase
 	{
 		if (isCanClick)
 		{
-			CardTweenPos.to.x += 1800;
+			CardTweenPos.to.x = mPos.x + 1800;
 			CardTweenPos.duration = 0.5f;
 			CardTweenPos.ResetToBeginning();
 			CardTweenPos.onFinished.Clear();
