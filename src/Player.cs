@@ -129,22 +129,25 @@ public class Player
 	public static void 获得卡牌(int CardId, int num = 1)
 	{
 		dCard cardMod = DBtools.GetCardMod(CardId);
-		int count = Player.玩家数据.拥有卡牌.FindAll((int x) => x == CardId).Count;
-		int num2 = 3;
-		if (cardMod.稀有度 == 卡牌稀有度.传说)
+		for (int i = 0; i < num; i++)
 		{
-			num2 = 1;
+			int count = Player.玩家数据.拥有卡牌.FindAll((int x) => x == CardId).Count;
+			int num2 = 3;
+			if (cardMod.稀有度 == 卡牌稀有度.传说)
+			{
+				num2 = 1;
+			}
+			if (count >= num2)
+			{
+				Player.增加粉尘(GameDatas.clientGameData.粉尘转换价格[(int)cardMod.稀有度]);
+				continue;
+			}
+			if (count == 0)
+			{
+				Player.玩家数据.新卡列表.Add(CardId);
+			}
+			Player.玩家数据.拥有卡牌.Add(CardId);
 		}
-		if (count >= num2)
-		{
-			Player.增加粉尘(GameDatas.clientGameData.粉尘转换价格[(int)cardMod.稀有度]);
-			return;
-		}
-		if (count == 0)
-		{
-			Player.玩家数据.新卡列表.Add(CardId);
-		}
-		Player.玩家数据.拥有卡牌.Add(CardId);
 	}
 
 	public static int 刷新开包数量()
@@ -489,7 +492,7 @@ public class Player
 		case 2:
 			return bean.Value == Player.玩家数据.最高战力;
 		case 3:
-			return bean.Value == (DateTime.UtcNow - Player.玩家数据.角色创建时间).TotalDays;
+			return bean.Value == (int)(DateTime.UtcNow - Player.玩家数据.角色创建时间).TotalDays;
 		case 4:
 			return bean.Value == Player.玩家数据.拥有卡牌.Count;
 		case 5:

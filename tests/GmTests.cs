@@ -78,5 +78,10 @@ public class GmTests
         GM命令执行结果 card = Gm("加卡牌 1101 2");
         Assert.Equal(GM命令执行结果枚举.加卡牌成功, card.GM执行类型);
         Assert.Equal(2, card.结果.数量);
+        // both copies are the player's (the starter deck holds three of 1101): 30 and 2 in the lobby
+        Gm("加卡牌 1106 2");
+        gm.Dispose();
+        using var game = new Game(server, "gm1").LogIn("GameMain");
+        Assert.Contains("拥有卡牌 \"32 cards\"", game.Until("GameMain/rongyu", "拥有卡牌 \""));
     }
 }
