@@ -47,9 +47,9 @@ public class PveTourMap : MonoBehaviour {
 		{
 			BattleItem battleItem = listBattleItems[i];
 			battleItem.transform.SetParent(transform);
-			battleItem.transform.localPosition = new Vector2(battleItem._关卡.坐标X,battleItem._关卡.坐标Y);
+			battleItem.transform.localPosition = new Vector2(map.关卡列表[i].坐标X,map.关卡列表[i].坐标Y);
 			battleItem.transform.localScale = Vector3.one;
-			battleItem.Refresh(map.关卡列表[i],Player.获取玩家关卡记录(Player.当前战役.编号,battleItem._关卡.编号));
+			battleItem.Refresh(map.关卡列表[i],Player.获取玩家关卡记录(Player.当前战役.编号,map.关卡列表[i].编号));
 		}
 	}
 }
