@@ -44,6 +44,7 @@ public class EditPveTournament : MonoBehaviour
         if (!活动关卡库.ContainsKey(关卡库索引) || 活动关卡库[关卡库索引] == null)
         {
             活动关卡库[关卡库索引] = new List<活动特殊关卡>();
+            当前关卡库 = 活动关卡库[关卡库索引];
         }
         else
         {
