@@ -66,6 +66,7 @@ public class DeckSelect : MonoBehaviour
                 deckList[i].gameObject.SetActive(false);
                 continue;
             }
+            deckList[i].gameObject.SetActive(true);
             deckList[i].Refresh(Player.玩家数据.套牌列表[i], i, 选卡类型.实例选择);
         }
         // Each deck gets 150 units of height, so 4 decks make the content 600 tall.

@@ -439,6 +439,7 @@ public class PvpControl : MonoBehaviour
             // hidden.
             if (j < Player.玩家数据.套牌列表.Count)
             {
+                pvpDeck.gameObject.SetActive(true);
                 pvpDeck.deck = Player.玩家数据.套牌列表[j];
                 pvpDeck.套牌编号 = j;
                 if (j == Player.当前套牌编号)

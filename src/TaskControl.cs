@@ -384,6 +384,7 @@ public class TaskControl: MonoBehaviour {
 		{
 			if (i < 今日任务列表.Count)
 			{
+				TaskDetailList[i].gameObject.SetActive(true);
 				TaskDetailList[i].Refresh(_taskList[今日任务列表[i]]);
 				_taskDetails.Add(今日任务列表[i], TaskDetailList[i]);
 				if (TaskDetailList[i].isGetReward)
