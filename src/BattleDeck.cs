@@ -55,7 +55,7 @@ public class BattleDeck : MonoBehaviour {
             imageDeckRace1.gameObject.SetActive(false);
         }
 
-        if (deck.种族2 > 0) {
+        if (deck.种族2 >= 0) {
             imageDeckRace2.sprite = CustomResources.GetSpriteByName("RaceIcons/btn_race_img" + deck.种族2 + "_L");
             textDeckRace2.text = deck.Race2Num.ToString();
             imageDeckRace2.gameObject.SetActive(true);

@@ -80,7 +80,7 @@ public class Deck : MonoBehaviour
 
         DeckTools.重算套牌(DeckTemp);
 
-        if (DeckTemp.种族2 > 0)
+        if (DeckTemp.种族2 >= 0)
         {
             Race2Icon.sprite = CustomResources.GetSpriteByName("RaceIcons/btn_race_img" + DeckTemp.种族2 + "_L");
             Race2NumText.text = DeckTemp.Race2Num + "";

@@ -60,7 +60,7 @@ public class DeckDetail : MonoBehaviour
         deckIndex = index;
         ChangeNameInput.text = deckInfo.名称;
         DeckNameText.text = deckInfo.名称;
-        if (deckInfo.种族2>0)
+        if (deckInfo.种族2>=0)
         {
             Race2Icon.sprite = CustomResources.GetSpriteByName("RaceIcons/btn_race_img"+deckInfo.种族2+"_L");
             Race2Icon.gameObject.SetActive(true);
@@ -87,7 +87,7 @@ public class DeckDetail : MonoBehaviour
     {
         if (raceList!=null && raceList.Count >0)
         {
-            if (raceList.Count > 1&&raceList[1] != 0)
+            if (raceList.Count > 1)
             {
                 Race1Icon.sprite = CustomResources.GetSpriteByName("RaceIcons/btn_race_img"+raceList[0]+"_L");
                 Race1NumText.text = race1Num+"";

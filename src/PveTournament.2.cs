@@ -373,7 +373,7 @@ public class PveTournament : MonoBehaviour
             return;
         }
       
-        if(battleDeck.deck.种族2 <= 0 || Player.玩家数据.远征星海无法使用的种族.Contains(battleDeck.deck.种族1) || Player.玩家数据.远征星海无法使用的种族.Contains(battleDeck.deck.种族2))
+        if(battleDeck.deck.种族2 < 0 || Player.玩家数据.远征星海无法使用的种族.Contains(battleDeck.deck.种族1) || Player.玩家数据.远征星海无法使用的种族.Contains(battleDeck.deck.种族2))
         {
             TipObj.SetActive(true);
             return;
