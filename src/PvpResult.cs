@@ -96,7 +96,7 @@ public class PvpResult : MonoBehaviour
         for (var i = 0; i <= _addScore; i++)
         {
             yield return new WaitForSeconds(0.04f);
-            if (_oldMaxScore <= _oldScroe + i)
+            if (maxScore <= _oldScroe + i)
             {
                 GameObject a = (GameObject)Instantiate(ast);
                 a.transform.SetParent(textPlayerRank.transform);
@@ -115,7 +115,7 @@ public class PvpResult : MonoBehaviour
             addValue.text = i.ToString();
             // Bar width is 18 plus 342 times the fill ratio: with _oldScroe 50, i 10, maxScore 300
             // and no promotion, 342 * 60 / 300 + 18 = 86.4.
-            imageRankScoreProgress.rectTransform.sizeDelta = new Vector2(342 * (float)(_oldScroe + i - finalRank * maxScore) / maxScore + 18, imageRankScoreProgress.rectTransform.sizeDelta.y);
+            imageRankScoreProgress.rectTransform.sizeDelta = new Vector2(342 * (float)(_oldScroe + i) / maxScore + 18, imageRankScoreProgress.rectTransform.sizeDelta.y);
         }
     }
 }
