@@ -75,6 +75,7 @@ public class RankInfo : MonoBehaviour
 				    // From place 4 on, the medal is hidden and the place is written as text.
 				    default:
 					    AwardIcon.enabled = false;
+					    RankIdText.enabled = true;
 					    RankIdText.text = rank.ToString ();
 					    break;
 			    }
@@ -115,6 +116,7 @@ public class RankInfo : MonoBehaviour
                         break;
                     default:
                         AwardIcon.enabled = false;
+                        RankIdText.enabled = true;
                         RankIdText.text = rank.ToString();
                         break;
                 }
@@ -152,6 +154,7 @@ public class RankInfo : MonoBehaviour
                         break;
                     default:
                         AwardIcon.enabled = false;
+                        RankIdText.enabled = true;
                         RankIdText.text = rank.ToString();
                         break;
                 }
@@ -187,6 +190,7 @@ public class RankInfo : MonoBehaviour
                         break;
                     default:
                         AwardIcon.enabled = false;
+                        RankIdText.enabled = true;
                         RankIdText.text = rank.ToString();
                         break;
                 }
