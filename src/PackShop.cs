@@ -44,7 +44,7 @@ public class PackShop : MonoBehaviour
     public Scrollbar scrollBar;
     public static PackShop Instance
     {
-        get { return _Instance ?? (_Instance = new PackShop()); }
+        get { return _Instance; }
 
     }
     void Awake()

@@ -130,7 +130,7 @@ public class PvpControl : MonoBehaviour
     {
         get
         {
-            return _instance ?? (_instance = new PvpControl());
+            return _instance;
         }
     }
 

@@ -77,7 +77,6 @@ public class RankListControl : MonoBehaviour
     {
         get
         {
-            if (_Instance == null) _Instance = new RankListControl();
             return _Instance;
         }
     }

@@ -73,7 +73,7 @@ public class ReplayControl : MonoBehaviour
     {
         get
         {
-            return _instance ?? (_instance = new ReplayControl());
+            return _instance;
         }
     }
 
@@ -118,12 +118,13 @@ public class ReplayControl : MonoBehaviour
 
     public void 消息处理_请求录像列表结果(MemoryStream ms)
     {
-         // Errors while reading or drawing the reply are only logged as a stack trace; a failure
+         // Errors while reading or drawing the reply are logged in full; a failure
          // before the canvas opens leaves isClick set.
          try
         {
-            录像缓存 = Serializer.Deserialize<List<战斗录像梗概>>(ms);
-            录像缓存.Sort(new ReplaySortFunc());
+            List<战斗录像梗概> 新列表 = Serializer.Deserialize<List<战斗录像梗概>>(ms);
+            新列表.Sort(new ReplaySortFunc());
+            录像缓存 = 新列表;
             for (int i = 0; i < replayList.Count; i++)
             {
                 if (i < 录像缓存.Count)
@@ -145,7 +146,7 @@ public class ReplayControl : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            Debug.Log(e.StackTrace);
+            Debug.LogError(e);
         }
     }
 }

@@ -141,7 +141,9 @@ public class PveBattleTests : IClassFixture<PveWinFixture>
     [Fact]
     public void A_replay_of_the_battle_plays_back_to_the_recorded_result()
     {
+        int from = f.Server.LineCount;
         using var viewer = new Game(f.Server, "victor").LogIn("GameMain");
+        f.Server.WaitFor("^lobby victor$", 60, from);
         viewer.Do("call GameMain.EnterReplay");
         Assert.Contains("p1name \"新兵训练\"", viewer.Until("ReplayControl/content", "p0name \"胜利者\""));
         viewer.Do("click ReplayControl/content/prefabVideo(Clone)/button");
