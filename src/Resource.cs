@@ -1,7 +1,7 @@
 /*
  * Wraps one loaded asset, plus its source bundle and byte size when it came from a bundle. Dispose
  * unloads that whole bundle, including its loaded objects, or calls Resources.UnloadAsset for a
- * plain asset, then drops the asset reference.
+ * plain asset that is not a GameObject or component, then drops the asset reference.
  */
 using System;
 using UnityEngine;
@@ -30,7 +30,7 @@ public class Resource : IDisposable
     public void Dispose(){        
         if(assetBundle != null)
             assetBundle.Unload(true);
-        else
+        else if(!(Asset is GameObject) && !(Asset is Component))
             Resources.UnloadAsset(Asset);
         Asset = null;
     }
