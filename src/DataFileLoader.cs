@@ -16,16 +16,15 @@ public sealed class DataFileLoader : Singleton<DataFileLoader>
         }
 
         try {
-            FileStream fs = new FileStream(path, FileMode.Open);
-             
             ByteBuffer buf = new ByteBuffer(1024000);
-            byte[] temp = new byte[1024000];
-            int size = fs.Read(temp, 0, temp.Length);
-            while (size > 0) {
-                buf.Put(temp, 0, size);
-                size = fs.Read(temp, 0, temp.Length);
+            using (FileStream fs = new FileStream(path, FileMode.Open)) {
+                byte[] temp = new byte[1024000];
+                int size = fs.Read(temp, 0, temp.Length);
+                while (size > 0) {
+                    buf.Put(temp, 0, size);
+                    size = fs.Read(temp, 0, temp.Length);
+                }
             }
-            fs.Close();
             buf.Flip();
             return ByteBufferUtil.Decompress(buf);
         }

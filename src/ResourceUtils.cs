@@ -46,11 +46,13 @@ public static class ResourceUtils
         {
             try
             {
-                FileStream fs = File.Open(localPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                var bytes = new byte[fs.Length];
-                fs.Read(bytes, 0, (int)fs.Length);
-                fs.Close();
-                return bytes;
+                using (FileStream fs = File.Open(localPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    var bytes = new byte[fs.Length];
+                    fs.Read(bytes, 0, (int)fs.Length);
+                    fs.Close();
+                    return bytes;
+                }
             }
             catch (Exception e)
             {
@@ -77,14 +79,17 @@ public static class ResourceUtils
         CheckFolder(Path.GetDirectoryName(localPath));
         try
         {
-            FileStream fs = new FileStream(localPath, FileMode.Create);
-            fs.Write(data, 0, data.Length);
-            fs.Close();
+            using (FileStream fs = new FileStream(localPath, FileMode.Create))
+            {
+                fs.Write(data, 0, data.Length);
+                fs.Close();
+            }
             FLogger.Log("Replace " + localPath);
         }
         catch (Exception e)
         {
             FLogger.LogError(e);
+            try { File.Delete(localPath); } catch (Exception) { }
         }
     }
 
