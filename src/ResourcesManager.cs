@@ -228,14 +228,14 @@ public partial class ResourcesManager : UnitySingleton<ResourcesManager> {
             var action = new ActionHandler_U1<T, U1>(handle, userData);
             // The key is the sum of the delegate and user-data hash codes. For example, hashes 100
             // and 5 give 105, so Remove must be passed the same callback and user data.
-            action.HashCode = handle.GetHashCode() + userData.GetHashCode();
+            action.HashCode = handle.GetHashCode() + (userData == null ? 0 : userData.GetHashCode());
             return action;
         }
 
         public static ActionHandlerBase Get<T, U1, U2>(Callback<T, U1, U2> handle, U1 userData1, U2 userData2) where T : UnityEngine.Object
         {
             var action = new ActionHandler_U2<T, U1, U2>(handle, userData1, userData2);
-            action.HashCode = handle.GetHashCode() + userData1.GetHashCode() + userData2.GetHashCode();
+            action.HashCode = handle.GetHashCode() + (userData1 == null ? 0 : userData1.GetHashCode()) + (userData2 == null ? 0 : userData2.GetHashCode());
             return action;
         }
 
@@ -285,7 +285,7 @@ public partial class ResourcesManager : UnitySingleton<ResourcesManager> {
         {
             if (mActionList.Count > 0)
             {
-                int hashCode = handle.GetHashCode() + userData.GetHashCode();
+                int hashCode = handle.GetHashCode() + (userData == null ? 0 : userData.GetHashCode());
                 var temp = mActionList.First;
                 while (true)
                 {
@@ -307,7 +307,7 @@ public partial class ResourcesManager : UnitySingleton<ResourcesManager> {
         {
             if (mActionList.Count > 0)
             {
-                int hashCode = handle.GetHashCode() + userData1.GetHashCode() + userData2.GetHashCode();
+                int hashCode = handle.GetHashCode() + (userData1 == null ? 0 : userData1.GetHashCode()) + (userData2 == null ? 0 : userData2.GetHashCode());
                 var temp = mActionList.First;
                 while (true)
                 {
@@ -332,8 +332,8 @@ public partial class ResourcesManager : UnitySingleton<ResourcesManager> {
         public bool Invoke(UnityEngine.Object current)
         { 
             var node = mActionList.First;
-            node.Value.Invoke(current);
             mActionList.RemoveFirst();
+            node.Value.Invoke(current);
             return mActionList.Count > 0;
         }
     }
