@@ -79,6 +79,7 @@ public class ScenePVE : MonoBehaviour {
         PlayerPrefs.SetInt(ClientSetting.Account + "WarIndex", war.编号);
 
         //设置当前战役记录
+        Player.当前战役记录 = null;
         foreach (玩家战役记录 item in Player.玩家数据.战役记录列表)  {
             if (item != null && item.战役编号 == war.编号) {
                 Player.当前战役记录 = item;
