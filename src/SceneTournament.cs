@@ -147,13 +147,15 @@ public class SceneTournament : MonoBehaviour
         }
         if (imageTournament.isActiveAndEnabled )
         {
-                // While open, counts down to EndTime and keeps the button enabled; ts.Hours drops
-                // whole days, so 1 h 5 m 9 s left shows as the prefix plus 01:05:09.
+                // While open, counts down to EndTime and keeps the button enabled until a daily cap
+                // is reached; ts.Hours drops whole days, so 1 h 5 m 9 s left shows as the prefix plus 01:05:09.
                 if (金库活动.GetState() == Tournament.赛事状态.开放中)
                 {
                     ts = 金库活动.EndTime - DateTime.Now;
                     textCountdown.text = String.Format(_开放中倒计时 + "{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
-                    按钮状态(true);
+                    if (Player.玩家数据.本日金库失败数 < GameDatas.clientGameData.金库失败次数每日上限 &&
+                        Player.玩家数据.本日金库获胜次数 < GameDatas.clientGameData.金库胜利次数上限)
+                        按钮状态(true);
                 }
                 else 金库状态刷新();
 
@@ -285,7 +287,7 @@ public class SceneTournament : MonoBehaviour
         }
         // The button is set three times and the last call that applies wins: first the open state,
         // then the unlock check in RefreshDeck, then the daily loss cap. Update re-applies the
-        // open state each frame while the panel is shown.
+        // open state each frame while the panel is shown and no daily cap is reached.
         按钮状态(金库活动.GetState() == Tournament.赛事状态.开放中);
         RefreshDeck();
         if (GameDatas.clientGameData.金库失败次数每日上限 <= Player.玩家数据.本日金库失败数)
@@ -308,9 +310,9 @@ public class SceneTournament : MonoBehaviour
         if (Player.当前套牌编号 >= Player.玩家数据.套牌列表.Count || Player.当前套牌编号 < 0) Player.当前套牌编号 = 0;
         var deck = Player.玩家数据.套牌列表[Player.当前套牌编号];
 
-        // Enables the button only when unlock condition 2 holds, overriding the caller's earlier
-        // setting.
-        按钮状态(Player.判断是否满足解锁条件(2));
+        // Greys the button when unlock condition 2 does not hold; otherwise the caller's earlier
+        // setting stays.
+        if (!Player.判断是否满足解锁条件(2)) 按钮状态(false);
     }
 
     #endregion
