@@ -109,10 +109,10 @@ public class ShopControl : MonoBehaviour
         {
             // Target width-to-height ratio. On a wider screen, such as a ratio of 2.0, only x is
             // stretched: 100*(2.0/1.7777778, 1, 1) ≈ (112.5, 100, 1). On a narrower screen it uses
-            // 100*(target, target/current, 1).
+            // 100*(1, target/current, 1).
             float target = 1.7777778f;
             float current = (float)Screen.currentResolution.width / Screen.currentResolution.height;
-            cardBg.transform.localScale = (current > target) ? (100 * new Vector3(current / target, 1, 1)) : (100 * new Vector3(target, target / current, 1));
+            cardBg.transform.localScale = (current > target) ? (100 * new Vector3(current / target, 1, 1)) : (100 * new Vector3(1, target / current, 1));
         }
 
         beginPos = PayRectTrans.anchoredPosition;
@@ -266,6 +266,7 @@ public class ShopControl : MonoBehaviour
         if (isInPve)
         {
             ScenePVE.Instance.CanvasPVE.gameObject.SetActive(true);
+            isInPve = false;
         }
 
 
@@ -370,7 +371,7 @@ public class ShopControl : MonoBehaviour
                         }
                     }
                     //临时创建 卡包的样式
-                    mBuyPackSprite = CustomResources.GetSpriteByName("Shop/" + 当前购买卡包.cardBean.ExtractPic);
+                    mBuyPackSprite = 当前购买卡包 != null ? CustomResources.GetSpriteByName("Shop/" + 当前购买卡包.cardBean.ExtractPic) : null;
                     // C# evaluates arguments left to right, so the new-card flags are computed
                     // from the owned list before 计算转换粉尘 grants the cards.
                     卡包控制.初始化(mBuyPackSprite, cardsData, 计算是否为新卡(消息.cardPack), 计算转换粉尘(cardsData));
