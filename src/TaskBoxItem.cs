@@ -223,7 +223,7 @@ public class TaskBoxItem : MonoBehaviour
 
                 break;//领取成功
             case 1:
-                当前状态 = 宝箱领取状态.可以领取;
+                当前状态 = 宝箱领取状态.未领取;
                 break;//未到领取时间
             case 2:
                 当前状态 = 宝箱领取状态.未领取;
