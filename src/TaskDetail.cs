@@ -232,6 +232,12 @@ public class TaskDetail : MonoBehaviour {
 				mTarget = Icon.gameObject.transform;
 				break;
 			}
+			case (奖励类型.粉尘):
+			{
+				TaskControl.Instance.ActiveText.text = LanguageTool.GetTextByKey("粉尘图标tips提示");
+				mTarget = Icon.gameObject.transform;
+				break;
+			}
 		}
 	}
 

@@ -24,5 +24,6 @@ public static partial class DataMaker
         文本("活跃图标tips提示", "活跃度：完成每日任务获得，用于开启活跃宝箱", "Activity points: earned by daily tasks, they open the activity chests");
         文本("金币图标tips提示", "金币：可用于购买卡包", "Gold: buys card packs");
         文本("钻石图标tips提示", "钻石：可用于购买卡包", "Diamonds: buy card packs");
+        文本("粉尘图标tips提示", "粉尘：可用于粉尘商铺", "Dust: buys cards in the dust shop");
     }
 }
