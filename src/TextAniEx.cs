@@ -11,12 +11,14 @@ public class TextAniEx : MonoBehaviour
     int maxnum;
     int num;
     float d;
+    string stKey;
     // Use this for initialization
     void Start()
     {
         uiText = GetComponent<Text>();
         maxnum = ed.Length;
-        st = LanguageTool.GetTextByKey(st);
+        stKey = st;
+        st = LanguageTool.GetTextByKey(stKey);
         uiText.text = st;
     }
 
@@ -35,7 +37,7 @@ public class TextAniEx : MonoBehaviour
 
     public void InitLanguage()
     {
-        st = LanguageTool.GetTextByKey(st);
+        st = LanguageTool.GetTextByKey(stKey);
         uiText.text = st;
     }
 }
