@@ -150,6 +150,7 @@ public class Title : MonoBehaviour
 
     void OnDestroy()
     {
+        FOTEventDispatch.UnregisterEvent(EventType.OnConnect, OnLoginConnect);
         Network.注销消息(MsgType.S2C_账号登录结果);
     }
 
@@ -229,11 +230,11 @@ public class Title : MonoBehaviour
         while (det > 0)
         {
             RecMsg remsg = link.RecMsg();
-            textPrompt.gameObject.SetActive(false);
-            MessageTipControl.Instance.EndLoading();
 
             if (remsg != null)
             {
+                textPrompt.gameObject.SetActive(false);
+                MessageTipControl.Instance.EndLoading();
                 res = Serializer.Deserialize<密保验证结果>(remsg.ms);
             }
             if (res == null)
@@ -246,6 +247,7 @@ public class Title : MonoBehaviour
                 密码找回新密码.interactable = true;
                 密码找回新密码2.interactable = true;
                 找回密码按钮.gameObject.SetActive(true);
+                link.断开("无");
 
                 if (res != null)
                 {
@@ -269,6 +271,7 @@ public class Title : MonoBehaviour
             yield return 0;
         }
         MessageBox.ShowMessage("请求验证码", "请求验证码超时", MessageBoxButtonChoice.Ok);
+        textPrompt.gameObject.SetActive(false);
         MessageTipControl.Instance.EndLoading();
         link.断开("无");
     }
@@ -332,10 +335,10 @@ public class Title : MonoBehaviour
         while (det > 0)
         {
             RecMsg remsg = link.RecMsg();
-            textPrompt.gameObject.SetActive(false);
-            MessageTipControl.Instance.EndLoading();
             if (remsg != null)
             {
+                textPrompt.gameObject.SetActive(false);
+                MessageTipControl.Instance.EndLoading();
                 res = Serializer.Deserialize<密码修改结果>(remsg.ms);
             }
             if (res == null)
@@ -366,6 +369,8 @@ public class Title : MonoBehaviour
             yield return 0;
         }
         MessageBox.ShowMessage(LanguageTool.GetTextByKey("密码修改"), "等待密码修改超时", MessageBoxButtonChoice.Ok);
+        textPrompt.gameObject.SetActive(false);
+        MessageTipControl.Instance.EndLoading();
         link.断开("无");
         yield break;
     }
@@ -620,12 +625,13 @@ public class Title : MonoBehaviour
                 if (GameDatas.clientGameData.各渠道新版下载地址 != null)
                 {
                     渠道对应下载地址 ChannelData = GameDatas.clientGameData.各渠道新版下载地址.Find(_渠道对应下载地址 => _渠道对应下载地址.渠道名 == NetworkSystem.me.渠道名);
-                    if (ChannelData != null)
+                    if (ChannelData != null && !string.IsNullOrEmpty(ChannelData.下载地址))
                     {
-                        if (!string.IsNullOrEmpty(ChannelData.下载地址))
-                        {
-                            MessageBox.ShowMessage("提示", "请前往下载最新版本", MessageBoxButtonChoice.Ok, delegate () { Network.Instance.前往下载版本(); }, null);
-                        }
+                        MessageBox.ShowMessage("提示", "请前往下载最新版本", MessageBoxButtonChoice.Ok, delegate () { Network.Instance.前往下载版本(); }, null);
+                    }
+                    else
+                    {
+                        MessageBox.ShowMessage("错误", res.ToString(), MessageBoxButtonChoice.Ok, delegate () { Application.Quit(); }, null);
                     }
                 }
                 else
