@@ -188,6 +188,8 @@ public class UICardPieceForm : MonoBehaviour
     public void RefreshPlayerList()
     {
         pieceOfPlayerList.Clear();
+        RaceList.Clear();
+        pieceAllList.Clear();
 
         HashSet<int> hash = new HashSet<int>();
         Dictionary<int,int> pieceDict = Player.玩家数据.碎片;
@@ -202,7 +204,7 @@ public class UICardPieceForm : MonoBehaviour
             {
                 RaceList.Add(-1);
             }
-            if (!RaceList.Contains((int)copyInfo.dCardInfo.种族))
+            if (copyInfo.CardNum > 0 && !RaceList.Contains((int)copyInfo.dCardInfo.种族))
             {
                 RaceList.Add((int)copyInfo.dCardInfo.种族);
             }
@@ -222,6 +224,10 @@ public class UICardPieceForm : MonoBehaviour
 
     void RefreshRaceList()
     {
+        if (!RaceList.Contains(RaceCache))
+        {
+            RaceCache = -1;
+        }
         List<int> temp = new List<int>();
 
         for (int i = 0; i < RaceCount; i++)
@@ -248,6 +254,9 @@ public class UICardPieceForm : MonoBehaviour
             }
             else
             {
+                mRaceFilterList[i].isSelected = false;
+                mRaceFilterList[i].isLocked = true;
+                mRaceFilterList[i].Start();
                 mRaceFilterList[i].IconImage.sprite = CustomResources.GetSpriteByName("RaceIcons/btn_race_img" + temp[i - RaceList.Count] + "_n");
             }
         }
