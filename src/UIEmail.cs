@@ -423,6 +423,7 @@ public class UIEmail : MonoBehaviour
         {
             DelectBtn.SetActive(true);
             RecBtn.SetActive(false);
+            是否已经领取物品.SetActive(false);
             已领取图标.SetActive(false);
         }
         else
