@@ -31,7 +31,7 @@ public class UIGM : MonoBehaviour
     }
     public void SendMsg()
     {
-        Network.Instance.GSLink.SendMsg<string>(MsgType.C2S_GM命令, mChatInput.textComponent.text);
+        Network.Instance.GSLink.SendMsg<string>(MsgType.C2S_GM命令, mChatInput.text);
     }
     /// <summary>
     /// GM命令执行结果
