@@ -92,6 +92,15 @@ public class UIHeadList : MonoBehaviour
     private void OnConnect(object ob)
     {
         Singleton<EventManager>.Instance.UnRegisterEventHandle<UIHeadItem>(UIEventDefine.UIRefreshHeadPreview, OnClickHeadItem);
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<bool>(UIEventDefine.UIHaveHead, OnHaveHead);
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<T_headBean>(UIEventDefine.UIChangeHead, OnChangeHead);
+    }
+
+    private void OnDestroy()
+    {
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<UIHeadItem>(UIEventDefine.UIRefreshHeadPreview, OnClickHeadItem);
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<bool>(UIEventDefine.UIHaveHead, OnHaveHead);
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<T_headBean>(UIEventDefine.UIChangeHead, OnChangeHead);
     }
 
     private void Update()
@@ -120,7 +129,7 @@ public class UIHeadList : MonoBehaviour
                 {
                     headData = new HeadData(种族枚举.四芒帝国, 卡牌稀有度.普通, 0, cfg, DateTime.MinValue, false, false);
                 }
-                if (cfg.Type==1)
+                if (cfg.Type == 1 || cfg.Type == 2 || cfg.Type == 3)
                 {
                     for (int k = 0; k < Player.玩家数据.永久头像激活.Count; k++)
                     {
@@ -557,7 +566,7 @@ public class UIHeadList : MonoBehaviour
 
         for (int i = 0; i < HeadObject.Count; i++)
         {            
-            if (msg.头像ID == HeadObject[i].CfgInfo.Id)
+            if (HeadObject[i].CfgInfo != null && msg.头像ID == HeadObject[i].CfgInfo.Id)
             {
                 HeadObject[i].Data.isHave = true;
                 HeadObject[i].Data.isPermanent = msg.永久;
@@ -570,9 +579,18 @@ public class UIHeadList : MonoBehaviour
     /// <param name="id"></param>
     public void OnBeOverdueHead(int id)
     {
+        for (int i = 0; i < allHeadIcon.Count; i++)
+        {
+            if (allHeadIcon[i].headCfg.Id == id)
+            {
+                allHeadIcon[i].isHave = false;
+                break;
+            }
+        }
+
         for (int i = 0; i < HeadObject.Count; i++)
         {
-            if (id == HeadObject[i].CfgInfo.Id)
+            if (HeadObject[i].CfgInfo != null && id == HeadObject[i].CfgInfo.Id)
             {
                 HeadObject[i].RefreshHeadColor(false);
                 HeadObject[i].Data.isHave = false;
@@ -584,7 +602,7 @@ public class UIHeadList : MonoBehaviour
             }
         }
 
-        if (selectedItem != null && selectedItem.CfgInfo.Id==id)
+        if (selectedItem != null && selectedItem.CfgInfo != null && selectedItem.CfgInfo.Id==id)
         {
             checkBox.transform.localScale = Vector3.zero;
         }
