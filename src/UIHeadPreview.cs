@@ -45,6 +45,11 @@ public class UIHeadPreview : MonoBehaviour
         Singleton<EventManager>.Instance.UnRegisterEventHandle<UIHeadItem>(UIEventDefine.UIRefreshHeadPreview, OnRefreshHeadPreview);
     }
 
+    private void OnDestroy()
+    {
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<UIHeadItem>(UIEventDefine.UIRefreshHeadPreview, OnRefreshHeadPreview);
+    }
+
     private void Update()
     {
         if (headItem !=null)
@@ -178,6 +183,9 @@ public class UIHeadPreview : MonoBehaviour
         }
         else
         {
+            headItem = null;
+            useButton.interactable = false;
+            useButtonImage.material = disColor;
             headIcon.sprite = null;
             serviceLife.text = string.Empty;
             condition.text = string.Empty;
