@@ -85,6 +85,9 @@ public class UIIntegrationForm : MonoBehaviour
     private Dictionary<int, int> 积分领取奖励 = new Dictionary<int, int>();
     //记录选择奖励项
     int ToggleIndex = -1;
+    //记录已发送领取请求的礼包ID和选择项
+    private int 待领取ID = -1;
+    private int 待领取Index = -1;
 
 
     void Awake()
@@ -130,7 +133,7 @@ public class UIIntegrationForm : MonoBehaviour
                     // After ShowUIIntegration this dictionary is the same object as
                     // Player.玩家数据.积分领取奖励, so the record also lands in player data. Add throws if
                     // the id is already present.
-                    积分领取奖励.Add(pageIndex + 1, ToggleIndex);
+                    积分领取奖励.Add(待领取ID, 待领取Index);
                     // Relies on list position pageIndex holding the package whose Id is pageIndex
                     // + 1, the same mapping that 领取积分 uses with GetBean.
                     更新领取状态(SrcFactory.t_integralContainer.GetList[pageIndex]);
@@ -180,7 +183,7 @@ public class UIIntegrationForm : MonoBehaviour
             // The arrows are the only bound on paging; 向右滑动 and 向左滑动 change pageIndex without
             // checking it.
             LeftBtn.gameObject.SetActive(false);
-            RightBtn.gameObject.SetActive(true);
+            RightBtn.gameObject.SetActive(pageIndex < maxpage - 1);
         }
         else if (pageIndex >= maxpage - 1)
         {
@@ -238,13 +241,17 @@ public class UIIntegrationForm : MonoBehaviour
         if (ToggleIndex != -1)
         {
             T_integralBean nIntegral = SrcFactory.t_integralContainer.GetBean(pageIndex + 1);
-            // Reward is a JSON array of [type, count, cardId] triples. Every entry's card id is
-            // collected, not just the selected one.
+            // Reward is a JSON array of [type, count, cardId] triples. For choose-one packages
+            // only the selected entry's card id is collected.
             var m_row2 = SimpleJSON.JSON.Parse(nIntegral.Reward);
             var rewardArray = m_row2.AsArray;
             List<int> cardIdList = new List<int>();
             for (int m = 0; m < rewardArray.Count; m++)
             {
+                if (nIntegral.Kind == (int)IntegralKind.选 && m != ToggleIndex)
+                {
+                    continue;
+                }
                 var item = rewardArray[m].AsArray;
                 int cardId = int.Parse(item[2]);
                 cardIdList.Add(cardId);
@@ -274,6 +281,8 @@ public class UIIntegrationForm : MonoBehaviour
         // The package id and the chosen slot index are all the server receives.
         cMsg.礼包ID = pageIndex + 1;
         cMsg.选择奖励Index = ToggleIndex;
+        待领取ID = cMsg.礼包ID;
+        待领取Index = cMsg.选择奖励Index;
         Network.Instance.GSLink.SendMsg(MsgType.C2S_领取积分礼包, cMsg);
     }
     /// <summary>
