@@ -682,7 +682,7 @@ public class GameMain : MonoBehaviour
                 //  居中UI的父节点单独处理，
                 g.transform.SetParent(content);
                 g.transform.localScale = Vector2.one;
-                g.transform.localPosition = Vector2.one;
+                g.transform.localPosition = Vector3.zero;
             }
         }
         else

@@ -106,7 +106,7 @@ public class UITool {
 	public static readonly Color32 绿色描边 = new Color32( 60,117,25,255);
 	public static readonly Color32 灰白字体 = new Color32(229,229,229,255);
 	//按钮
-	public static readonly Color32 金币不足描边 = new Color(71f,44f,23f,255f);
+	public static readonly Color32 金币不足描边 = new Color32(71,44,23,255);
 	public static readonly Color32 新手包描边 = new Color32( 146,50,51,255);
 	public static readonly Color32 启程包描边 = new Color32( 105,92,5,255);
 	public static readonly Color32 专家包描边 = new Color32( 58,46,133,255);
@@ -336,7 +336,7 @@ public class UITool {
 		if (parent != null) {
 			temp.transform.SetParent (parent);
 		}
-		temp.transform.localPosition = Vector2.one;
+		temp.transform.localPosition = Vector3.zero;
 		temp.transform.localScale = Vector3.one;
 		return temp;
 	}
