@@ -11,6 +11,9 @@ public class Utils
 
     public static string GetMd5(string source)
     {
-        return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(source))).Replace("-", string.Empty).ToUpper();
+        using (MD5 hasher = MD5.Create())
+        {
+            return BitConverter.ToString(hasher.ComputeHash(Encoding.UTF8.GetBytes(source))).Replace("-", string.Empty).ToUpper();
+        }
     }
 }
