@@ -512,7 +512,7 @@ public class WarMap : MonoBehaviour
             dCard _card = DBtools.getCardMod(_cardid);
             if (_card == null)
             {
-                break;
+                continue;
             }
 
             if ((int)_card.种族 == Player.当前战役.主要种族限制)
@@ -557,7 +557,7 @@ public class WarMap : MonoBehaviour
                 //没满3次才会消耗活力
                 if (_levelChanllenge == null || _levelChanllenge.胜利次数 < 3)
                 {
-                    if (Player.玩家数据.活力 > (int)Player.当前准备挑战关卡.挑战所需活力值)
+                    if (Player.玩家数据.活力 >= (int)Player.当前准备挑战关卡.挑战所需活力值)
                     {
                         //满值扣除则记录扣除时间
                         if (Player.玩家数据.活力 >= GameDatas.clientGameData.玩家活力值上限)
@@ -749,9 +749,9 @@ public class WarMap : MonoBehaviour
     public void EnterShop()
     {
         GameMain.Instance.EnterShop();
-        if (DeckTipScale != null && DeckTipScale.gameObject.activeInHierarchy == true)
+        if (ShopTipScale != null && ShopTipScale.gameObject.activeInHierarchy == true)
         {
-            DeckTipScale.gameObject.SetActive(false);
+            ShopTipScale.gameObject.SetActive(false);
         }
     }
 
@@ -776,6 +776,7 @@ public class WarMap : MonoBehaviour
         if (Player.玩家数据.活力 >= GameDatas.clientGameData.玩家活力值上限)
         {
             textPlayerMP.text = Player.玩家数据.活力 + "/" + GameDatas.clientGameData.玩家活力值上限;
+            return;
         }
         if (Player.体力恢复剩余时间 < 0)
         {
@@ -912,6 +913,7 @@ public class WarMap : MonoBehaviour
         {
             获取气球刷新时间间隔();
         }
+        剩余气球刷新时间 = (气球刷新时间 - DateTime.UtcNow).TotalSeconds;
         return UITool.dateTime((int)剩余气球刷新时间);
     }
 

@@ -61,6 +61,9 @@ public class DeckTests
         game.Until(Form + "/DeckGroupTrans", "Unnamed deck");
         game.Do("call CardControl.QuitCardManager");
         game.Do("call GameMain.EnterPVE");
+        // a full energy bar stays at its cap
+        game.Do("wait 2");
+        Assert.Contains("\"100/100\"", game.Do("tree ScenePVE/Canvas/goWarMap/textPlayerMP"));
         game.Do("call ScenePVE/Canvas/goWarMap/goMap/PrefabWarMapItem(Clone)/PrefabBattle(Clone)[0] BattleItem.OnClick");
         game.Do("call WarMap.ShowDeckList");
         const string Decks = "ScenePVE/Canvas/goWarMap/DeckContentTran/prefabDeckSelect(Clone)/groupDeckTran/prefabBattleDeck(Clone)";
