@@ -87,7 +87,7 @@ public class Player
 
 	public static int 获取玩家战役有效胜利次数(int 战役编号)
 	{
-		int num = 0;
+		int 有效次数 = 0;
 		玩家战役记录 玩家战役记录 = Player.获取玩家战役记录(战役编号);
 		if (玩家战役记录 != null)
 		{
@@ -96,19 +96,19 @@ public class Player
 				关卡 关卡 = Player.当前战役.获取关卡(玩家关卡记录.编号);
 				if (关卡 != null)
 				{
-					int num2 = Player.当前战役.获取关卡(玩家关卡记录.编号).完成所需通关次数;
-					if (玩家关卡记录.胜利次数 < num2)
+					int 所需次数 = Player.当前战役.获取关卡(玩家关卡记录.编号).完成所需通关次数;
+					if (玩家关卡记录.胜利次数 < 所需次数)
 					{
-						num += 玩家关卡记录.胜利次数;
+						有效次数 += 玩家关卡记录.胜利次数;
 					}
 					else
 					{
-						num += num2;
+						有效次数 += 所需次数;
 					}
 				}
 			}
 		}
-		return num;
+		return 有效次数;
 	}
 
 	public static 玩家关卡记录 获取玩家关卡记录(int 战役编号, int 关卡编号)
@@ -132,12 +132,12 @@ public class Player
 		for (int i = 0; i < num; i++)
 		{
 			int count = Player.玩家数据.拥有卡牌.FindAll((int x) => x == CardId).Count;
-			int num2 = 3;
+			int 持有上限 = 3;
 			if (cardMod.稀有度 == 卡牌稀有度.传说)
 			{
-				num2 = 1;
+				持有上限 = 1;
 			}
-			if (count >= num2)
+			if (count >= 持有上限)
 			{
 				Player.增加粉尘(GameDatas.clientGameData.粉尘转换价格[(int)cardMod.稀有度]);
 				continue;
@@ -363,7 +363,7 @@ public class Player
 		List<Buff> list = new List<Buff>();
 		list.AddRange(Player.玩家数据.BUFFS.Values);
 		List<int> list2 = new List<int>();
-		bool flag = false;
+		bool 有过期 = false;
 		foreach (Buff buff in list)
 		{
 			if (!buff.永久)
@@ -372,11 +372,11 @@ public class Player
 				{
 					Player.玩家数据.BUFFS.Remove(buff.ID);
 					list2.Add(buff.ID);
-					flag = true;
+					有过期 = true;
 				}
 			}
 		}
-		if (flag)
+		if (有过期)
 		{
 			Player.重新计算玩家BUFF属性();
 		}
