@@ -47,14 +47,14 @@ public class AchievementItem : MonoBehaviour
 	private float 当前进度;
 
 	public Sprite 金币Sprite;
-	bool flag = true;
+	bool 可以点击 = true;
 
 	[HideInInspector]
 	public bool _isFinish;
 
 	private void OnEnable()
 	{
-		flag = true;
+		可以点击 = true;
 	}
 
 	public void Refresh(T_taskBean task, TaskSave taskSave)
@@ -62,34 +62,31 @@ public class AchievementItem : MonoBehaviour
 		this._taskSave = taskSave;
 		this._mAchievementInfo = task;
 		this.TaskIndex = task.Index;
-		JSONNode jSONNode = JSON.Parse(task.TaskTimes);
-		JSONArray asArray = jSONNode.AsArray;
-		JSONNode jSONNode2 = JSON.Parse(task.TaskReward);
-		JSONArray asArray2 = jSONNode2.AsArray;
-		int num = 0;
-		if (asArray.Count - 1 < taskSave.已领取奖品阶段)
+		JSONArray 阶段次数 = JSON.Parse(task.TaskTimes).AsArray;
+		JSONArray 阶段奖励 = JSON.Parse(task.TaskReward).AsArray;
+		int 奖励ID = 0;
+		if (阶段次数.Count - 1 < taskSave.已领取奖品阶段)
 		{
-			num = int.Parse(asArray2[taskSave.已领取奖品阶段 - 1]);
+			奖励ID = int.Parse(阶段奖励[taskSave.已领取奖品阶段 - 1]);
 		}
 		else
 		{
-			num = int.Parse(asArray2[taskSave.已领取奖品阶段]);
+			奖励ID = int.Parse(阶段奖励[taskSave.已领取奖品阶段]);
 		}
-		List<int> list = new List<int>();
-		List<int> list2 = new List<int>();
-		T_taskrewardBean bean = SrcFactory.t_taskrewardContainer.GetBean(num);
-		JSONNode jSONNode3 = JSON.Parse(bean.TaskReward);
-		JSONArray asArray3 = jSONNode3.AsArray;
-		for (int i = 0; i < asArray3.Count; i++)
+		List<int> 奖励类型列表 = new List<int>();
+		List<int> 奖励数量列表 = new List<int>();
+		T_taskrewardBean bean = SrcFactory.t_taskrewardContainer.GetBean(奖励ID);
+		JSONArray 奖励表 = JSON.Parse(bean.TaskReward).AsArray;
+		for (int i = 0; i < 奖励表.Count; i++)
 		{
-			JSONArray asArray4 = asArray3[i].AsArray;
-			int item = int.Parse(asArray4[0]);
-			int item2 = int.Parse(asArray4[1]);
-			list.Add(item);
-			list2.Add(item2);
+			JSONArray 奖励 = 奖励表[i].AsArray;
+			int 类型 = int.Parse(奖励[0]);
+			int 数量 = int.Parse(奖励[1]);
+			奖励类型列表.Add(类型);
+			奖励数量列表.Add(数量);
 		}
-		int num2 = (asArray.Count - 1 < taskSave.已领取奖品阶段) ? int.Parse(asArray[asArray.Count - 1]) : int.Parse(asArray[taskSave.已领取奖品阶段]);
-		if (asArray.Count - 1 < taskSave.已领取奖品阶段)
+		int 目标进度 = (阶段次数.Count - 1 < taskSave.已领取奖品阶段) ? int.Parse(阶段次数[阶段次数.Count - 1]) : int.Parse(阶段次数[taskSave.已领取奖品阶段]);
+		if (阶段次数.Count - 1 < taskSave.已领取奖品阶段)
 		{
 			this.taskBtn.image.enabled = false;
 			this.taskBtn.enabled = false;
@@ -97,26 +94,26 @@ public class AchievementItem : MonoBehaviour
 			this.GoText.enabled = false;
 			this.GetText.enabled = false;
 			this.isGetReward = false;
-			string text = string.Format(LanguageTool.GetTextByKey("task" + (任务枚举)_mAchievementInfo.Id, new object[0]), AchievementControl.罗马数组[asArray.Count - 1], int.Parse(asArray[asArray.Count - 1]));
-			this.taskDesc.text = text;
-			this.taskDescUnLock.text = text;
+			string 描述 = string.Format(LanguageTool.GetTextByKey("task" + (任务枚举)_mAchievementInfo.Id, new object[0]), AchievementControl.罗马数组[阶段次数.Count - 1], int.Parse(阶段次数[阶段次数.Count - 1]));
+			this.taskDesc.text = 描述;
+			this.taskDescUnLock.text = 描述;
 			this.taskSlider.value = 1f;
-			this.progressText.text = num2 + "/" + num2;
+			this.progressText.text = 目标进度 + "/" + 目标进度;
 			this._isFinish = true;
-			this.rewardNumText.text = "x" + list2[0];
+			this.rewardNumText.text = "x" + 奖励数量列表[0];
 		}
 		else
 		{
 			this._isFinish = false;
 			this.当前进度 = taskSave.进度;
 			this.taskBtn.enabled = true;
-			this.rewardNumText.text = "x" + list2[0];
-			this.taskSlider.value = ((this.当前进度 > (float)num2) ? 1f : (this.当前进度 / (float)num2));
-			this.progressText.text = (((this.当前进度 > (float)num2) ? num2 : this.当前进度) + "/" + num2);
-			string text2 = string.Format(LanguageTool.GetTextByKey("task" + (任务枚举)_mAchievementInfo.Id, new object[0]), AchievementControl.罗马数组[taskSave.已领取奖品阶段], int.Parse(asArray[taskSave.已领取奖品阶段]));
-			this.taskDesc.text = text2;
-			this.taskDescUnLock.text = text2;
-			if (this.当前进度 >= (float)num2)
+			this.rewardNumText.text = "x" + 奖励数量列表[0];
+			this.taskSlider.value = ((this.当前进度 > 目标进度) ? 1f : (this.当前进度 / 目标进度));
+			this.progressText.text = (((this.当前进度 > 目标进度) ? 目标进度 : this.当前进度) + "/" + 目标进度);
+			string 当前描述 = string.Format(LanguageTool.GetTextByKey("task" + (任务枚举)_mAchievementInfo.Id, new object[0]), AchievementControl.罗马数组[taskSave.已领取奖品阶段], int.Parse(阶段次数[taskSave.已领取奖品阶段]));
+			this.taskDesc.text = 当前描述;
+			this.taskDescUnLock.text = 当前描述;
+			if (this.当前进度 >= 目标进度)
 			{
 				this.taskBtn.image.enabled = true;
 				this.taskBtn.image.sprite = this.mGreenSprite;
@@ -135,7 +132,7 @@ public class AchievementItem : MonoBehaviour
 				this.FinishText.enabled = false;
 			}
 		}
-		this.Icon.sprite = UITool.获得奖励图标((奖励类型)list[0]);
+		this.Icon.sprite = UITool.获得奖励图标((奖励类型)奖励类型列表[0]);
 		base.gameObject.SetActive(true);
 		if (this.taskDescTran.sizeDelta.x < 600f)
 		{
@@ -146,7 +143,7 @@ public class AchievementItem : MonoBehaviour
 			switch ((任务枚举)this._mAchievementInfo.Id)
 			{
 			case 任务枚举.卡组战力:
-				if (int.Parse(asArray[taskSave.已领取奖品阶段]) == GameDatas.clientGameData.金库要求战力)
+				if (int.Parse(阶段次数[taskSave.已领取奖品阶段]) == GameDatas.clientGameData.金库要求战力)
 				{
 					this.UnlockIcon.enabled = true;
 					this.Icon.SetNativeSize();
@@ -158,7 +155,7 @@ public class AchievementItem : MonoBehaviour
 					this.taskDescUnLock.gameObject.SetActive(true);
 					return;
 				}
-				if (int.Parse(asArray[taskSave.已领取奖品阶段]) == GameDatas.clientGameData.星海解锁战力要求)
+				if (int.Parse(阶段次数[taskSave.已领取奖品阶段]) == GameDatas.clientGameData.星海解锁战力要求)
 				{
 					this.UnlockIcon.enabled = true;
 					this.Icon.SetNativeSize();
@@ -172,51 +169,51 @@ public class AchievementItem : MonoBehaviour
 				}
 				break;
 			case 任务枚举.拥有天堂卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 6, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 6, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有蛮石卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 1, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 1, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有禅意卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 4, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 4, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有隐秘卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 5, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 5, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有帝国卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 0, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 0, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有深渊卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 2, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 2, 奖励类型列表);
 					return;
 				}
 				break;
 			case 任务枚举.拥有冬神卡牌:
-				if (this.是否有战役(list))
+				if (this.是否有战役(奖励类型列表))
 				{
-					this.显示解锁战役("RaceIcons/mission_img_race" + 3, list);
+					this.显示解锁战役("RaceIcons/mission_img_race" + 3, 奖励类型列表);
 					return;
 				}
 				break;
@@ -242,10 +239,10 @@ public class AchievementItem : MonoBehaviour
 
 	IEnumerator ClickInterval()
 	{
-		while(!flag)
+		while(!可以点击)
 		{
 			yield return new WaitForSeconds(2f);
-			flag = true;
+			可以点击 = true;
 		}
 	}
 
@@ -253,10 +250,10 @@ public class AchievementItem : MonoBehaviour
 	{
 		if (this.isGetReward)
 		{
-			if(flag)
+			if(可以点击)
 			{
 				Network.Instance.GSLink.SendMsg<int>(FistNet.MsgType.C2S_领取成就奖励, this._mAchievementInfo.Id);
-				flag = false;
+				可以点击 = false;
 				StartCoroutine(ClickInterval());
 				MessageTipControl.Instance.BeginLoading();
 			}
