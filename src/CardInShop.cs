@@ -67,13 +67,13 @@ public class CardInShop : CardBase
     {
         _ProductInfo = product;
         位置 = (购买位置)商店类型;
-        bool flag1 = Player.玩家数据.商店商品购买记录[商店类型][Index];
-        bool flag2 = Player.玩家数据.库商品购买次数.ContainsKey(product.Id);
+        bool 本摊位已购 = Player.玩家数据.商店商品购买记录[商店类型][Index];
+        bool 商品曾购买 = Player.玩家数据.库商品购买次数.ContainsKey(product.Id);
         JSONArray probArray;
         // First_random and N_price apply when the product was never bought, or when this slot is
         // bought and the product count is at most 1, meaning that purchase was the first. In every
         // other case Subsequent_random and Price apply.
-        if ((flag2 && flag1 && Player.玩家数据.库商品购买次数[product.Id] <= 1) || !flag2)
+        if ((商品曾购买 && 本摊位已购 && Player.玩家数据.库商品购买次数[product.Id] <= 1) || !商品曾购买)
         {
             probArray = JSON.Parse(product.First_random) as JSONArray;
             _Price = product.N_price;
@@ -120,10 +120,10 @@ public class CardInShop : CardBase
         CrystalText.text = UITool.添加颜色(CurrencyUtil.GetPlayerCurrency(product.Price_type) < _Price ? "FF7A7AFF" : "white", _Price.ToString());
         // Order matters here. A bought slot gets the mask and a disabled button. 检测卡牌是否到上限 may
         // then set the text to 已集齐, and SellOut runs last, so a bought slot ends on 售 罄.
-        SellOutMask.SetActive(flag1);
-        BuyCardBtn.enabled = !flag1;
+        SellOutMask.SetActive(本摊位已购);
+        BuyCardBtn.enabled = !本摊位已购;
         检测卡牌是否到上限();
-        if (flag1)
+        if (本摊位已购)
         {
             SellOut();
         }
