@@ -80,7 +80,7 @@ public class CardPaskCt : MonoBehaviour {
     /// <summary>
     /// Each waiting card eases to a pose 4 degrees nearer upright. On the first frame it sits 1
     /// degree short of that pose (dt 0.2 times 5), and the gap shrinks with dt. The last loops snap
-    /// the waiting cards to that pose and the taken ones to upright.
+    /// the waiting cards to that pose, then the taken ones and the next one to take to upright.
     /// </summary>
     IEnumerator MoveNc()
     {
