@@ -195,17 +195,18 @@ public class ShopTests
         game.Do("call CardsShop.RefreshCardsShop");
         game.Do("click ShopControl/RefreshConfirmBtn");
         server.WaitFor("^refresh rejected shop 1: paid 50 金币, count 2");
-        // a refresh the server refuses costs nothing
-        game.Until("ShopControl/CardsShop/RefresMoneyText", "\"100\"");
-        game.Do("call CardsShop.RefreshCardsShop");
-        game.Do("click ShopControl/RefreshConfirmBtn");
-        server.WaitFor("^refresh rejected shop 1: refused -3, count 2");
-        game.Do("wait 1");
-        Assert.Equal("50", Text(game, "ShopControl/金币Text"));
         OpenPack(server, game, 0);
         game.Do("click ShopControl/PackTab/Content/CardPackPrefab0/BuyPackBtn");
         game.Message("Not enough gold to open the pack");
         Assert.Single(Regex.Matches(server.Output, "^pack ", RegexOptions.Multiline));
+        // a refresh the server refuses costs nothing and asks for nothing
+        string gold = Text(game, "ShopControl/金币Text");
+        game.Do("call CardsShop.RefreshCardsShop");
+        game.Do("click ShopControl/RefreshConfirmBtn");
+        server.WaitFor("^refresh rejected shop 1: refused -3, count 2");
+        game.Do("wait 1");
+        Assert.StartsWith("! ", game.Do("tree MessageBoxPrefab(Clone)"));
+        Assert.Equal(gold, Text(game, "ShopControl/金币Text"));
 
         Paid(server, game, "rejected", 3, "dust1000", "You got 1000 dust");
         game.Do("call ShopControl.区域显示 3");
