@@ -250,8 +250,8 @@ public abstract class BattleState
 
     private bool 已铺满9格(int index)
     {
-        int num = index == 0 ? 0 : 3;
-        for (int i = num; i < num + 3; i++)
+        int 起始列 = index == 0 ? 0 : 3;
+        for (int i = 起始列; i < 起始列 + 3; i++)
         {
             for (int j = 0; j < 3; j++)
             {
@@ -317,41 +317,41 @@ public abstract class BattleState
         }
         if (!string.IsNullOrEmpty(效果.效应_其他友军))
         {
-            for (int n = ((X < 3) ? 0 : 3); n < 3 + ((X < 3) ? 0 : 3); n++)
+            for (int x = ((X < 3) ? 0 : 3); x < 3 + ((X < 3) ? 0 : 3); x++)
             {
-                for (int num = 0; num < 3; num++)
+                for (int y = 0; y < 3; y++)
                 {
-                    if (n != X || num != Y)
+                    if (x != X || y != Y)
                     {
-                        触发效应容器容器表[n, num].注册(效果.效应_其他友军, In, UT);
+                        触发效应容器容器表[x, y].注册(效果.效应_其他友军, In, UT);
                     }
                 }
             }
         }
         if (!string.IsNullOrEmpty(效果.效应_十字友军))
         {
-            for (int num2 = ((X < 3) ? 0 : 3); num2 < 3 + ((X < 3) ? 0 : 3); num2++)
+            for (int x = ((X < 3) ? 0 : 3); x < 3 + ((X < 3) ? 0 : 3); x++)
             {
-                for (int num3 = 0; num3 < 3; num3++)
+                for (int y = 0; y < 3; y++)
                 {
-                    if (Math.Abs(num2 - X) + Math.Abs(num3 - Y) == 1)
+                    if (Math.Abs(x - X) + Math.Abs(y - Y) == 1)
                     {
-                        触发效应容器容器表[num2, num3].注册(效果.效应_十字友军, In, UT);
+                        触发效应容器容器表[x, y].注册(效果.效应_十字友军, In, UT);
                     }
                 }
             }
         }
         if (!string.IsNullOrEmpty(效果.效应_四周8格友军))
         {
-            for (int num4 = X - 1; num4 < X + 2; num4++)
+            for (int x = X - 1; x < X + 2; x++)
             {
-                if (num4 >= ((X < 3) ? 0 : 3) && num4 <= ((X < 3) ? 2 : 5))
+                if (x >= ((X < 3) ? 0 : 3) && x <= ((X < 3) ? 2 : 5))
                 {
-                    for (int num5 = Y - 1; num5 < Y + 2; num5++)
+                    for (int y = Y - 1; y < Y + 2; y++)
                     {
-                        if (num5 >= 0 && num5 <= 2 && (num4 != X || num5 != Y))
+                        if (y >= 0 && y <= 2 && (x != X || y != Y))
                         {
-                            触发效应容器容器表[num4, num5].注册(效果.效应_四周8格友军, In, UT);
+                            触发效应容器容器表[x, y].注册(效果.效应_四周8格友军, In, UT);
                         }
                     }
                 }
@@ -359,13 +359,13 @@ public abstract class BattleState
         }
         if (!string.IsNullOrEmpty(效果.效应_全场))
         {
-            for (int num6 = 0; num6 < 6; num6++)
+            for (int x = 0; x < 6; x++)
             {
-                for (int num7 = 0; num7 < 3; num7++)
+                for (int y = 0; y < 3; y++)
                 {
-                    if (num6 != X || num7 != Y)
+                    if (x != X || y != Y)
                     {
-                        触发效应容器容器表[num6, num7].注册(效果.效应_全场, In, UT);
+                        触发效应容器容器表[x, y].注册(效果.效应_全场, In, UT);
                     }
                 }
             }
@@ -374,11 +374,11 @@ public abstract class BattleState
         {
             return;
         }
-        for (int num8 = Y - 1; num8 < Y + 2; num8++)
+        for (int y = Y - 1; y < Y + 2; y++)
         {
-            if (num8 >= 0 && num8 <= 2 && num8 != Y)
+            if (y >= 0 && y <= 2 && y != Y)
             {
-                触发效应容器容器表[X, num8].注册(效果.效应_上下两格, In, UT);
+                触发效应容器容器表[X, y].注册(效果.效应_上下两格, In, UT);
             }
         }
     }
@@ -422,16 +422,16 @@ public abstract class BattleState
                     }
                 }
                 换牌阶段处理();
-                bool flag = true;
+                bool 真人都已换牌 = true;
                 for (int j = 0; j < 2; j++)
                 {
                     if (!玩家状态[j].是AI && !玩家状态[j].换牌结束)
                     {
-                        flag = false;
+                        真人都已换牌 = false;
                         break;
                     }
                 }
-                if (flag)
+                if (真人都已换牌)
                 {
                     当前阶段 = 游戏阶段.回合开始阶段;
                 }
@@ -511,14 +511,14 @@ public abstract class BattleState
 
     private void 部署前洞察()
     {
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int i = 0; i < length; i++)
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int i = 0; i < 列数; i++)
         {
-            for (int j = 0; j < length2; j++)
+            for (int j = 0; j < 行数; j++)
             {
-                战场单位 战场单位 = array[i, j];
+                战场单位 战场单位 = 部署[i, j];
                 if (战场单位 != null)
                 {
                     if (战场单位.数据.部署前洞察 > 0)
@@ -798,14 +798,14 @@ public abstract class BattleState
         本轮各方死亡单位[1] = new List<int>();
         玩家状态[0].本轮烧卡 = null;
         玩家状态[1].本轮烧卡 = null;
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int i = 0; i < length; i++)
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int i = 0; i < 列数; i++)
         {
-            for (int j = 0; j < length2; j++)
+            for (int j = 0; j < 行数; j++)
             {
-                战场单位 战场单位 = array[i, j];
+                战场单位 战场单位 = 部署[i, j];
                 if (战场单位 != null)
                 {
                     战场单位.本轮对生物造成伤害 = 0;
@@ -851,7 +851,7 @@ public abstract class BattleState
 
     internal int 从对手牌库抓牌(int 数量, playBattleData p)
     {
-        int num = 0;
+        int 已抓张数 = 0;
         playBattleData playBattleData = 玩家状态[1 - p.Index];
         if (playBattleData.Deck == null || playBattleData.Deck.Length == 0)
         {
@@ -872,12 +872,12 @@ public abstract class BattleState
                 客户端中心提示("战场提示_无牌可抓", p.名称);
                 break;
             }
-            num++;
+            已抓张数++;
             int index = RD.Next(playBattleData.Deck.Length);
             int guID = playBattleData.Deck[index];
             玩家获得特定卡牌(p, guID, 获得卡牌表现枚举.从牌库获得);
         }
-        return num;
+        return 已抓张数;
     }
 
     public int 抓牌(int 数量, playBattleData p, float delay = 0f)
@@ -888,7 +888,7 @@ public abstract class BattleState
             客户端中心提示("paiku", p.名称);
             return 0;
         }
-        int num = 0;
+        int 已抓张数 = 0;
         for (int i = 0; i < 数量; i++)
         {
             if (p.CardInHand.Count >= p.最大手牌数)
@@ -903,7 +903,7 @@ public abstract class BattleState
                 客户端中心提示("战场提示_无牌可抓", p.名称);
                 break;
             }
-            num++;
+            已抓张数++;
             if (p.随机抓牌)
             {
                 int index = RD.Next(p.CardInLib.Count);
@@ -920,12 +920,12 @@ public abstract class BattleState
             p.固定抓牌顺序++;
             玩家获得特定卡牌(p, guID2, 获得卡牌表现枚举.从牌库获得, delay);
         }
-        return num;
+        return 已抓张数;
     }
 
     public void 执行换卡(List<int> guids, playBattleData 换卡玩家)
     {
-        List<int> list = new List<int>();
+        List<int> 换出卡牌ID = new List<int>();
         if (换卡玩家.是AI)
         {
             return;
@@ -939,12 +939,12 @@ public abstract class BattleState
                     DBtools.DebugLog("换卡异常");
                     return;
                 }
-                list.Add(换卡玩家.CardInHand[guid].ID);
+                换出卡牌ID.Add(换卡玩家.CardInHand[guid].ID);
                 失去卡牌(换卡玩家, guid);
                 换牌录像处理(换卡玩家, guid);
             }
             抓牌(guids.Count, 换卡玩家);
-            foreach (int item in list)
+            foreach (int item in 换出卡牌ID)
             {
                 换卡玩家.CardInLib.Add(item);
             }
@@ -993,23 +993,23 @@ public abstract class BattleState
         }
         if (p.随机抓牌)
         {
-            List<int> list = new List<int>();
+            List<int> 符合条件卡牌 = new List<int>();
             foreach (int item in p.CardInLib)
             {
                 dCard card = DBtools.GetCardMod(item);
                 if (card != null && sp(card))
                 {
-                    list.Add(item);
+                    符合条件卡牌.Add(item);
                 }
             }
-            if (list.Count == 0)
+            if (符合条件卡牌.Count == 0)
             {
                 return -1;
             }
-            int item2 = list[RD.Next(list.Count)];
-            p.CardInLib.Remove(item2);
-            玩家获得特定卡牌(p, item2, 获得卡牌表现枚举.从牌库获得, delay);
-            return item2;
+            int 选中卡牌 = 符合条件卡牌[RD.Next(符合条件卡牌.Count)];
+            p.CardInLib.Remove(选中卡牌);
+            玩家获得特定卡牌(p, 选中卡牌, 获得卡牌表现枚举.从牌库获得, delay);
+            return 选中卡牌;
         }
         return -1;
     }
@@ -1037,31 +1037,31 @@ public abstract class BattleState
 
     public void 每轮法力回复(int 回合数, playBattleData p)
     {
-        int num = 0;
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int i = 0; i < length; i++)
+        int 额外法力 = 0;
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int i = 0; i < 列数; i++)
         {
-            for (int j = 0; j < length2; j++)
+            for (int j = 0; j < 行数; j++)
             {
-                战场单位 战场单位 = array[i, j];
+                战场单位 战场单位 = 部署[i, j];
                 if (战场单位 != null)
                 {
                     if (战场单位.所属玩家INDEX == p.Index && 战场单位.数据.我方额外法力 != 0 && 战场单位.数据.沉默 <= 0)
                     {
-                        num += 战场单位.数据.我方额外法力;
+                        额外法力 += 战场单位.数据.我方额外法力;
                         客户端表现额外法力(p.Index, 战场单位.数据.我方额外法力, 战场单位.X, 战场单位.Y);
                     }
                     if (战场单位.所属玩家INDEX != p.Index && 战场单位.数据.敌方额外法力 != 0 && 战场单位.数据.沉默 <= 0)
                     {
-                        num += 战场单位.数据.敌方额外法力;
+                        额外法力 += 战场单位.数据.敌方额外法力;
                         客户端表现额外法力(p.Index, 战场单位.数据.敌方额外法力, 战场单位.X, 战场单位.Y);
                     }
                 }
             }
         }
-        p.剩余法力 = Math.Max(0, Math.Min(p.最大法力, 1 + 回合数) + num);
+        p.剩余法力 = Math.Max(0, Math.Min(p.最大法力, 1 + 回合数) + 额外法力);
         p.本轮法力 = p.剩余法力;
         p.结束部署 = false;
         Logdebug(p.名称, "：回复法力：", p.剩余法力);
@@ -1158,14 +1158,14 @@ public abstract class BattleState
             阶段经过时间 = -1f;
             yield return 1f;
         }
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int k = 0; k < length; k++)
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int k = 0; k < 列数; k++)
         {
-            for (int l = 0; l < length2; l++)
+            for (int l = 0; l < 行数; l++)
             {
-                战场单位 epert = array[k, l];
+                战场单位 epert = 部署[k, l];
                 if (epert == null)
                 {
                     continue;
@@ -1189,14 +1189,14 @@ public abstract class BattleState
     private bool 触发冰封效果()
     {
         bool result = false;
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int i = 0; i < length; i++)
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int i = 0; i < 列数; i++)
         {
-            for (int j = 0; j < length2; j++)
+            for (int j = 0; j < 行数; j++)
             {
-                战场单位 战场单位 = array[i, j];
+                战场单位 战场单位 = 部署[i, j];
                 if (战场单位 == null || 格子状态[战场单位.X, 战场单位.Y] == 格子状态枚举.正常)
                 {
                     continue;
@@ -1254,9 +1254,9 @@ public abstract class BattleState
         bool result = false;
         玩家u.本轮使用生物牌数 = 0;
         玩家u.本轮施法数 = 0;
-        for (int num = 0; num < 玩家u.本轮部署方案.Count; num++)
+        for (int i = 0; i < 玩家u.本轮部署方案.Count; i++)
         {
-            卡牌使用方案 卡牌使用方案 = 玩家u.本轮部署方案[num];
+            卡牌使用方案 卡牌使用方案 = 玩家u.本轮部署方案[i];
             失去卡牌(玩家u, 卡牌使用方案.卡牌guID);
             if (卡牌使用方案.单位类型)
             {
@@ -1284,14 +1284,14 @@ public abstract class BattleState
             Logdebug(玩家u.名称, "：没有手牌，无法弃牌");
             return false;
         }
-        List<int> list = new List<int>();
+        List<int> 手牌GUID列表 = new List<int>();
         foreach (int key in 玩家u.CardInHand.Keys)
         {
-            list.Add(key);
+            手牌GUID列表.Add(key);
         }
-        int num = list[RD.Next(list.Count)];
-        弃牌提示(玩家u.Index, 延迟, 玩家u.CardInHand[num].模板);
-        失去卡牌(玩家u, num, 失去卡牌表现枚举.被弃掉, 延迟);
+        int 弃牌GUID = 手牌GUID列表[RD.Next(手牌GUID列表.Count)];
+        弃牌提示(玩家u.Index, 延迟, 玩家u.CardInHand[弃牌GUID].模板);
+        失去卡牌(玩家u, 弃牌GUID, 失去卡牌表现枚举.被弃掉, 延迟);
         return true;
     }
 
@@ -1428,10 +1428,10 @@ public abstract class BattleState
             已触发效应.Add(te);
             return;
         }
-        int num = 已触发效应.FindIndex((TriggeredEvent x) => x.Mod.结算顺序 >= te.Mod.结算顺序);
-        if (num >= 0)
+        int 插入位置 = 已触发效应.FindIndex((TriggeredEvent x) => x.Mod.结算顺序 >= te.Mod.结算顺序);
+        if (插入位置 >= 0)
         {
-            已触发效应.Insert(num, te);
+            已触发效应.Insert(插入位置, te);
         }
         else
         {
@@ -1441,14 +1441,14 @@ public abstract class BattleState
 
     private void 触发(单位异能触发时机 type)
     {
-        战场单位[,] array = 当前部署;
-        int length = array.GetLength(0);
-        int length2 = array.GetLength(1);
-        for (int i = 0; i < length; i++)
+        战场单位[,] 部署 = 当前部署;
+        int 列数 = 部署.GetLength(0);
+        int 行数 = 部署.GetLength(1);
+        for (int i = 0; i < 列数; i++)
         {
-            for (int j = 0; j < length2; j++)
+            for (int j = 0; j < 行数; j++)
             {
-                战场单位 atker = array[i, j];
+                战场单位 atker = 部署[i, j];
                 if (atker != null)
                 {
                     个体单位触发异能(atker, type);
@@ -1519,27 +1519,27 @@ public abstract class BattleState
         }
         if (te.符合条件(this))
         {
-            float num = te.根据效果类型结算(this, te.Mod.符合条件效应, te.触发时参数_符合, te);
+            float 符合结算时间 = te.根据效果类型结算(this, te.Mod.符合条件效应, te.触发时参数_符合, te);
             if (te.相关卡牌 != null && te.相关卡牌.类型 == 卡牌类型.辅助 && !te.Mod.符合条件效应.无触发提示)
             {
-                if (num <= 0f)
+                if (符合结算时间 <= 0f)
                 {
-                    num = 1f;
+                    符合结算时间 = 1f;
                 }
-                客户端提示使用法术(te.相关卡牌, te.OwenPlayer, te.触发坐标X, te.触发坐标Y, num);
+                客户端提示使用法术(te.相关卡牌, te.OwenPlayer, te.触发坐标X, te.触发坐标Y, 符合结算时间);
             }
-            return num;
+            return 符合结算时间;
         }
-        float num2 = te.根据效果类型结算(this, te.Mod.不符条件效应, te.触发时参数_不符, te);
+        float 不符结算时间 = te.根据效果类型结算(this, te.Mod.不符条件效应, te.触发时参数_不符, te);
         if (te.相关卡牌 != null && te.相关卡牌.类型 == 卡牌类型.辅助 && !te.Mod.不符条件效应.无触发提示)
         {
-            if (num2 <= 0f)
+            if (不符结算时间 <= 0f)
             {
-                num2 = 1f;
+                不符结算时间 = 1f;
             }
-            客户端提示使用法术(te.相关卡牌, te.OwenPlayer, te.触发坐标X, te.触发坐标Y, num2);
+            客户端提示使用法术(te.相关卡牌, te.OwenPlayer, te.触发坐标X, te.触发坐标Y, 不符结算时间);
         }
-        return num2;
+        return 不符结算时间;
     }
 
     protected IEnumerable<float> 单位行动(int y, bool 先攻 = false)
@@ -1611,9 +1611,9 @@ public abstract class BattleState
                 客户端提示单位静止异能(左方最前排单位.X, 左方最前排单位.Y, "头顶提示_先攻", 0f);
             }
             yield return 单位动画时间;
-            foreach (float item in 效应结算())
+            foreach (float 攻击拖延时间 in 效应结算())
             {
-                yield return item;
+                yield return 攻击拖延时间;
             }
             if (当前阶段 == 游戏阶段.战斗结束阶段)
             {
@@ -1621,9 +1621,9 @@ public abstract class BattleState
             }
             个体单位触发异能(右方最前排单位, 单位异能触发时机.单位_攻击后);
             个体单位触发异能(左方最前排单位, 单位异能触发时机.单位_攻击后);
-            foreach (float item2 in 效应结算())
+            foreach (float 攻击后拖延时间 in 效应结算())
             {
-                yield return item2;
+                yield return 攻击后拖延时间;
             }
             if (当前阶段 == 游戏阶段.战斗结束阶段)
             {
@@ -1732,26 +1732,26 @@ public abstract class BattleState
         }
         if (ut.数据.协战 > 0 && ut.数据.沉默 <= 0)
         {
-            int num = 计算相邻单位数(ut.X, ut.Y);
-            if (num > 0)
+            int 相邻单位数 = 计算相邻单位数(ut.X, ut.Y);
+            if (相邻单位数 > 0)
             {
-                Logdebug("引发自身协战", num);
-                添加协战BUFF(ut, num);
+                Logdebug("引发自身协战", 相邻单位数);
+                添加协战BUFF(ut, 相邻单位数);
             }
         }
     }
 
     private int 计算相邻单位数(int x, int y)
     {
-        int num = 0;
+        int 相邻单位数 = 0;
         foreach (Vect item in 迭代相邻格(x, y))
         {
             if (当前部署[item.X, item.Y] != null)
             {
-                num++;
+                相邻单位数++;
             }
         }
-        return num;
+        return 相邻单位数;
     }
 
     private IEnumerable<Vect> 迭代相邻格(int x, int y)
@@ -1797,45 +1797,44 @@ public abstract class BattleState
         更新单位显示(nu, delay);
     }
 
-    private void 添加协战BUFF(战场单位 ut, int num = 1)
+    private void 添加协战BUFF(战场单位 ut, int 相邻单位数 = 1)
     {
-        ut.协战数 += ut.数据.协战 * num;
-        ut.数据.攻击 += ut.数据.协战 * num;
+        ut.协战数 += ut.数据.协战 * 相邻单位数;
+        ut.数据.攻击 += ut.数据.协战 * 相邻单位数;
         客户端表现对目标特效(ut.所属玩家INDEX, "xiezhan", ut.X, ut.Y, ut.X, ut.Y, 0f);
         更新单位显示(ut, 0f);
     }
 
     private Vect 寻找对应空格(int x, int y)
     {
-        Vect vect = new Vect(5 - x, y);
-        if (当前部署[vect.X, vect.Y] == null)
+        Vect 对称格 = new Vect(5 - x, y);
+        if (当前部署[对称格.X, 对称格.Y] == null)
         {
-            return vect;
+            return 对称格;
         }
-        Vect[] array = 查询位置顺序;
-        foreach (Vect vect2 in array)
+        foreach (Vect 偏移 in 查询位置顺序)
         {
-            int num = vect.Y + vect2.Y;
-            if (num > 2 || num < 0)
+            int 候选Y = 对称格.Y + 偏移.Y;
+            if (候选Y > 2 || 候选Y < 0)
             {
                 continue;
             }
-            int num2 = (vect.X > 2) ? (vect.X - vect2.X) : (vect.X + vect2.X);
-            if (num2 < 0 || num2 > 5)
+            int 候选X = (对称格.X > 2) ? (对称格.X - 偏移.X) : (对称格.X + 偏移.X);
+            if (候选X < 0 || 候选X > 5)
             {
                 continue;
             }
-            if (vect.X > 2 && num2 < 3)
+            if (对称格.X > 2 && 候选X < 3)
             {
                 continue;
             }
-            if (vect.X < 3 && num2 > 2)
+            if (对称格.X < 3 && 候选X > 2)
             {
                 continue;
             }
-            if (当前部署[num2, num] == null)
+            if (当前部署[候选X, 候选Y] == null)
             {
-                return new Vect(num2, num);
+                return new Vect(候选X, 候选Y);
             }
         }
         return null;
@@ -1880,14 +1879,14 @@ public abstract class BattleState
             Logdebug(atker.单位模版.Name, "x", atker.X, "y", atker.Y, "  触发传承");
             已触发效应加入(te);
         }
-        List<触发效应关系> list = 触发效应容器容器表[atker.X, atker.Y].Dic[type];
-        if (list.Count == 0)
+        List<触发效应关系> 触发关系列表 = 触发效应容器容器表[atker.X, atker.Y].Dic[type];
+        if (触发关系列表.Count == 0)
         {
             return;
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < 触发关系列表.Count; i++)
         {
-            触发效应关系 triggered = list[i];
+            触发效应关系 triggered = 触发关系列表[i];
             if (triggered.mod.一次性 && triggered.所属 != null)
             {
                 if (triggered.所属.已触发效应.Contains(triggered.mod.名称))
@@ -1896,30 +1895,30 @@ public abstract class BattleState
                 }
                 triggered.所属.已触发效应.Add(triggered.mod.名称);
             }
-            触发效应(玩家状态[atker.所属玩家INDEX], list[i].mod.名称, atker.X, atker.Y, atker.单位模版);
+            触发效应(玩家状态[atker.所属玩家INDEX], 触发关系列表[i].mod.名称, atker.X, atker.Y, atker.单位模版);
         }
     }
 
     internal int 复活本轮死亡单位(int 数量, int Index, float 结算点延迟, int X, int Y)
     {
-        int num = 0;
-        List<int> list = new List<int>();
+        int 复活数 = 0;
+        List<int> 死亡单位ID列表 = new List<int>();
         if (Index >= 0)
         {
-            list = 本轮各方死亡单位[Index];
+            死亡单位ID列表 = 本轮各方死亡单位[Index];
         }
         for (int i = 0; i < 数量; i++)
         {
-            if (list.Count == 0 || 当前部署[X, Y] != null)
+            if (死亡单位ID列表.Count == 0 || 当前部署[X, Y] != null)
             {
-                return num;
+                return 复活数;
             }
-            int index = RD.Next(list.Count);
-            生成战场单位(list[index], X, Y, 结算点延迟);
-            list.RemoveAt(index);
-            num++;
+            int index = RD.Next(死亡单位ID列表.Count);
+            生成战场单位(死亡单位ID列表[index], X, Y, 结算点延迟);
+            死亡单位ID列表.RemoveAt(index);
+            复活数++;
         }
-        return num;
+        return 复活数;
     }
 
     internal void 单位切换攻防(战场单位 ut, float 结算延迟)
@@ -1937,7 +1936,7 @@ public abstract class BattleState
         {
             return;
         }
-        List<战场单位> list = new List<战场单位>();
+        List<战场单位> 攻击目标列表 = new List<战场单位>();
         if (atker.数据.穿透 <= 0)
         {
             if (atker.X < 3)
@@ -1947,18 +1946,18 @@ public abstract class BattleState
                     战场单位 战场单位 = 当前部署[i, atker.Y];
                     if (战场单位 != null && 战场单位.数据.虚体 <= 0)
                     {
-                        list.Add(战场单位);
+                        攻击目标列表.Add(战场单位);
                     }
                 }
             }
             else
             {
-                for (int num = 2; num >= 0; num--)
+                for (int i = 2; i >= 0; i--)
                 {
-                    战场单位 战场单位2 = 当前部署[num, atker.Y];
-                    if (战场单位2 != null && 战场单位2.数据.虚体 <= 0)
+                    战场单位 战场单位 = 当前部署[i, atker.Y];
+                    if (战场单位 != null && 战场单位.数据.虚体 <= 0)
                     {
-                        list.Add(战场单位2);
+                        攻击目标列表.Add(战场单位);
                     }
                 }
             }
@@ -1967,18 +1966,18 @@ public abstract class BattleState
         {
             客户端提示单位静止异能(atker.X, atker.Y, "头顶提示_穿透", 0f);
         }
-        int 剩余攻击力 = 攻击单位(atker, (list.Count > 0) ? list[0] : null, atker.数据.攻击);
+        int 剩余攻击力 = 攻击单位(atker, (攻击目标列表.Count > 0) ? 攻击目标列表[0] : null, atker.数据.攻击);
         if (atker.数据.践踏 > 0)
         {
-            bool flag = false;
+            bool 已践踏 = false;
             while (剩余攻击力 > 0)
             {
-                flag = true;
-                list.RemoveAt(0);
+                已践踏 = true;
+                攻击目标列表.RemoveAt(0);
                 Logdebug(atker.单位模版.Name, "  践踏，剩余攻击力=", 剩余攻击力);
-                剩余攻击力 = 攻击单位(atker, (list.Count > 0) ? list[0] : null, 剩余攻击力);
+                剩余攻击力 = 攻击单位(atker, (攻击目标列表.Count > 0) ? 攻击目标列表[0] : null, 剩余攻击力);
             }
-            if (flag)
+            if (已践踏)
             {
                 客户端提示单位静止异能(atker.X, atker.Y, "头顶提示_践踏", 0f);
             }
@@ -1998,15 +1997,15 @@ public abstract class BattleState
             Logdebug(atker.单位模版.Name, "(x", atker.X, "y", atker.Y, ")(", atker.数据.攻击, "/", atker.数据.生命, ")  攻击玩家");
             if (atker.数据.对国王额外伤害 > 0)
             {
-                int num = (atker.数据.对国王额外伤害 >= 100) ? atker.数据.攻击 : atker.数据.对国王额外伤害;
-                Logdebug(atker.单位模版.Name, "  对玩家额外伤害=", num);
-                客户端提示单位静止异能(atker.X, atker.Y, "头顶提示_对玩家伤害", 0.5f, num);
-                玩家受伤(1 - atker.所属玩家INDEX, 剩余攻击力 + num, atker, 0.5f);
+                int 额外伤害 = (atker.数据.对国王额外伤害 >= 100) ? atker.数据.攻击 : atker.数据.对国王额外伤害;
+                Logdebug(atker.单位模版.Name, "  对玩家额外伤害=", 额外伤害);
+                客户端提示单位静止异能(atker.X, atker.Y, "头顶提示_对玩家伤害", 0.5f, 额外伤害);
+                玩家受伤(1 - atker.所属玩家INDEX, 剩余攻击力 + 额外伤害, atker, 0.5f);
                 if (atker.数据.回命 > 0)
                 {
                     Logdebug(atker.单位模版.Name, "  回命");
                     客户端表现对目标特效(atker.所属玩家INDEX, "lifelink", atker.X, atker.Y, atker.X, atker.Y, 0.5f);
-                    玩家回复生命(atker.所属玩家INDEX, 剩余攻击力 + num, 0.5f);
+                    玩家回复生命(atker.所属玩家INDEX, 剩余攻击力 + 额外伤害, 0.5f);
                 }
                 return 0;
             }
@@ -2024,17 +2023,17 @@ public abstract class BattleState
             return 0;
         }
         Logdebug(atker.单位模版.Name, "(", atker.数据.攻击, "/", atker.数据.生命, ")  攻击对面单位：", target.单位模版.Name, "(", target.数据.攻击, "/", target.数据.生命, ")");
-        int num2 = (target.数据.普攻护甲 <= 0) ? 0 : target.数据.普攻护甲;
-        int num3 = Math.Min(target.数据.生命 + num2, 剩余攻击力);
-        if (num2 > 0)
+        int 目标护甲 = (target.数据.普攻护甲 <= 0) ? 0 : target.数据.普攻护甲;
+        int 消耗攻击力 = Math.Min(target.数据.生命 + 目标护甲, 剩余攻击力);
+        if (目标护甲 > 0)
         {
             客户端表现对目标特效(target.所属玩家INDEX, "hujia", target.X, target.Y, target.X, target.Y, 0.5f);
-            if (num3 <= num2)
+            if (消耗攻击力 <= 目标护甲)
             {
                 return 0;
             }
         }
-        单位受伤(atker, target, num3 - num2, 0.5f);
+        单位受伤(atker, target, 消耗攻击力 - 目标护甲, 0.5f);
         if (atker.数据.死触 > 0)
         {
             客户端表现对目标特效(atker.所属玩家INDEX, "deathtouch", atker.X, atker.Y, target.X, target.Y, 0.5f);
@@ -2042,102 +2041,102 @@ public abstract class BattleState
         }
         if (target.数据.受伤时反击 > 0)
         {
-            int num4 = (atker.数据.普攻护甲 <= 0) ? 0 : atker.数据.普攻护甲;
-            if (num4 > 0)
+            int 攻击者护甲 = (atker.数据.普攻护甲 <= 0) ? 0 : atker.数据.普攻护甲;
+            if (攻击者护甲 > 0)
             {
                 客户端表现对目标特效(atker.所属玩家INDEX, "hujia", atker.X, atker.Y, atker.X, atker.Y, 0.5f);
             }
-            单位受伤(target, atker, target.数据.攻击 - num4, 0.5f);
+            单位受伤(target, atker, target.数据.攻击 - 攻击者护甲, 0.5f);
         }
-        return 剩余攻击力 - num3;
+        return 剩余攻击力 - 消耗攻击力;
     }
 
     internal bool 修正费用(范围使用方式 张数, int 费用修正, playBattleData p, float delay)
     {
-        int num = 0;
-        List<int> list = new List<int>();
+        int 已修正张数 = 0;
+        List<int> 候选手牌GUID = new List<int>();
         foreach (手牌 value in p.CardInHand.Values)
         {
-            list.Add(value.GUID);
+            候选手牌GUID.Add(value.GUID);
         }
-        int num2 = 99;
+        int 最多张数 = 99;
         if (张数 != 0)
         {
-            num2 = (int)张数;
+            最多张数 = (int)张数;
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < 最多张数; i++)
         {
-            if (list.Count == 0)
+            if (候选手牌GUID.Count == 0)
             {
                 break;
             }
-            num++;
-            int index = RD.Next(list.Count);
-            int num3 = list[index];
-            list.Remove(num3);
-            p.CardInHand[num3].永久费用修正 += 费用修正;
-            客户端更新手牌费用(p, p.CardInHand[num3]);
+            已修正张数++;
+            int index = RD.Next(候选手牌GUID.Count);
+            int 选中GUID = 候选手牌GUID[index];
+            候选手牌GUID.Remove(选中GUID);
+            p.CardInHand[选中GUID].永久费用修正 += 费用修正;
+            客户端更新手牌费用(p, p.CardInHand[选中GUID]);
         }
-        return num > 0;
+        return 已修正张数 > 0;
     }
 
     internal bool 洞察并修正费用(范围使用方式 张数, int 费用修正, playBattleData p, float delay)
     {
-        int num = 0;
-        List<int> list = new List<int>();
+        int 已修正张数 = 0;
+        List<int> 候选手牌GUID = new List<int>();
         foreach (手牌 value in p.CardInHand.Values)
         {
             if (!value.暴露)
             {
-                list.Add(value.GUID);
+                候选手牌GUID.Add(value.GUID);
             }
         }
-        int num2 = 99;
+        int 最多张数 = 99;
         if (张数 != 0)
         {
-            num2 = (int)张数;
+            最多张数 = (int)张数;
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < 最多张数; i++)
         {
-            if (list.Count == 0)
+            if (候选手牌GUID.Count == 0)
             {
                 break;
             }
-            num++;
-            int index = RD.Next(list.Count);
-            int num3 = list[index];
-            list.Remove(num3);
-            暴露指定手牌(p, delay, num3);
-            p.CardInHand[num3].永久费用修正 += 费用修正;
-            客户端更新手牌费用(p, p.CardInHand[num3]);
+            已修正张数++;
+            int index = RD.Next(候选手牌GUID.Count);
+            int 选中GUID = 候选手牌GUID[index];
+            候选手牌GUID.Remove(选中GUID);
+            暴露指定手牌(p, delay, 选中GUID);
+            p.CardInHand[选中GUID].永久费用修正 += 费用修正;
+            客户端更新手牌费用(p, p.CardInHand[选中GUID]);
         }
-        return num > 0;
+        return 已修正张数 > 0;
     }
 
     internal bool 洞察(int 张数, playBattleData p, float delay)
     {
-        int num = 0;
-        List<int> list = new List<int>();
+        int 已暴露张数 = 0;
+        List<int> 候选手牌GUID = new List<int>();
         foreach (手牌 value in p.CardInHand.Values)
         {
             if (!value.暴露)
             {
-                list.Add(value.GUID);
+                候选手牌GUID.Add(value.GUID);
             }
         }
         for (int i = 0; i < 张数; i++)
         {
-            if (list.Count == 0)
+            if (候选手牌GUID.Count == 0)
             {
                 break;
             }
-            num++;
-            int index = RD.Next(list.Count);
-            int num2 = list[index];
-            list.Remove(num2);
-            暴露指定手牌(p, delay, num2);
+            已暴露张数++;
+            int index = RD.Next(候选手牌GUID.Count);
+            int 选中GUID = 候选手牌GUID[index];
+            候选手牌GUID.Remove(选中GUID);
+            暴露指定手牌(p, delay, 选中GUID);
         }
-        return num > 0;
+        return 已暴露张数 > 0;
     }
 
     public void 暴露指定手牌(playBattleData p, float delay, int seeguid)
@@ -2191,13 +2190,13 @@ public abstract class BattleState
         }
         玩家状态[pIndex].生命 -= Dam;
         玩家状态[pIndex].上轮受伤 += Dam;
-        foreach (战场单位 item in 遍历某方单位(pIndex))
+        foreach (战场单位 己方单位 in 遍历某方单位(pIndex))
         {
-            个体单位触发异能(item, 单位异能触发时机.单位_我方受伤时);
+            个体单位触发异能(己方单位, 单位异能触发时机.单位_我方受伤时);
         }
-        foreach (战场单位 item2 in 遍历某方单位(1 - pIndex))
+        foreach (战场单位 敌方单位 in 遍历某方单位(1 - pIndex))
         {
-            个体单位触发异能(item2, 单位异能触发时机.单位_敌方受伤时);
+            个体单位触发异能(敌方单位, 单位异能触发时机.单位_敌方受伤时);
         }
         Logdebug(玩家状态[pIndex].名称, "：受伤", Dam, " =", 玩家状态[pIndex].生命);
         玩家受伤表现(Dam, pIndex, 结算延迟, "受伤");
@@ -2221,29 +2220,29 @@ public abstract class BattleState
         玩家状态[pIndex].生命 += HEAL;
         Logdebug(玩家状态[pIndex].名称, "：获得生命:", HEAL, "  剩余：", 玩家状态[pIndex].生命);
         玩家受伤表现(-HEAL, pIndex, 结算延迟, "回复");
-        foreach (战场单位 item in 遍历某方单位(pIndex))
+        foreach (战场单位 己方单位 in 遍历某方单位(pIndex))
         {
-            个体单位触发异能(item, 单位异能触发时机.单位_我方获得生命时);
+            个体单位触发异能(己方单位, 单位异能触发时机.单位_我方获得生命时);
         }
-        foreach (战场单位 item2 in 遍历某方单位(1 - pIndex))
+        foreach (战场单位 敌方单位 in 遍历某方单位(1 - pIndex))
         {
-            个体单位触发异能(item2, 单位异能触发时机.单位_敌方获得生命时);
+            个体单位触发异能(敌方单位, 单位异能触发时机.单位_敌方获得生命时);
         }
         return true;
     }
 
     private bool 有获得生命禁止单位(int pIndex)
     {
-        foreach (战场单位 item in 遍历某方单位(pIndex))
+        foreach (战场单位 己方单位 in 遍历某方单位(pIndex))
         {
-            if (item.数据.己方无法获得生命 > 0)
+            if (己方单位.数据.己方无法获得生命 > 0)
             {
                 return true;
             }
         }
-        foreach (战场单位 item2 in 遍历某方单位(1 - pIndex))
+        foreach (战场单位 敌方单位 in 遍历某方单位(1 - pIndex))
         {
-            if (item2.数据.敌方无法获得生命 > 0)
+            if (敌方单位.数据.敌方无法获得生命 > 0)
             {
                 return true;
             }
@@ -2253,9 +2252,9 @@ public abstract class BattleState
 
     private bool 有获得生命加倍单位(int pIndex)
     {
-        foreach (战场单位 item in 遍历某方单位(pIndex))
+        foreach (战场单位 己方单位 in 遍历某方单位(pIndex))
         {
-            if (item.数据.双倍获得生命 > 0)
+            if (己方单位.数据.双倍获得生命 > 0)
             {
                 return true;
             }
@@ -2265,8 +2264,8 @@ public abstract class BattleState
 
     private IEnumerable<战场单位> 遍历某方单位(int index)
     {
-        int num = index * 3;
-        for (int i = num; i < num + 3; i++)
+        int 起始列 = index * 3;
+        for (int i = 起始列; i < 起始列 + 3; i++)
         {
             for (int j = 0; j < 3; j++)
             {
@@ -2284,16 +2283,16 @@ public abstract class BattleState
         {
             return;
         }
-        int num = (target.数据.护甲 <= 0) ? 0 : target.数据.护甲;
-        if (num > 0)
+        int 目标护甲 = (target.数据.护甲 <= 0) ? 0 : target.数据.护甲;
+        if (目标护甲 > 0)
         {
-            if (实际伤害 <= num)
+            if (实际伤害 <= 目标护甲)
             {
-                Logdebug(target.单位模版.Name, "(x", target.X, "y", target.Y, ")  受到伤害", 实际伤害, "被护甲抵抗", Math.Min(实际伤害, num));
-                客户端提示单位静止异能(target.X, target.Y, "头顶提示_护甲抵抗", 结算延迟, Math.Min(实际伤害, num));
+                Logdebug(target.单位模版.Name, "(x", target.X, "y", target.Y, ")  受到伤害", 实际伤害, "被护甲抵抗", Math.Min(实际伤害, 目标护甲));
+                客户端提示单位静止异能(target.X, target.Y, "头顶提示_护甲抵抗", 结算延迟, Math.Min(实际伤害, 目标护甲));
                 return;
             }
-            实际伤害 -= num;
+            实际伤害 -= 目标护甲;
         }
         if (atker != null)
         {
@@ -2345,8 +2344,8 @@ public abstract class BattleState
 
     protected virtual bool 单位死亡结算()
     {
-        int num = 0;
-        int[] array = new int[2];
+        int 死亡数 = 0;
+        int[] 各方死亡数 = new int[2];
         for (int i = 0; i < 6; i++)
         {
             for (int j = 0; j < 3; j++)
@@ -2358,40 +2357,40 @@ public abstract class BattleState
                 }
                 if (战场单位.消灭印记 || 战场单位.数据.生命 <= 0)
                 {
-                    num++;
-                    array[战场单位.所属玩家INDEX]++;
+                    死亡数++;
+                    各方死亡数[战场单位.所属玩家INDEX]++;
                     Logdebug(战场单位.单位模版.Name, "(x", i, "y", j, ")  死亡");
                     单位死亡(战场单位);
                 }
             }
         }
-        if (num > 0)
+        if (死亡数 > 0)
         {
-            战场单位[,] array2 = 当前部署;
-            int length = array2.GetLength(0);
-            int length2 = array2.GetLength(1);
-            for (int k = 0; k < length; k++)
+            战场单位[,] 部署 = 当前部署;
+            int 列数 = 部署.GetLength(0);
+            int 行数 = 部署.GetLength(1);
+            for (int k = 0; k < 列数; k++)
             {
-                for (int l = 0; l < length2; l++)
+                for (int l = 0; l < 行数; l++)
                 {
-                    战场单位 epert2 = array2[k, l];
-                    if (epert2 != null)
+                    战场单位 存活单位 = 部署[k, l];
+                    if (存活单位 != null)
                     {
-                        for (int m = 0; m < array[epert2.所属玩家INDEX]; m++)
+                        for (int m = 0; m < 各方死亡数[存活单位.所属玩家INDEX]; m++)
                         {
-                            个体单位触发异能(epert2, 单位异能触发时机.单位_其他单位死亡);
-                            个体单位触发异能(epert2, 单位异能触发时机.单位_其他友军死亡);
+                            个体单位触发异能(存活单位, 单位异能触发时机.单位_其他单位死亡);
+                            个体单位触发异能(存活单位, 单位异能触发时机.单位_其他友军死亡);
                         }
-                        for (int n = 0; n < array[1 - epert2.所属玩家INDEX]; n++)
+                        for (int n = 0; n < 各方死亡数[1 - 存活单位.所属玩家INDEX]; n++)
                         {
-                            个体单位触发异能(epert2, 单位异能触发时机.单位_其他单位死亡);
-                            个体单位触发异能(epert2, 单位异能触发时机.单位_其他敌军死亡);
+                            个体单位触发异能(存活单位, 单位异能触发时机.单位_其他单位死亡);
+                            个体单位触发异能(存活单位, 单位异能触发时机.单位_其他敌军死亡);
                         }
                     }
                 }
             }
         }
-        return num > 0;
+        return 死亡数 > 0;
     }
 
     private bool 游戏胜负结算()
