@@ -625,9 +625,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控冬神生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位8 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位8 != null && 战场单位8.所属玩家INDEX == pc.Index && 战场单位8.单位模版.种族 == 种族枚举.冬神使徒)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.冬神使徒)
                         {
                             value.费用修正 = -1;
                             break;
@@ -636,9 +636,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控冬神生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位7 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位7 != null && 战场单位7.所属玩家INDEX == pc.Index && 战场单位7.单位模版.种族 == 种族枚举.冬神使徒)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.冬神使徒)
                         {
                             value.费用修正 = -2;
                             break;
@@ -647,9 +647,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控地狱生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位6 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位6 != null && 战场单位6.所属玩家INDEX == pc.Index && 战场单位6.单位模版.种族 == 种族枚举.炼狱深渊)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.炼狱深渊)
                         {
                             value.费用修正 = -1;
                             break;
@@ -658,9 +658,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控地狱生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位5 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位5 != null && 战场单位5.所属玩家INDEX == pc.Index && 战场单位5.单位模版.种族 == 种族枚举.炼狱深渊)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.炼狱深渊)
                         {
                             value.费用修正 = -2;
                             break;
@@ -669,9 +669,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控天港生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位4 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位4 != null && 战场单位4.所属玩家INDEX == pc.Index && 战场单位4.单位模版.种族 == 种族枚举.天堂港)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.天堂港)
                         {
                             value.费用修正 = -1;
                             break;
@@ -680,9 +680,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控天港生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位3 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位3 != null && 战场单位3.所属玩家INDEX == pc.Index && 战场单位3.单位模版.种族 == 种族枚举.天堂港)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.天堂港)
                         {
                             value.费用修正 = -2;
                             break;
@@ -691,9 +691,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控帝国生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位2 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位2 != null && 战场单位2.所属玩家INDEX == pc.Index && 战场单位2.单位模版.种族 == 种族枚举.帝国公民)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.帝国公民)
                         {
                             value.费用修正 = -1;
                             break;
@@ -713,9 +713,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控禅意生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位15 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位15 != null && 战场单位15.所属玩家INDEX == pc.Index && 战场单位15.单位模版.种族 == 种族枚举.禅意谷)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.禅意谷)
                         {
                             value.费用修正 = -1;
                             break;
@@ -724,9 +724,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控禅意生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位14 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位14 != null && 战场单位14.所属玩家INDEX == pc.Index && 战场单位14.单位模版.种族 == 种族枚举.禅意谷)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.禅意谷)
                         {
                             value.费用修正 = -2;
                             break;
@@ -735,9 +735,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控蛮石生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位13 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位13 != null && 战场单位13.所属玩家INDEX == pc.Index && 战场单位13.单位模版.种族 == 种族枚举.蛮石旷野)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.蛮石旷野)
                         {
                             value.费用修正 = -1;
                             break;
@@ -746,9 +746,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控蛮石生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位12 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位12 != null && 战场单位12.所属玩家INDEX == pc.Index && 战场单位12.单位模版.种族 == 种族枚举.蛮石旷野)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.蛮石旷野)
                         {
                             value.费用修正 = -2;
                             break;
@@ -757,9 +757,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控隐秘生物减1费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位11 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位11 != null && 战场单位11.所属玩家INDEX == pc.Index && 战场单位11.单位模版.种族 == 种族枚举.隐秘者)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.隐秘者)
                         {
                             value.费用修正 = -1;
                             break;
@@ -768,9 +768,9 @@ public abstract class BattleState
                     break;
                 case 费用修正类型.操控隐秘生物减2费:
                     value.费用修正 = 0;
-                    foreach (战场单位 战场单位10 in 当前部署)
+                    foreach (战场单位 战场单位 in 当前部署)
                     {
-                        if (战场单位10 != null && 战场单位10.所属玩家INDEX == pc.Index && 战场单位10.单位模版.种族 == 种族枚举.隐秘者)
+                        if (战场单位 != null && 战场单位.所属玩家INDEX == pc.Index && 战场单位.单位模版.种族 == 种族枚举.隐秘者)
                         {
                             value.费用修正 = -2;
                             break;
@@ -852,10 +852,10 @@ public abstract class BattleState
     internal int 从对手牌库抓牌(int 数量, playBattleData p)
     {
         int 已抓张数 = 0;
-        playBattleData playBattleData = 玩家状态[1 - p.Index];
-        if (playBattleData.Deck == null || playBattleData.Deck.Length == 0)
+        playBattleData 对手 = 玩家状态[1 - p.Index];
+        if (对手.Deck == null || 对手.Deck.Length == 0)
         {
-            Logdebug(playBattleData.名称, "：未配置牌库，无法抓牌");
+            Logdebug(对手.名称, "：未配置牌库，无法抓牌");
             return 0;
         }
         for (int i = 0; i < 数量; i++)
@@ -866,16 +866,16 @@ public abstract class BattleState
                 客户端中心提示("战场提示_手牌上限无法抓牌", p.名称);
                 break;
             }
-            if (playBattleData.CardInLib.Count == 0)
+            if (对手.CardInLib.Count == 0)
             {
-                Logdebug(playBattleData.名称, "：牌库已空无法抓牌");
+                Logdebug(对手.名称, "：牌库已空无法抓牌");
                 客户端中心提示("战场提示_无牌可抓", p.名称);
                 break;
             }
             已抓张数++;
-            int index = RD.Next(playBattleData.Deck.Length);
-            int guID = playBattleData.Deck[index];
-            玩家获得特定卡牌(p, guID, 获得卡牌表现枚举.从牌库获得);
+            int index = RD.Next(对手.Deck.Length);
+            int 卡牌ID = 对手.Deck[index];
+            玩家获得特定卡牌(p, 卡牌ID, 获得卡牌表现枚举.从牌库获得);
         }
         return 已抓张数;
     }
@@ -907,18 +907,18 @@ public abstract class BattleState
             if (p.随机抓牌)
             {
                 int index = RD.Next(p.CardInLib.Count);
-                int guID = p.CardInLib[index];
+                int 随机卡牌ID = p.CardInLib[index];
                 p.CardInLib.RemoveAt(index);
-                玩家获得特定卡牌(p, guID, 获得卡牌表现枚举.从牌库获得, delay);
+                玩家获得特定卡牌(p, 随机卡牌ID, 获得卡牌表现枚举.从牌库获得, delay);
                 continue;
             }
             if (p.固定抓牌顺序 >= p.Deck.Length)
             {
                 p.固定抓牌顺序 = 0;
             }
-            int guID2 = p.Deck[p.固定抓牌顺序];
+            int 顺序卡牌ID = p.Deck[p.固定抓牌顺序];
             p.固定抓牌顺序++;
-            玩家获得特定卡牌(p, guID2, 获得卡牌表现枚举.从牌库获得, delay);
+            玩家获得特定卡牌(p, 顺序卡牌ID, 获得卡牌表现枚举.从牌库获得, delay);
         }
         return 已抓张数;
     }
@@ -1093,16 +1093,16 @@ public abstract class BattleState
         yield return 1f;
         法术触发(单位异能触发时机.法术_登场阶段);
         触发(单位异能触发时机.单位_登场阶段);
-        IEnumerator<float> 效应结算2 = 效应结算().GetEnumerator();
-        bool 有效应 = false;
-        while (效应结算2.MoveNext())
+        IEnumerator<float> 登场效应 = 效应结算().GetEnumerator();
+        bool 有登场效应 = false;
+        while (登场效应.MoveNext())
         {
-            float current = 效应结算2.Current;
-            有效应 = true;
-            阶段经过时间 = -current;
+            float 登场拖延 = 登场效应.Current;
+            有登场效应 = true;
+            阶段经过时间 = -登场拖延;
             yield return 1f;
         }
-        if (有效应)
+        if (有登场效应)
         {
             阶段经过时间 = -0.7f;
             yield return 1f;
@@ -1116,9 +1116,9 @@ public abstract class BattleState
         yield return 1f;
         for (int i = 0; i < 3; i++)
         {
-            foreach (float current2 in 单位行动(i, true))
+            foreach (float 先攻拖延 in 单位行动(i, true))
             {
-                阶段经过时间 = -current2;
+                阶段经过时间 = -先攻拖延;
                 yield return 1f;
             }
             if (当前阶段 == 游戏阶段.战斗结束阶段)
@@ -1128,9 +1128,9 @@ public abstract class BattleState
         }
         for (int j = 0; j < 3; j++)
         {
-            foreach (float current3 in 单位行动(j))
+            foreach (float 行动拖延 in 单位行动(j))
             {
-                阶段经过时间 = -current3;
+                阶段经过时间 = -行动拖延;
                 yield return 1f;
             }
             if (当前阶段 == 游戏阶段.战斗结束阶段)
@@ -1140,10 +1140,10 @@ public abstract class BattleState
         }
         法术触发(单位异能触发时机.法术_回合结束);
         触发(单位异能触发时机.单位_回合结束);
-        bool 有效应3 = false;
+        bool 有回合结束效应 = false;
         foreach (float 决定拖延 in 效应结算())
         {
-            有效应3 = true;
+            有回合结束效应 = true;
             阶段经过时间 = -决定拖延;
             yield return 1f;
         }
@@ -1153,7 +1153,7 @@ public abstract class BattleState
             阶段经过时间 = -1f;
             yield return 1f;
         }
-        if (有效应3)
+        if (有回合结束效应)
         {
             阶段经过时间 = -1f;
             yield return 1f;
@@ -1361,13 +1361,11 @@ public abstract class BattleState
         int 结算顺序 = 99;
         if (!string.IsNullOrEmpty(co.效应1))
         {
-            EventMod eventMod2 = DBtools.GetEventMod(co.效应1);
-            结算顺序 = eventMod2.结算顺序;
+            结算顺序 = DBtools.GetEventMod(co.效应1).结算顺序;
         }
         else if (!string.IsNullOrEmpty(co.效应2))
         {
-            EventMod eventMod3 = DBtools.GetEventMod(co.效应2);
-            结算顺序 = eventMod3.结算顺序;
+            结算顺序 = DBtools.GetEventMod(co.效应2).结算顺序;
         }
         eventMod.结算顺序 = 结算顺序;
         eventMod.条件 = 效应条件.无;
