@@ -35,7 +35,7 @@ public class TaskDetail : MonoBehaviour {
 	private Text  activeNumText;
 	#endregion
 	void OnEnable() {
-		flag = true;
+		可以点击 = true;
 	}
 	
 	#region Unity回调
@@ -138,26 +138,24 @@ public class TaskDetail : MonoBehaviour {
 		}
 		taskDesc.text = task.Id == 1 ? string.Format(LanguageTool.GetTextByKey("task"+((任务枚举)task.Id)), LanguageTool.GetTextByKey(((种族枚举)Player.玩家数据.今日任务种族[0]).ToString()), taskNeedCount) : string.Format(LanguageTool.GetTextByKey("task"+((任务枚举)task.Id)), taskNeedCount) ;
 		progressText.text = finshCount + " / " + taskNeedCount;
-		taskSlider.value = (float)finshCount / (float)taskNeedCount ;
+		taskSlider.value = (float)finshCount / taskNeedCount ;
 
-		JSONNode ss = JSON.Parse(task.TaskReward);
-		JSONArray da = ss.AsArray;
-		int rewardIndex = int.Parse(da[ts.已领取奖品阶段]);
+		JSONArray 阶段奖励 = JSON.Parse(task.TaskReward).AsArray;
+		int rewardIndex = int.Parse(阶段奖励[ts.已领取奖品阶段]);
 		T_taskrewardBean trb = SrcFactory.t_taskrewardContainer.GetBean(rewardIndex);
-		JSONNode other = JSON.Parse (trb.TaskReward);
-		JSONArray arr = other.AsArray;
+		JSONArray 奖励表 = JSON.Parse (trb.TaskReward).AsArray;
 
 			奖励类型列表 = new System.Collections.Generic.List<int>();
 			奖励数量列表 = new System.Collections.Generic.List<int>();
-			for (int i = 0; i < arr.Count; i++)
+			for (int i = 0; i < 奖励表.Count; i++)
 			{
-				JSONArray data = arr [i].AsArray;
-				if (data.Count == 3)
+				JSONArray 奖励 = 奖励表 [i].AsArray;
+				if (奖励.Count == 3)
 					break;
-				int p = int.Parse (data [0]);
-				int n = int.Parse (data [1]);
-				奖励类型列表.Add( p);
-				奖励数量列表.Add( n);
+				int 类型 = int.Parse (奖励 [0]);
+				int 数量 = int.Parse (奖励 [1]);
+				奖励类型列表.Add( 类型);
+				奖励数量列表.Add( 数量);
 			}
 		rewardNumText.text = "x"  +奖励数量列表[0];
 		SetIcon((奖励类型)奖励类型列表[0],Icon);
@@ -279,8 +277,7 @@ public class TaskDetail : MonoBehaviour {
 	
 	private int[] GetTaskTimes(string times)
 	{
-		int[] list = LitJson.JsonMapper.ToObject<int[]>( times);
-		return list;
+		return LitJson.JsonMapper.ToObject<int[]>( times);
 		
 		
 		
@@ -290,17 +287,17 @@ public class TaskDetail : MonoBehaviour {
 	
 	#endregion
 
-	bool flag = true;
+	bool 可以点击 = true;
 	private System.Collections.Generic.List<战役> 显示战役 = new System.Collections.Generic.List<战役>();
 	private System.Collections.Generic.List<int> 奖励类型列表 = new System.Collections.Generic.List<int>();
 	private System.Collections.Generic.List<int> 奖励数量列表 = new System.Collections.Generic.List<int>();
 
 	IEnumerator ClickInterval()
 	{
-		while (!flag)
+		while (!可以点击)
 		{
 			yield return new WaitForSeconds(2f);
-			flag = true;
+			可以点击 = true;
 		}
 
 
@@ -313,10 +310,10 @@ public class TaskDetail : MonoBehaviour {
 		
 		if (isGetReward)
 		{
-			if (flag)
+			if (可以点击)
 			{
 				Network.Instance.GSLink.SendMsg<int>(FistNet.MsgType.C2S_领取任务奖励, mTaskInfo.Id);
-				flag = false;
+				可以点击 = false;
 				StartCoroutine(ClickInterval());
 
 
