@@ -47,12 +47,11 @@ public class UISignInOfBoonForm : MonoBehaviour
     {
         SignTitleText.text = LanguageTool.GetTextByKey(string.Format("第{0}轮七日签到标题", _Index));
         T_signinBean tempBean = SrcFactory.t_signinContainer.GetBean(_Index);
-        JSONNode tempNode = JSONNode.Parse(tempBean.Reward);
-        JSONArray array = tempNode.AsArray;
+        JSONArray 每日奖励 = JSONNode.Parse(tempBean.Reward).AsArray;
         if (SignItemList == null)
         {
             SignItemList = new List<UISignItemForm>();
-            for (int i = 0; i < array.Count; i++)
+            for (int i = 0; i < 每日奖励.Count; i++)
             {
                 //实例化预设对象
                 GameObject obj = Instantiate(_PrefabSignItem);
@@ -66,11 +65,11 @@ public class UISignInOfBoonForm : MonoBehaviour
         {
             if (i <= _Day - 1)
             {
-                SignItemList[i].Resfresh(array[i], i + 1, true);
+                SignItemList[i].Resfresh(每日奖励[i], i + 1, true);
             }
             else
             {
-                SignItemList[i].Resfresh(array[i], i+1,false);
+                SignItemList[i].Resfresh(每日奖励[i], i+1,false);
             }
             SignItemList[i].transform.localScale = Vector2.one;
         }
