@@ -115,10 +115,10 @@ public class CardDetailShow : MonoBehaviour
         }
 
         _Price = price;
-        // flag1 is true once the product has any entry in 库商品购买次数, which selects Subsequent_random
+        // 商品曾购买 is true once the product has any entry in 库商品购买次数, which selects Subsequent_random
         // instead of First_random.
-        bool flag1 = Player.玩家数据.库商品购买次数.ContainsKey(product.Id);
-        JSONArray probArray = JSON.Parse(flag1 ? product.Subsequent_random : product.First_random) as JSONArray;
+        bool 商品曾购买 = Player.玩家数据.库商品购买次数.ContainsKey(product.Id);
+        JSONArray probArray = JSON.Parse(商品曾购买 ? product.Subsequent_random : product.First_random) as JSONArray;
         //卡牌正文
         BuyInfoText.text = UITool.添加换行符(LanguageTool.GetTextByKey("Desc" + card.dCardInfo.ID));
         //名字
