@@ -108,72 +108,72 @@ public class UIHeadPreview : MonoBehaviour
             
             string originalText =LanguageTool.GetTextByKey("获取条件");
             string title = LanguageTool.GetTextByKey(item.CfgInfo.Unlock_txt);
-            JSONNode array = JSON.Parse(item.CfgInfo.Unlock);
-            if (array !=null)
+            JSONNode unlockNode = JSON.Parse(item.CfgInfo.Unlock);
+            if (unlockNode !=null)
             {
-                JSONArray uArray = array.AsArray;
-                if (uArray !=null)
+                JSONArray unlock = unlockNode.AsArray;
+                if (unlock !=null)
                 {
-                    if (int.Parse(uArray[0]) == 1)
+                    if (int.Parse(unlock[0]) == 1)
                     {
-                        dCard_Unit data = GameDatas.Cards_Dic[int.Parse(uArray[1])] as dCard_Unit;
+                        dCard_Unit data = GameDatas.Cards_Dic[int.Parse(unlock[1])] as dCard_Unit;
                         condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey("Name" + data.ID)));
                     }
-                    else if (int.Parse(uArray[0]) == 2)
+                    else if (int.Parse(unlock[0]) == 2)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 3)
+                    else if (int.Parse(unlock[0]) == 3)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 4)
+                    else if (int.Parse(unlock[0]) == 4)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 5)
+                    else if (int.Parse(unlock[0]) == 5)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 6)
+                    else if (int.Parse(unlock[0]) == 6)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 7)
+                    else if (int.Parse(unlock[0]) == 7)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 8)
+                    else if (int.Parse(unlock[0]) == 8)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 9)
+                    else if (int.Parse(unlock[0]) == 9)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 10)
+                    else if (int.Parse(unlock[0]) == 10)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 11)
+                    else if (int.Parse(unlock[0]) == 11)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 12)
+                    else if (int.Parse(unlock[0]) == 12)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 13)
+                    else if (int.Parse(unlock[0]) == 13)
                     {
                         condition.text = string.Format(originalText, string.Format("  " + title));
                     }
-                    else if (int.Parse(uArray[0]) == 14)
+                    else if (int.Parse(unlock[0]) == 14)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
-                    else if (int.Parse(uArray[0]) == 15)
+                    else if (int.Parse(unlock[0]) == 15)
                     {
-                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(uArray[1])));
+                        condition.text = string.Format(originalText, string.Format("  " + title, LanguageTool.GetTextByKey(unlock[1])));
                     }
                     
                 }
