@@ -145,33 +145,33 @@ public class TaskBoxItem : MonoBehaviour
 
     public string getKey()
     {
-        string n = string.Empty;
+        string key = string.Empty;
         switch (mItemindex)
         {
             case 1:
-                n = "活跃宝箱一tips提示";
+                key = "活跃宝箱一tips提示";
                 break;
             case 2:
-                n = "活跃宝箱二tips提示";
+                key = "活跃宝箱二tips提示";
                 break;
             case 3:
-                n = "活跃宝箱三tips提示";
+                key = "活跃宝箱三tips提示";
                 break;
             case 4:
-                n = "活跃宝箱四tips提示";
+                key = "活跃宝箱四tips提示";
                 break;
             case 5:
-                n = "活跃宝箱五tips提示";
+                key = "活跃宝箱五tips提示";
                 break;
             case 6:
-                n = "活跃宝箱六tips提示";
+                key = "活跃宝箱六tips提示";
                 break;
             case 7:
-                n = "活跃宝箱七tips提示";
+                key = "活跃宝箱七tips提示";
                 break;
         }
        
-        return n;
+        return key;
     }
     void Update()
     {
@@ -243,20 +243,19 @@ public class TaskBoxItem : MonoBehaviour
         List<int> RewardNumList = new List<int>();
         List<int> RewardChoiceList = new List<int>(); //此数组用于描述卡包积分内相同类型的卡牌，玩家的选择，其余奖励此数组保持0
 
-        JSONNode node = SimpleJSON.JSON.Parse(active.Reward); //解析配置表中的奖励字符串
-        JSONArray array = node.AsArray;
-        for (int i = 0; i < array.Count; i++)
+        JSONArray rewards = SimpleJSON.JSON.Parse(active.Reward).AsArray; //解析配置表中的奖励字符串
+        for (int i = 0; i < rewards.Count; i++)
         {
-            JSONArray m_array = array[i].AsArray;
+            JSONArray reward = rewards[i].AsArray;
             int rType = 0;
             int rNumber = 0;
-            switch (m_array.Count)
+            switch (reward.Count)
             {
                 case 3: //跳出循环，第三数命名的部分以后扩充使用
                     continue;
             }
-            rType = int.Parse(m_array[0]);
-            rNumber = int.Parse(m_array[1]);
+            rType = int.Parse(reward[0]);
+            rNumber = int.Parse(reward[1]);
             //增加本次奖励获取
             RewardTypeList.Add(rType);
             RewardNumList.Add(rNumber);
