@@ -111,15 +111,15 @@ public class CardPack : MonoBehaviour
     {
         _packCache = Pack;
         int LottoryType;
-        int num = 0;
-        // TryGetValue sets num to 0 when the pack has never been drawn.
-        Player.玩家数据.卡包抽取次数.TryGetValue(Pack.cardBean.Id, out num);
+        int 抽取次数 = 0;
+        // TryGetValue sets 抽取次数 to 0 when the pack has never been drawn.
+        Player.玩家数据.卡包抽取次数.TryGetValue(Pack.cardBean.Id, out 抽取次数);
 
         // Once the draw count reaches Free, the price comes from GetCardCurrencyOrPrice with
         // extractNum, or with 0 when extractNum is not positive. While draws are still free, only
-        // the currency type is kept and the cost is forced to 0. Example: with Free 1, num 0 gives
-        // cost 0 and num 1 gives the priced draw.
-        if (num >= Pack.cardBean.Free)
+        // the currency type is kept and the cost is forced to 0. Example: with Free 1, 抽取次数 0 gives
+        // cost 0 and 抽取次数 1 gives the priced draw.
+        if (抽取次数 >= Pack.cardBean.Free)
         {
             if (Pack.extractNum > 0)
             {
@@ -159,7 +159,7 @@ public class CardPack : MonoBehaviour
             SetPackEnable();
             // For packs with free draws, a positive cost shows the price. A cost of 0 scales the
             // price and icon to zero, shows the free text and sets PackCostType to -1 so BuyPack
-            // skips the balance check. Example: Free 3 and num 1 shows 2 free draws left.
+            // skips the balance check. Example: Free 3 and 抽取次数 1 shows 2 free draws left.
             if (Pack.cardBean.Free > 0) //免费抽取
             {
                 if (CurrentPackCoin > 0)
@@ -180,7 +180,7 @@ public class CardPack : MonoBehaviour
                     CoinIcon.transform.localScale = Vector3.zero;
                     freeAdmissionText.transform.localScale = Vector3.one;
 
-                    RemainCountText.text = string.Format(LanguageTool.GetTextByKey("免费次数: {0}"), Pack.cardBean.Free - num);
+                    RemainCountText.text = string.Format(LanguageTool.GetTextByKey("免费次数: {0}"), Pack.cardBean.Free - 抽取次数);
                 }
             }
             else
@@ -193,12 +193,12 @@ public class CardPack : MonoBehaviour
                 CurrentPackCoinText.transform.localScale = Vector3.one;
 
                 // A positive Num caps the count shown, and the remainder never goes below zero:
-                // Num 5 with num 7 shows 0 rather than -2.
+                // Num 5 with 抽取次数 7 shows 0 rather than -2.
                 if (Pack.cardBean.Num > 0)
                 {
-                    if (Pack.cardBean.Num - num > 0)
+                    if (Pack.cardBean.Num - 抽取次数 > 0)
                     {
-                        RemainCountText.text = string.Format(LanguageTool.GetTextByKey(Pack.cardBean.CardDes2), Pack.cardBean.Num - num);
+                        RemainCountText.text = string.Format(LanguageTool.GetTextByKey(Pack.cardBean.CardDes2), Pack.cardBean.Num - 抽取次数);
                     }
                     else
                     {
