@@ -115,39 +115,39 @@ public class GameDatas
 		{
 			return 结果.失败;
 		}
-		dCard_Unit[] array = null;
-		if (GameDatas.加载配置文件<dCard_Unit[]>(ref array, "/Datas/UnitCards.pb") == 结果.失败)
+		dCard_Unit[] 单位卡牌 = null;
+		if (GameDatas.加载配置文件<dCard_Unit[]>(ref 单位卡牌, "/Datas/UnitCards.pb") == 结果.失败)
 		{
 			return 结果.失败;
 		}
-		List<dCard_Other> list = null;
-		if (GameDatas.加载配置文件<List<dCard_Other>>(ref list, "/Datas/OtherCards.pb") == 结果.失败)
+		List<dCard_Other> 其他卡牌 = null;
+		if (GameDatas.加载配置文件<List<dCard_Other>>(ref 其他卡牌, "/Datas/OtherCards.pb") == 结果.失败)
 		{
 			return 结果.失败;
 		}
-		List<dCard> list2 = new List<dCard>();
-		foreach (dCard_Unit item in array)
+		List<dCard> 所有卡牌 = new List<dCard>();
+		foreach (dCard_Unit 单位卡 in 单位卡牌)
 		{
-			list2.Add(item);
+			所有卡牌.Add(单位卡);
 		}
-		foreach (dCard_Other item2 in list)
+		foreach (dCard_Other 其他卡 in 其他卡牌)
 		{
-			list2.Add(item2);
+			所有卡牌.Add(其他卡);
 		}
-		GameDatas.ToDic<dCard, int>(GameDatas.Cards_Dic, list2, (dCard a) => a.ID, "ID{0}卡牌配置重复!");
-		List<UnitBuffMod> list3 = null;
-		if (GameDatas.加载配置文件<List<UnitBuffMod>>(ref list3, "/Datas/Buffs.pb") == 结果.失败)
+		GameDatas.ToDic<dCard, int>(GameDatas.Cards_Dic, 所有卡牌, (dCard a) => a.ID, "ID{0}卡牌配置重复!");
+		List<UnitBuffMod> 所有Buff = null;
+		if (GameDatas.加载配置文件<List<UnitBuffMod>>(ref 所有Buff, "/Datas/Buffs.pb") == 结果.失败)
 		{
 			return 结果.失败;
 		}
-		GameDatas.ToDic<UnitBuffMod, int>(GameDatas.Buffs_Dic, list3, (UnitBuffMod a) => a.ID, "ID{0}Buff配置重复!");
+		GameDatas.ToDic<UnitBuffMod, int>(GameDatas.Buffs_Dic, 所有Buff, (UnitBuffMod a) => a.ID, "ID{0}Buff配置重复!");
 		GameDatas.添加系统BUFF();
-		List<EventMod> list4 = null;
-		if (GameDatas.加载配置文件<List<EventMod>>(ref list4, "/Datas/Events.pb") == 结果.失败)
+		List<EventMod> 所有事件 = null;
+		if (GameDatas.加载配置文件<List<EventMod>>(ref 所有事件, "/Datas/Events.pb") == 结果.失败)
 		{
 			return 结果.失败;
 		}
-		GameDatas.ToDic<EventMod, string>(GameDatas.Events_Dic, list4, (EventMod a) => a.名称, "\"{0}\"Event配置重复!");
+		GameDatas.ToDic<EventMod, string>(GameDatas.Events_Dic, 所有事件, (EventMod a) => a.名称, "\"{0}\"Event配置重复!");
 		if (GameDatas.加载配置文件<List<战役>>(ref PveDB.所有战役, "/Datas/PVE.pb") == 结果.失败)
 		{
 			return 结果.失败;
