@@ -150,18 +150,18 @@ public class UIEmail : MonoBehaviour
 
             if (itemState != null)
             {
-                var jsonArray = itemState.AsArray;
+                var 附件列表 = itemState.AsArray;
                 int j = 0;
-                for (; j < jsonArray.Count; j++)
+                for (; j < 附件列表.Count; j++)
                 {
-                    var Array = jsonArray[j].AsArray;
+                    var 奖励 = 附件列表[j].AsArray;
 
-                    if (Array.Count == 3)
+                    if (奖励.Count == 3)
                     {
                         continue;
                     }
-                    lsType.Add(int.Parse(Array[0]));
-                    lsNum.Add(int.Parse(Array[1]));
+                    lsType.Add(int.Parse(奖励[0]));
+                    lsNum.Add(int.Parse(奖励[1]));
                 }
             }
         }
@@ -430,18 +430,18 @@ public class UIEmail : MonoBehaviour
         {
             int 卡牌数量 = 0;
             List<邮件奖励> Rewards = new List<邮件奖励>();
-            var jsonArray = itemState.AsArray;
-            for (int i = 0; i < jsonArray.Count; i++)
+            var 附件列表 = itemState.AsArray;
+            for (int i = 0; i < 附件列表.Count; i++)
             {
-                var Array = jsonArray[i].AsArray;
+                var 奖励 = 附件列表[i].AsArray;
                 邮件奖励 ItemInfo = new 邮件奖励();
-                if (Array.Count == 3)
+                if (奖励.Count == 3)
                 {
                     卡牌数量++;
-                    ItemInfo.cardId = int.Parse(Array[2]);
+                    ItemInfo.cardId = int.Parse(奖励[2]);
                 }
-                ItemInfo.type = int.Parse(Array[0]);
-                ItemInfo.num = int.Parse(Array[1]);
+                ItemInfo.type = int.Parse(奖励[0]);
+                ItemInfo.num = int.Parse(奖励[1]);
                 Rewards.Add(ItemInfo);
             }
             int count = Rewards.Count > 4 ? 4 : Rewards.Count;
