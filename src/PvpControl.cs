@@ -419,10 +419,10 @@ public class PvpControl : MonoBehaviour
 
         // Creates only the difference, for example 2 views and 5 decks instantiate 3 more, so
         // repeated refreshes reuse the existing views.
-        int num = DeckList.Count;
-        if (Player.玩家数据.套牌列表.Count > num)
+        int viewCount = DeckList.Count;
+        if (Player.玩家数据.套牌列表.Count > viewCount)
         {
-            for (int i = 0; i < Player.玩家数据.套牌列表.Count - num; i++)
+            for (int i = 0; i < Player.玩家数据.套牌列表.Count - viewCount; i++)
             {
                 GameObject instance = UnityEngine.Object.Instantiate(PrefabPvpDeck) as GameObject;
                 instance.transform.SetParent(GroupDeckContent.transform);
