@@ -9,7 +9,7 @@ public class TextAni : MonoBehaviour
 
     Text uiText;
     int maxnum;
-    int num;
+    int shownLength;
     float d;
     // Use this for initialization
     void Start()
@@ -27,9 +27,9 @@ public class TextAni : MonoBehaviour
         if (d < delaytime)
             return;
         d -= delaytime;
-        num++;
-        if (num > maxnum)
-            num = 0;
-        uiText.text = string.Format("{0}{1}", st, ed.Substring(0, num));
+        shownLength++;
+        if (shownLength > maxnum)
+            shownLength = 0;
+        uiText.text = string.Format("{0}{1}", st, ed.Substring(0, shownLength));
     }
 }

@@ -9,7 +9,7 @@ public class TextAniEx : MonoBehaviour
 
     Text uiText;
     int maxnum;
-    int num;
+    int shownLength;
     float d;
     string stKey;
     // Use this for initialization
@@ -29,10 +29,10 @@ public class TextAniEx : MonoBehaviour
         if (d < delaytime)
             return;
         d -= delaytime;
-        num++;
-        if (num > maxnum)
-            num = 0;
-        uiText.text = string.Format("{0}{1}", st, ed.Substring(0, num));
+        shownLength++;
+        if (shownLength > maxnum)
+            shownLength = 0;
+        uiText.text = string.Format("{0}{1}", st, ed.Substring(0, shownLength));
     }
 
     public void InitLanguage()
