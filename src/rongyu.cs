@@ -50,12 +50,12 @@ public class rongyu : MonoBehaviour
         周赛冠军.text = string.Format(LanguageTool.GetTextByKey("{0}次"), Player.玩家数据.周赛冠军次数);
         周赛亚军.text = string.Format(LanguageTool.GetTextByKey("{0}次"), Player.玩家数据.周赛亚军次数);
         周赛季军.text = string.Format(LanguageTool.GetTextByKey("{0}次"), Player.玩家数据.周赛季军次数);
-        int num = 0;
+        int 战役获胜总数 = 0;
         foreach (var item in Player.玩家数据.战役记录列表)
         {
-            num += item.获胜次数;
+            战役获胜总数 += item.获胜次数;
         }
-        战役通关.text = string.Format(LanguageTool.GetTextByKey("{0}关"), num);
+        战役通关.text = string.Format(LanguageTool.GetTextByKey("{0}关"), 战役获胜总数);
         普通星海.text = string.Format(LanguageTool.GetTextByKey("{0}通"), Player.玩家数据.普通星海通关次数);
         噩梦星海.text = string.Format(LanguageTool.GetTextByKey("{0}通"), Player.玩家数据.噩梦星海通关次数);
         地狱星海.text = string.Format(LanguageTool.GetTextByKey("{0}通"), Player.玩家数据.地狱星海通关次数);
