@@ -403,13 +403,13 @@ public class BroadcastSys : MonoBehaviour
     /// </summary>
     public void 计算红点()
     {
-        int num = 0;
+        int 未读数 = 0;
         foreach (var item in 公告缓存)
         {
             if (!item.已失效 && !Player.玩家数据.已查看公告.Contains(item.ID))
-                num++;
+                未读数++;
         }
-        显示公告叹号(num > 0 ? true : false);
+        显示公告叹号(未读数 > 0);
     }
 
     public void 显示公告叹号(bool b)
