@@ -30,7 +30,7 @@ public class PveDB
 		{
 			return 0;
 		}
-		int num = 0;
+		int 关卡总数 = 0;
 		foreach (战役 战役 in PveDB.所有战役)
 		{
 			if (战役.是否显示)
@@ -39,11 +39,11 @@ public class PveDB
 				{
 					foreach (关卡 关卡 in 战役地图.关卡列表)
 					{
-						num += 关卡.完成所需通关次数;
+						关卡总数 += 关卡.完成所需通关次数;
 					}
 				}
 			}
 		}
-		return num;
+		return 关卡总数;
 	}
 }
