@@ -28,16 +28,16 @@ public class 玩家战役记录
 	private int 统计胜利次数(bool 只算小岛)
 	{
 		战役 战役 = PveDB.获取战役(战役编号);
-		int num = 0;
+		int 胜利总数 = 0;
 		foreach (玩家关卡记录 记录 in 关卡记录列表)
 		{
 			if (记录.是小岛 || !只算小岛)
 			{
 				关卡 关卡 = 战役 == null ? null : 战役.获取关卡(记录.编号);
-				num += 关卡 == null ? 记录.胜利次数 : Math.Min(记录.胜利次数, 关卡.完成所需通关次数);
+				胜利总数 += 关卡 == null ? 记录.胜利次数 : Math.Min(记录.胜利次数, 关卡.完成所需通关次数);
 			}
 		}
-		return num;
+		return 胜利总数;
 	}
 
 	public 玩家关卡记录 取得关卡记录(int 关卡编号)
