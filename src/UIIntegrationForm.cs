@@ -348,8 +348,8 @@ public class UIIntegrationForm : MonoBehaviour
         for (int i = 0; i < rewardArray.Count; i++)
         {
             var item = rewardArray[i].AsArray;
-            int tyep = int.Parse(item[0]);
-            int num = int.Parse(item[1]);
+            int type = int.Parse(item[0]);
+            int count = int.Parse(item[1]);
             int cardId = int.Parse(item[2]);
 
             GameObject go = Instantiate(cardItem);
@@ -384,7 +384,7 @@ public class UIIntegrationForm : MonoBehaviour
             mBoxItems.Add(go);
 
             //生成卡片
-            cardBox.显示卡牌(tyep, num, cardId, havegang, i);
+            cardBox.显示卡牌(type, count, cardId, havegang, i);
         }
         // Runs after all items exist because it walks lsCardBox.
         更新领取状态(integral);
