@@ -200,11 +200,11 @@ public class GameDatas
 
 	private static 结果 加载配置文件<T>(ref T tc, string dataname)
 	{
-		string text = Application.persistentDataPath + dataname;
-		if (Application.isEditor || !File.Exists(text))
+		string path = Application.persistentDataPath + dataname;
+		if (Application.isEditor || !File.Exists(path))
 		{
-			text = Application.streamingAssetsPath + dataname;
-			if (!File.Exists(text))
+			path = Application.streamingAssetsPath + dataname;
+			if (!File.Exists(path))
 			{
 				return 结果.失败;
 			}
@@ -214,23 +214,23 @@ public class GameDatas
 		{
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				using (FileStream fileStream = File.OpenRead(text))
+				using (FileStream fileStream = File.OpenRead(path))
 				{
 					tc = Serializer.Deserialize<T>(fileStream);
 				}
 			}
 			else
 			{
-				using (FileStream fileStream2 = new FileStream(text, FileMode.Open))
+				using (FileStream fileStream = new FileStream(path, FileMode.Open))
 				{
-					tc = Serializer.Deserialize<T>(fileStream2);
+					tc = Serializer.Deserialize<T>(fileStream);
 				}
 			}
 			result = 结果.成功;
 		}
 		catch (Exception ex)
 		{
-			Debug.LogError(text + "配置文件读取错误");
+			Debug.LogError(path + "配置文件读取错误");
 			Debug.LogError(ex);
 			result = 结果.失败;
 		}
