@@ -170,8 +170,8 @@ public class BroadcastSys : MonoBehaviour
 
     private void 消息处理_新邮件提醒(MemoryStream ms)
     {
-        bool b = Serializer.Deserialize<bool>(ms);
-        显示邮件感叹号(b);
+        bool 有新邮件 = Serializer.Deserialize<bool>(ms);
+        显示邮件感叹号(有新邮件);
     }
 
     private void 显示邮件感叹号(bool b)
@@ -437,14 +437,14 @@ public class BroadcastSys : MonoBehaviour
     //消息处理_新手BUFF结束
     public void 消息处理_新手BUFF结束(MemoryStream ms)
     {
-        bool ss = Serializer.Deserialize<bool>(ms);
-        if (ss)
+        bool 是新手账号 = Serializer.Deserialize<bool>(ms);
+        if (是新手账号)
         {
-            Player.玩家数据.新手账号 = ss;
+            Player.玩家数据.新手账号 = 是新手账号;
         }
         else
         {
-            Player.玩家数据.新手账号 = ss;
+            Player.玩家数据.新手账号 = 是新手账号;
             weekTour.me.初始化排名奖励();
             showTipBox();
             GameMain.Instance.UpdatePlayerImage();
