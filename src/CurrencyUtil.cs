@@ -104,21 +104,21 @@ public class CurrencyUtil : Singleton<CurrencyUtil>
     /// </summary>
     public string GetUnlockDocs(解锁类型 unlockType)
     {
-        string str = string.Empty;
+        string 格式文本 = string.Empty;
         switch (unlockType)
         {
             case 解锁类型.开包数量解锁:
-                str = LanguageTool.GetTextByKey("累计抽包{0}次解锁");
+                格式文本 = LanguageTool.GetTextByKey("累计抽包{0}次解锁");
                 break;
             case 解锁类型.战斗力解锁:
-                str = LanguageTool.GetTextByKey("卡组战力达到{0}解锁此活动");
+                格式文本 = LanguageTool.GetTextByKey("卡组战力达到{0}解锁此活动");
                 break;
             case 解锁类型.游戏天数:
                 break;
             case 解锁类型.卡牌数:
                 break;
             case 解锁类型.等级解锁:
-                str = LanguageTool.GetTextByKey("等级到达{0}级解锁");
+                格式文本 = LanguageTool.GetTextByKey("等级到达{0}级解锁");
                 break;
             case 解锁类型.通关数量解锁:
                 break;
@@ -137,26 +137,26 @@ public class CurrencyUtil : Singleton<CurrencyUtil>
             case 解锁类型.隐秘者卡牌数:
                 break;
             case 解锁类型.新手包抽包数:
-                str = LanguageTool.GetTextByKey("抽取新手包{0}次解锁");
+                格式文本 = LanguageTool.GetTextByKey("抽取新手包{0}次解锁");
                 break;
             case 解锁类型.启程包抽包数:
-                str = LanguageTool.GetTextByKey("抽取启程包{0}次解锁");
+                格式文本 = LanguageTool.GetTextByKey("抽取启程包{0}次解锁");
                 break;
             case 解锁类型.专家包抽包数:
-                str = LanguageTool.GetTextByKey("抽取专家包{0}次解锁");
+                格式文本 = LanguageTool.GetTextByKey("抽取专家包{0}次解锁");
                 break;
             case 解锁类型.拥有特殊buff:
                 break;
             case 解锁类型.充值金额的数量:
-                str = LanguageTool.GetTextByKey("充值金额{0}解锁");
+                格式文本 = LanguageTool.GetTextByKey("充值金额{0}解锁");
                 break;
             case 解锁类型.充值钻石的数量:
-                str = LanguageTool.GetTextByKey("充值钻石{0}解锁");
+                格式文本 = LanguageTool.GetTextByKey("充值钻石{0}解锁");
                 break;
             default:
                 break;
         }
-        return str;
+        return 格式文本;
     }
 
     /// <summary>
