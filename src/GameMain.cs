@@ -935,27 +935,27 @@ public class GameMain : MonoBehaviour
 
     public void 检测福利红点()
     {
-        bool b = false;
+        bool 有福利可领 = false;
         if (Player.玩家数据.BUFFS.ContainsKey(4) && Player.玩家数据.BUFFS[4].到期时间 > System.DateTime.UtcNow)
         {
             if (Player.玩家数据.奖励礼包领取时间记录.ContainsKey(1))
             {
                 if (Player.玩家数据.奖励礼包领取时间记录[1].Date != System.DateTime.Now.Date)
                 {
-                    b = true;
+                    有福利可领 = true;
                 }
             }
             else
             {
-                b = true;
+                有福利可领 = true;
             }
         }
 
         if (Player.是否有奖励领取())
         {
-            b = true;
+            有福利可领 = true;
         }
-        if (b)
+        if (有福利可领)
             ShowBoonTip(true);
 
     }

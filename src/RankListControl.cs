@@ -253,8 +253,8 @@ public class RankListControl : MonoBehaviour
     /// </summary>
     public void 刷新榜单(List<排行榜单位> list, NewRankType type)
     {
-        var b = type == NewRankType.NewPlayerWeekRank || type == NewRankType.OldPlayerWeekRank ? true : false;
-        if (b && !UITool.计算是否可显示周赛排行榜())
+        var 是周赛榜 = type == NewRankType.NewPlayerWeekRank || type == NewRankType.OldPlayerWeekRank;
+        if (是周赛榜 && !UITool.计算是否可显示周赛排行榜())
         {
             for (int j = 0; j < RankInfos.Length; j++)
             {
