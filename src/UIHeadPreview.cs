@@ -48,6 +48,7 @@ public class UIHeadPreview : MonoBehaviour
     private void OnDestroy()
     {
         Singleton<EventManager>.Instance.UnRegisterEventHandle<UIHeadItem>(UIEventDefine.UIRefreshHeadPreview, OnRefreshHeadPreview);
+        FOTEventDispatch.UnregisterEvent(EventType.LoginOut, OnConnect);
     }
 
     private void Update()

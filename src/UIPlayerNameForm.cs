@@ -23,6 +23,12 @@ public class UIPlayerNameForm : MonoBehaviour {
         Singleton<EventManager>.Instance.RegisterEventHandle<int>(UIEventDefine.UIChangePlayerLv, OnChangeLv);
     }
 
+    private void OnDestroy()
+    {
+        Network.注销消息(MsgType.S2C_更换头像结果, OnChangeHead);
+        Singleton<EventManager>.Instance.UnRegisterEventHandle<int>(UIEventDefine.UIChangePlayerLv, OnChangeLv);
+    }
+
     private void Update()
     {
     }
